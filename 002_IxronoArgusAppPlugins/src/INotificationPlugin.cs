@@ -1,0 +1,21 @@
+using System.Collections.Generic;
+using System.Threading.Tasks;
+using Ixrono.Argus.Models;
+
+namespace Ixrono.Argus.App.Plugins
+{
+    public interface INotificationPlugin
+    {
+        /// <summary>
+        /// Clears only traffic notifications, not user messages.
+        /// </summary>
+        void RemoveAllTraficNotifications();
+
+        void ShowUserMessage(UserMessage userMessage);
+        void ShowTrafficInformation(List<TrafficInformation> trafficInformations);
+        /// <summary>
+        /// Zero is the default value of activeInSeconds.
+        /// </summary>
+        Task RemoveNotifications(int activeInSeconds = 0);
+    }
+}

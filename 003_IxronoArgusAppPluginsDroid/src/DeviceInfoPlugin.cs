@@ -1,0 +1,152 @@
+using System;
+using System.Threading.Tasks;
+using Android.Content;
+using Android.Locations;
+using Android.Net.Wifi;
+using AndroidX.Core.Content;
+using Java.Util;
+using MvvmCross;
+using MvvmCross.Platforms.Android;
+using Ixrono.Argus.App.Core.Services.Interfaces;
+using System.Text;
+using System.Text.RegularExpressions;
+
+namespace Ixrono.Argus.App.Plugins.Droid
+{
+    /// <summary>
+    /// Reports device state; members swallow errors and return fallbacks rather than throw.
+    /// </summary>
+    public class DeviceInfoPlugin : IDeviceInfoPlugin
+    {
+        private string _deviceId = "";
+
+        private LocationManager _locationManager;
+        /// <summary>
+        /// Resolved lazily because no activity may exist when the plugin is built; stays null and
+        /// is retried until one is available.
+        /// </summary>
+        protected LocationManager LocationManager
+        {
+            get
+            {
+                if (_locationManager == null)
+                {
+                    var currentActivity = Mvx.IoCProvider
+                        .Resolve<IMvxAndroidCurrentTopActivity>()?.Activity;
+
+                    _locationManager = (LocationManager) currentActivity
+                        ?.GetSystemService(Context.LocationService);
+                }
+
+                return _locationManager;
+            }
+        }
+
+        /// <summary>
+        /// True only with background-location permission and either the GPS or network provider on,
+        /// so network-only location counts as enabled.
+        /// </summary>
+        public bool GpsEnabled
+        {
+            get
+            {
+                try
+                {
+                    if (LocationManager == null)
+                    {
+                        return false;
+                    }
+
+                    var appInfoPlugin = Mvx.IoCProvider.Resolve<IAppInfoPlugin>();
+                    bool permission = appInfoPlugin.HasPermission(Core.Services.Interfaces.Permission.LocationBackground);
+
+                    return permission
+                           && (LocationManager.IsProviderEnabled(LocationManager.GpsProvider) ||
+                               LocationManager.IsProviderEnabled(LocationManager.NetworkProvider));
+                }
+                catch (Exception)
+                {
+                    return false;
+                }
+            }
+        }
+
+        public async Task<bool> BluetoothEnabled()
+        {
+            var BleService = Mvx.IoCProvider.Resolve<IBLEService>();
+            var result = await BleService.IsBluetoothEnabled();
+            return result;
+        }
+
+        public string Language
+        {
+            get
+            {
+                var lang = Locale.Default.Language;
+                return lang;
+            }
+        }
+
+        /// <summary>
+        /// Cached after the first non-empty read; an empty id is looked up again on every call.
+        /// </summary>
+        public string DeviceId
+        {
+            get
+            {
+                try
+                {
+                    if (!string.IsNullOrWhiteSpace(_deviceId))
+                    {
+                        return _deviceId;
+                    }
+
+                    var contentResolver = Mvx.IoCProvider.Resolve<IMvxAndroidCurrentTopActivity>().Activity;
+                    var oldDevice = Android.Provider.Settings.Secure.GetString(
+                        contentResolver.ContentResolver,
+                        Android.Provider.Settings.Secure.AndroidId);
+                    if (!string.IsNullOrEmpty(oldDevice))
+                    {
+                        // Puts a colon after every two characters, then the trailing colon is cut,
+                        // e.g. "a1b2c3" becomes "A1:B2:C3".
+                        _deviceId = Regex.Replace(oldDevice, ".{2}", "$0:").ToUpperInvariant();
+                        _deviceId = _deviceId.Substring(0, _deviceId.Length - 1);
+                    }
+                    return _deviceId;
+                }
+                catch
+                {
+                    // On failure the raw id is returned unformatted and uncached, so callers can
+                    // see two formats of the same id.
+                    try
+                    {
+                        var contentResolver = Mvx.IoCProvider.Resolve<IMvxAndroidCurrentTopActivity>().Activity;
+                        // Return the key anyway if there is a problem
+                        return Android.Provider.Settings.Secure.GetString(
+                            contentResolver.ContentResolver,
+                            Android.Provider.Settings.Secure.AndroidId);
+                    }
+                    catch
+                    {
+                        return "ERROR";
+                    }
+                }
+            }
+        }
+
+        public string OSVersion
+        {
+            get
+            {
+                try
+                {
+                    return $"Android {Android.OS.Build.VERSION.Release} SDK{Android.OS.Build.VERSION.SdkInt}";
+                }
+                catch
+                {
+                    return "Android";
+                }
+            }
+        }
+    }
+}

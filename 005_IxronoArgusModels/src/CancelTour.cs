@@ -1,0 +1,10 @@
+namespace Ixrono.Argus.Models
+{
+    /// <summary>
+    /// Request to cancel the tour with this numeric id.
+    /// </summary>
+    public class CancelTour
+    {
+        public int TourId { get; set; }
+    }
+}

@@ -1,0 +1,13 @@
+namespace Ixrono.Argus.Models.Enums
+{
+  public enum UserMessageSource
+  {
+    /// <summary>
+    /// Unknown is 0 and is the default when no source is set.
+    /// </summary>
+    Unknown,
+    CMS,
+    App,
+    External,
+  }
+}

@@ -1,0 +1,10 @@
+namespace Ixrono.Argus.Models
+{
+    /// <summary>
+    /// Help link shown with an error.
+    /// </summary>
+    public class ErrorInformation
+    {
+        public string HelpUrl { get; set; }
+    }
+}

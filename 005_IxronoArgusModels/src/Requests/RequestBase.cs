@@ -1,0 +1,10 @@
+namespace Ixrono.Argus.Models.Requests
+{
+    /// <summary>
+    /// Generic envelope carrying the payload in Data.
+    /// </summary>
+    public class RequestBase<TValueType>
+    {
+        public TValueType Data { get; set; }
+    }
+}

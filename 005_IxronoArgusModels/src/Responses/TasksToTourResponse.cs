@@ -1,0 +1,10 @@
+namespace Ixrono.Argus.Models.Responses
+{
+    /// <summary>
+    /// Returns the tour built from the requested tasks.
+    /// </summary>
+    public class TasksToTourResponse
+    {
+        public Tour Tour { get; set; }
+    }
+}

@@ -1,0 +1,10 @@
+namespace Ixrono.Argus.Models.Responses
+{
+    /// <summary>
+    /// Wraps a single tour.
+    /// </summary>
+    public class TourResponse
+    {
+        public Tour Tour { get; set; }
+    }
+}

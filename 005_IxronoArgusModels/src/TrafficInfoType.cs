@@ -1,0 +1,14 @@
+namespace Ixrono.Argus.Models
+{
+    /// <summary>
+    /// Unknown is 0 and is the default.
+    /// </summary>
+    public enum TrafficInfoType
+    {
+        Unknown,
+        Bridge,
+        Incident,
+        Roadwork,
+        LaneInfo
+    }
+}

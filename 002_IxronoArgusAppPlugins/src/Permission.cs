@@ -10,7 +10,8 @@ namespace Ixrono.Argus.App.Plugins
         Location,
         LocationBackground,
         Bluetooth,
-        Camera
+        Camera,
+        Write = Storage
     }
 
     /// <summary>

@@ -9,6 +9,11 @@ namespace Ixrono.Argus.Models
         Bridge,
         Incident,
         Roadwork,
-        LaneInfo
+        LaneInfo,
+        Accident,
+        IncidentAccident,
+        IncidentCurrentCondition,
+        Obstruction,
+        RoadHazard
     }
 }

@@ -8,6 +8,14 @@ namespace Ixrono.Argus.Models.Enums
         Open,
         Arrived,
         Departed,
-        Pending
+        Pending,
+        ARRIVED = Arrived,
+        DEPARTED = Departed,
+        Departured = Departed,
+        Accepted = Arrived,
+        Unaccepted = Open,
+        Busy = Arrived,
+        Done = Departed,
+        Finished = Departed
     }
 }

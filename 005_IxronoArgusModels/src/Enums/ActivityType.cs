@@ -9,6 +9,8 @@ namespace Ixrono.Argus.Models.Enums
         Load,
         Unload,
         Drive,
-        LoadUnload // Used for an activity with an UNKNOWN to LOADUNLOAD transition
+        LoadUnload, // Used for an activity with an UNKNOWN to LOADUNLOAD transition
+        Realisation,
+        DRIVING = Drive
     }
 }

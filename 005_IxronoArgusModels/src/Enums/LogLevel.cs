@@ -7,5 +7,6 @@ namespace Ixrono.Argus.Models.Enums
     /// </summary>
     Error,
     Info,
+    Information = Info,
   }
 }

@@ -7,5 +7,7 @@ namespace Ixrono.Argus.Models.Enums
     /// </summary>
     Pickup = 0,
     Drop = 1,
+    DeliveryShipment = Drop,
+    PickupShipment = Pickup,
   }
 }

@@ -8,5 +8,6 @@ namespace Ixrono.Argus.Models.Enums
     No,
     Warning,
     Mandatory,
+    Blocking = Mandatory,
   }
 }

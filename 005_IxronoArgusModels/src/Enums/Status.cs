@@ -10,5 +10,14 @@ namespace Ixrono.Argus.Models.Enums
     Finished = 2,
     AcceptedByOtherUser = 3,
     Cancelled = 4,
+    Paused = 5,
+    Started = Accepted,
+    NotStarted = Open,
+    AcceptedByOthers = AcceptedByOtherUser,
+    Active = Accepted,
+    InProcess = Accepted,
+    Success = Finished,
+    ACCEPTED = Accepted,
+    COMPLETED = Finished,
   }
 }

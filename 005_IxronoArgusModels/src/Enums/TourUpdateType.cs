@@ -10,5 +10,8 @@ namespace Ixrono.Argus.Models.Enums
     Departure,
     Finished,
     Accepted,
+    DepartureUpdate = Departure,
+    ArrivalUpdate = Arrival,
+    CurrentLocation = Gps,
   }
 }

@@ -7,5 +7,8 @@ namespace Ixrono.Argus.Models.Enums
     /// </summary>
     Major,
     Minor,
+    Activity,
+    Complete = Major,
+    Basic = Minor,
   }
 }

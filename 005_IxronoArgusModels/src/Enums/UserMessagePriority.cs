@@ -9,5 +9,7 @@ namespace Ixrono.Argus.Models.Enums
     High,
     Medium,
     Low,
+    Important = High,
+    Normal = Medium,
   }
 }

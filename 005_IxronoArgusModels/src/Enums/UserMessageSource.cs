@@ -9,5 +9,8 @@ namespace Ixrono.Argus.Models.Enums
     CMS,
     App,
     External,
+    History,
+    Tablet = App,
+    Backend = CMS,
   }
 }

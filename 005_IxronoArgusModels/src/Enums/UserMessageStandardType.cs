@@ -9,5 +9,9 @@ namespace Ixrono.Argus.Models.Enums
     InitiateFromRoute,
     ReplyFromStop,
     ReplyFromRoute,
+    ProblemMessageActivity,
+    ProblemMessageTour,
+    NoProblemMessageActivity,
+    NoProblemMessageTour,
   }
 }

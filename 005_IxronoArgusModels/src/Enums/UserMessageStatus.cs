@@ -10,5 +10,7 @@ namespace Ixrono.Argus.Models.Enums
     Received,
     Read,
     Failed,
+    New,
+    Viewed,
   }
 }

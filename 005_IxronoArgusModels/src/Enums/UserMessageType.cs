@@ -8,5 +8,8 @@ namespace Ixrono.Argus.Models.Enums
     UserMessage,
     RouteMessage,
     StopMessage,
+    Activity = StopMessage,
+    Tour = RouteMessage,
+    Route = RouteMessage,
   }
 }

@@ -2,7 +2,6 @@ using MvvmCross.ViewModels;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Serialization;
 using Ixrono.Argus.App.Core.NavigationEntities.Parameters;
-using Ixrono.Argus.App.Core.NavigationEntities.Results;
 using Ixrono.Argus.App.Core.ViewModels;
 
 namespace Ixrono.Argus.App.Core.Extensions

@@ -366,7 +366,7 @@ namespace Ixrono.Argus.App.Core.Services
                 // storage, because the removal afterwards drops only the reports that were sent.
                 lock (_beaconReportLocker)
                 {
-                    beaconReports = _storageService.RetrieveObject<List<BeaconReport>>("beaconReports", logExceptions: true);
+                    beaconReports = _storageService.RetrieveObject<List<BeaconReport>>("beaconReports", enableCaching: true)?.ToList();
                 }
 
                 // Send out the beacon report
@@ -600,7 +600,7 @@ namespace Ixrono.Argus.App.Core.Services
                 // Reports are handed to the update service under the same key that the sender
                 // reads and prunes, and the lock keeps that store consistent between the two
                 // loops.
-                UpdateService.AddUpdateAsync("beaconReports", beaconReports, logExceptions: true);
+                UpdateService.AddUpdateAsync("beaconReports", beaconReports, enableCaching: true);
             }
         }
 
@@ -613,8 +613,8 @@ namespace Ixrono.Argus.App.Core.Services
 
                 // Sent reports are matched with Contains, which depends on how BeaconReport
                 // defines equality. Anything stored after the read in the sender is kept.
-                var newCurrentReports = (_storageService.RetrieveObject<List<BeaconReport>>("beaconReports", logExceptions: true) ?? new List<BeaconReport>()).Where(x => !beaconReports.Contains(x)).ToList();
-                _storageService.StoreObject(newCurrentReports, "beaconReports", logExceptions: true);
+                var newCurrentReports = (_storageService.RetrieveObject<List<BeaconReport>>("beaconReports", enableCaching: true) ?? new List<BeaconReport>()).Where(x => !beaconReports.Contains(x)).ToList();
+                _storageService.StoreObject(newCurrentReports, "beaconReports", enableCaching: true);
             }
         }
     }

@@ -167,9 +167,9 @@ namespace Ixrono.Argus.App.Core.Services
                     // as Ok.
                     switch (helloResponse.ShouldUpdate)
                     {
-                        case Enums.ShouldUpdate.Warning:
+                        case Ixrono.Argus.Models.Enums.ShouldUpdate.Warning:
                             return AuthenticationResult.Warning;
-                        case Enums.ShouldUpdate.Blocking:
+                        case Ixrono.Argus.Models.Enums.ShouldUpdate.Blocking:
                             // A blocking update still stores the full login data before it returns
                             // Error.
                             return AuthenticationResult.Error;

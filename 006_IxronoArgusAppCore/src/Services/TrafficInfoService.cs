@@ -37,7 +37,7 @@ namespace Ixrono.Argus.App.Core.Services
             {
                 // Only accepted tours are queried; a null tour list becomes an empty list, so the
                 // request is still built and sent with no tours.
-                var tours = (await tourService.GetToursAsync(false))?.Where(x => x.Status == Models.Enums.Status.ACCEPTED)?.ToList() ??
+                var tours = (await tourService.GetToursAsync(false))?.Where(x => x.Status == Ixrono.Argus.Models.Enums.Status.ACCEPTED)?.ToList() ??
                             new System.Collections.Generic.List<Tour>();
                 var location = Mvx.IoCProvider.Resolve<IGeoLocationPlugin>().GetLastKnownLocation();
                 var authenticatedService = Mvx.IoCProvider.Resolve<IAuthenticationService>();

@@ -110,7 +110,7 @@ namespace Ixrono.Argus.App.Core.Services
 
             var location = _locationPlugin.GetLastKnownLocation();
             var tourUpdate = activity.GetArrivalDepartureUpdate(tour, _authenticationService.User.Id,
-                _authenticationService.Vehicle, ActivityStatus.ARRIVED, location, _deviceInfo.DeviceId);
+                _authenticationService.Vehicle, ActivityStatus.ARRIVED, location, _deviceInfo.DeviceId, null);
 
             // Arrival updates are queued only when at least one activity update carries shipment
             // updates.
@@ -183,7 +183,7 @@ namespace Ixrono.Argus.App.Core.Services
             {
                 // The status is set on the cached instance before the refresh, which then replaces
                 // the list with server data.
-                tour.Status = Models.Enums.Status.ACCEPTED;
+                tour.Status = Ixrono.Argus.Models.Enums.Status.ACCEPTED;
                 await GetToursAsync(true);
                 // Tracking for accepted tours starts only after the server confirms acceptance.
                 StartServices(LocationTrackingType.AcceptedTour);
@@ -197,7 +197,7 @@ namespace Ixrono.Argus.App.Core.Services
             var tours = await GetToursAsync(false);
             var tour = tours?.FirstOrDefault(x => x.Id == tourId);
             if (tour != null)
-                tour.Status = Models.Enums.Status.COMPLETED;
+                tour.Status = Ixrono.Argus.Models.Enums.Status.COMPLETED;
 
             return await _tourRestService.FinishTour(tourId, _authenticationService.User.Id, message);
         }
@@ -366,10 +366,10 @@ namespace Ixrono.Argus.App.Core.Services
 
                 // When the cache holds no accepted tour, a refresh is forced once before giving up
                 // on this location.
-                var tours = (await GetToursAsync(false))?.Where(x => x.Status == Models.Enums.Status.ACCEPTED).ToList() ?? new List<Tour>();
+                var tours = (await GetToursAsync(false))?.Where(x => x.Status == Ixrono.Argus.Models.Enums.Status.ACCEPTED).ToList() ?? new List<Tour>();
                 if (!tours.Any())
                 {
-                    tours = (await GetToursAsync(true))?.Where(x => x.Status == Models.Enums.Status.ACCEPTED).ToList();
+                    tours = (await GetToursAsync(true))?.Where(x => x.Status == Ixrono.Argus.Models.Enums.Status.ACCEPTED).ToList();
                 }
 
                 if (tours == null || tours.Count == 0)

@@ -182,12 +182,12 @@ namespace Ixrono.Argus.App.Core.ViewModels
 
         public string ActivityName => Activity.GetActivityName();
         public string StartTaskLabel => IsArrived ? "Continue".Translate() : "Arrival".Translate();
-        public bool Editable => IsAccepted && Activity?.ActivityType == Models.Enums.ActivityType.Realisation;
+        public bool Editable => IsAccepted && Activity?.ActivityType == Ixrono.Argus.Models.Enums.ActivityType.Realisation;
         /// <summary>
         /// The tour must be accepted and assigned to the signed-in user. Otherwise every edit and
         /// status flag below stays false.
         /// </summary>
-        public bool IsAccepted => Activity?.Tour.Status == Models.Enums.Status.Accepted &&
+        public bool IsAccepted => Activity?.Tour.Status == Ixrono.Argus.Models.Enums.Status.Accepted &&
                                   Activity.Tour.User.Id == AuthenticationService.User.Id;
 
         public string ActivityType => HasCargo ? Activity?.ActivityType.ToString().TranslateToUpper() : "";
@@ -793,7 +793,7 @@ namespace Ixrono.Argus.App.Core.ViewModels
 
                     if (install)
                     {
-                        Resolve<IOpenExternalPlugin>().ShowInStore(settings.Configuration.SygicTruckInstallUrl);
+                        Resolve<IOpenExternalPlugin>().ShowInStore(settings.Configuration.SygicTruckInstallUrl, null);
                         return;
                     }
                 }
@@ -980,7 +980,7 @@ namespace Ixrono.Argus.App.Core.ViewModels
                         SelectedProofOfDelivery,
                         DynamicFieldValues,
                         photos,
-                        signOnGlassIdInformation: _signOnGlassIdInformation,
+                        idInformation: _signOnGlassIdInformation,
                         houseNumber: HouseNumber.TryParseStringToNullableInt(),
                         addition: Addition);
 

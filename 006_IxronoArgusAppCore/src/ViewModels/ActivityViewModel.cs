@@ -3,7 +3,6 @@ using MvvmCross.Commands;
 using MvvmCross.Navigation;
 using MvvmCross.ViewModels;
 using Ixrono.Argus.App.Core.Extensions;
-using Ixrono.Argus.App.Core.NavigationEntities.Input;
 using Ixrono.Argus.App.Core.Services;
 using Ixrono.Argus.App.Core.Services.Interfaces;
 using Ixrono.Argus.App.Core.Services.Rest.Interfaces;

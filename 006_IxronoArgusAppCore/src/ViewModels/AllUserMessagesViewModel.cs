@@ -2,7 +2,6 @@ using MvvmCross.Commands;
 using MvvmCross.ViewModels;
 using Ixrono.Argus.App.Core.Extensions;
 using Ixrono.Argus.App.Core.Models;
-using Ixrono.Argus.App.Core.NavigationEntities.Input;
 using Ixrono.Argus.App.Core.NavigationEntities.Parameters;
 using Ixrono.Argus.App.Core.Services.Interfaces;
 using Ixrono.Argus.App.Core.Services.Rest.Interfaces;

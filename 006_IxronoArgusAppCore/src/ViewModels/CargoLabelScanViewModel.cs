@@ -119,13 +119,13 @@ namespace Ixrono.Argus.App.Core.ViewModels
         {
             if (string.IsNullOrWhiteSpace(value))
             {
-                ShowError(nameof(Strings.ScanACode));
+                ShowError(nameof(Text.ScanACode));
             }
             else
             {
                 if (ScannedBarcodes.Any(x => x.Equals(value)))
                 {
-                    ShowError(nameof(Strings.LabelAlreadyScanned));
+                    ShowError(nameof(Text.LabelAlreadyScanned));
                 }
                 else
                 {

@@ -42,7 +42,7 @@ namespace Ixrono.Argus.App.Core.ViewModels
             // as a change.
             if (Cargos.Any(e => e.InitialQuantity.GetValueOrDefault() != e.Quantity.GetValueOrDefault()))
             {
-                if (await ShowConfirmDialog(nameof(Strings.CargoScanBackConfirmation), "Ok", "Cancel"))
+                if (await ShowConfirmDialog(nameof(Text.CargoScanBackConfirmation), "Ok", "Cancel"))
                 {
                     // Closes without a result, so the caller receives null and does not apply the
                     // edits.

@@ -37,7 +37,7 @@ namespace Ixrono.Argus.App.Core.ViewModels
             // unparsable text counts as 0.
             if (Source.Any(e => e.InitialQuantity.GetValueOrDefault() != e.EnteredQuantityValue.GetValueOrDefault()))
             {
-                if (await ShowConfirmDialog(nameof(Strings.CargoScanBackConfirmation), "Ok", "Cancel"))
+                if (await ShowConfirmDialog(nameof(Text.CargoScanBackConfirmation), "Ok", "Cancel"))
                 {
                     await NavigationService.Close(this);
                 }

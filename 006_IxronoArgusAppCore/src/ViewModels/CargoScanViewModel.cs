@@ -161,7 +161,7 @@ namespace Ixrono.Argus.App.Core.ViewModels
                 if (!_allCargosScannedPopupVisible)
                 {
                     _allCargosScannedPopupVisible = true;
-                    var result = await ShowConfirmDialog(nameof(Strings.AllCargosScanned).Translate(), "Ok", "Cancel");
+                    var result = await ShowConfirmDialog(nameof(Text.AllCargosScanned).Translate(), "Ok", "Cancel");
                     _allCargosScannedPopupVisible = false;
 
                     if (result)
@@ -197,7 +197,7 @@ namespace Ixrono.Argus.App.Core.ViewModels
 
             if (matched == null)
             {
-                ErrorMessage = nameof(Strings.CargoNotFound).Translate();
+                ErrorMessage = nameof(Text.CargoNotFound).Translate();
 
                 EnteredQuantity = null;
                 ScanValue = null;
@@ -214,7 +214,7 @@ namespace Ixrono.Argus.App.Core.ViewModels
             // is given.
             if (isManualEntry && (string.IsNullOrEmpty(EnteredQuantity) || !int.TryParse(EnteredQuantity, out int _)))
             {
-                ErrorMessage = nameof(Strings.QuantityMustBeFilledIn).Translate();
+                ErrorMessage = nameof(Text.QuantityMustBeFilledIn).Translate();
                 return;
             }
 

@@ -9,7 +9,6 @@ using Ixrono.Argus.App.Core.Extensions;
 using Ixrono.Argus.Models;
 using Acr.UserDialogs;
 using Ixrono.Argus.Models.ECMR;
-using Ixrono.Argus.Models.Scanning;
 
 namespace Ixrono.Argus.App.Core.ViewModels
 {

@@ -4,7 +4,6 @@ using System.Threading.Tasks;
 using Ixrono.Argus.App.Core.Extensions;
 using Ixrono.Argus.App.Core.Services.Interfaces;
 using Ixrono.Argus.App.Core.Services.Rest.Interfaces;
-using Ixrono.Argus.App.Core.Services.Websockets.Attributes;
 using Ixrono.Argus.Models;
 using Ixrono.Argus.Models.Enums;
 using Ixrono.Argus.Models.Responses;

@@ -106,7 +106,7 @@ namespace Ixrono.Argus.App.Core.ViewModels
         {
             lock (_locker)
             {
-                _storageService.StoreObject(InternalSettings);
+                _storageService.StoreObject((Models.InternalSettings)InternalSettings);
             }
         }
     }

@@ -2,7 +2,6 @@ using MvvmCross.Commands;
 using System;
 using System.Threading.Tasks;
 using Ixrono.Argus.App.Core.Services;
-using Ixrono.Argus.App.Core.Settings;
 
 namespace Ixrono.Argus.App.Core.ViewModels
 {
@@ -35,7 +34,7 @@ namespace Ixrono.Argus.App.Core.ViewModels
 
 		public bool IsFollowingVisible
 		{
-			get { return Ixrono.Argus.App.Core.Settings.AppSettings.EnableFollowMeToggle; }
+			get { return Settings.AppSettings.EnableFollowMeToggle; }
 		}
 
         public IMvxAsyncCommand SettingsCommand { get; private set; }

@@ -7,7 +7,6 @@ using Ixrono.Argus.App.Core.Services.Interfaces;
 using Ixrono.Argus.App.Core.Services.Rest.Interfaces;
 using Ixrono.Argus.Models;
 using Ixrono.Argus.Models.Enums;
-using Ixrono.Argus.Models.Messages;
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;

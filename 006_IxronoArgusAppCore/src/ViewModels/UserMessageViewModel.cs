@@ -6,10 +6,8 @@ using System.Threading.Tasks;
 using MvvmCross;
 using MvvmCross.Commands;
 using Ixrono.Argus.App.Core.Extensions;
-using Ixrono.Argus.App.Core.Identity;
 using Ixrono.Argus.App.Core.NavigationEntities.Parameters;
 using Ixrono.Argus.App.Core.Services.Rest.Interfaces;
-using Ixrono.Argus.App.Core.Translations;
 using Ixrono.Argus.App.Core.ViewModels.Rows;
 using Ixrono.Argus.App.Plugins;
 using Ixrono.Argus.Models;
@@ -327,7 +325,7 @@ namespace Ixrono.Argus.App.Core.ViewModels
         {
             if (MandatoryReplyOpen)
             {
-                ShowError(AppResource.ShouldSendAMessage.Translate());
+                ShowError(Text.ShouldSendAMessage.Translate());
 
                 return;
             }
@@ -412,10 +410,10 @@ namespace Ixrono.Argus.App.Core.ViewModels
             // passed message. Otherwise the route header is shown.
             if (InitialParameter.ActivityId != null && InitialParameter.Message?.Activity?.Id != null)
             {
-                return AppResource.StopMessages.Translate();
+                return Text.StopMessages.Translate();
             }
 
-            return AppResource.RouteMessage.Translate();
+            return Text.RouteMessage.Translate();
         }
 
         private void ClearInput()

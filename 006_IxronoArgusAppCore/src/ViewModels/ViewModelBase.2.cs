@@ -44,6 +44,11 @@ namespace Ixrono.Argus.App.Core.ViewModels
 		}
 
 		/// <summary>
+		/// Resolves a registered service; usable from field initialisers.
+		/// </summary>
+		protected static T Resolve<T>() where T : class => MvxIoCProvider.Instance.Resolve<T>();
+
+		/// <summary>
 		/// base.Prepare runs first, then services are resolved and commands built. A subclass
 		/// overriding Prepare must call this before it touches any service or command.
 		/// </summary>

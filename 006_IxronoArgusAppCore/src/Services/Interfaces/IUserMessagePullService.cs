@@ -17,7 +17,7 @@ namespace Ixrono.Argus.App.Core.Services.Interfaces
         /// <summary>
         /// Limits attention to the messages of one tour and, optionally, one activity.
         /// </summary>
-        void SetFocus(Guid? tourId, Guid? activityId);
+        void SetFocus(Guid? tourId = null, Guid? activityId = null);
         void SetFocus(List<UserMessageShortInfo> userMessageShortInfos);
         void Stop();
 

@@ -1,0 +1,45 @@
+// Stands in for MvvmCross's bundles and presentation hints (MvvmCross.ViewModels), which are not served here.
+using System.Collections.Generic;
+
+namespace MvvmCross.ViewModels
+{
+    public interface IMvxBundle
+    {
+        IDictionary<string, string> Data { get; }
+    }
+
+    public class MvxBundle : IMvxBundle
+    {
+        public MvxBundle()
+            : this(new Dictionary<string, string>())
+        {
+        }
+
+        public MvxBundle(IDictionary<string, string> data)
+        {
+            Data = data ?? new Dictionary<string, string>();
+        }
+
+        public IDictionary<string, string> Data { get; }
+    }
+
+    public class MvxPresentationHint
+    {
+        public MvxPresentationHint()
+            : this(new MvxBundle())
+        {
+        }
+
+        public MvxPresentationHint(MvxBundle body)
+        {
+            Body = body ?? new MvxBundle();
+        }
+
+        public MvxPresentationHint(IDictionary<string, string> hints)
+            : this(new MvxBundle(hints))
+        {
+        }
+
+        public MvxBundle Body { get; }
+    }
+}

@@ -1,0 +1,80 @@
+// Stands in for MvvmCross's view model requests and loader (MvvmCross.ViewModels), which are not served here.
+using System;
+using System.Collections.Generic;
+using MvvmCross.IoC;
+
+namespace MvvmCross.ViewModels
+{
+    /// <summary>What the presenter is asked to show: the view model type and the presentation values.</summary>
+    public class MvxViewModelRequest
+    {
+        public MvxViewModelRequest()
+        {
+        }
+
+        public MvxViewModelRequest(Type viewModelType, IMvxBundle parameterBundle = null, IMvxBundle presentationBundle = null)
+        {
+            ViewModelType = viewModelType;
+            ParameterValues = parameterBundle?.Data;
+            PresentationValues = presentationBundle?.Data;
+        }
+
+        public Type ViewModelType { get; set; }
+        public IDictionary<string, string> ParameterValues { get; set; }
+        public IDictionary<string, string> PresentationValues { get; set; }
+
+        public static MvxViewModelRequest GetDefaultRequest(Type viewModelType) => new MvxViewModelRequest(viewModelType);
+    }
+
+    public class MvxViewModelRequest<TViewModel> : MvxViewModelRequest where TViewModel : IMvxViewModel
+    {
+        public MvxViewModelRequest(IMvxBundle parameterBundle = null, IMvxBundle presentationBundle = null)
+            : base(typeof(TViewModel), parameterBundle, presentationBundle)
+        {
+        }
+    }
+
+    /// <summary>A request carrying a view model already built and prepared by the navigation service.</summary>
+    public class MvxViewModelInstanceRequest : MvxViewModelRequest
+    {
+        public MvxViewModelInstanceRequest(IMvxViewModel viewModelInstance)
+            : base(viewModelInstance?.GetType())
+        {
+            ViewModelInstance = viewModelInstance;
+        }
+
+        public MvxViewModelInstanceRequest(Type viewModelType)
+            : base(viewModelType)
+        {
+        }
+
+        public IMvxViewModel ViewModelInstance { get; set; }
+    }
+
+    public interface IMvxViewModelLoader
+    {
+        IMvxViewModel LoadViewModel(MvxViewModelRequest request, IMvxBundle savedState);
+    }
+
+    /// <summary>
+    /// Builds a view model through IoC for a view started without one: saved state is reloaded, then
+    /// Prepare and Initialize run.
+    /// </summary>
+    public class MvxViewModelLoader : IMvxViewModelLoader
+    {
+        public IMvxViewModel LoadViewModel(MvxViewModelRequest request, IMvxBundle savedState)
+        {
+            if (request is MvxViewModelInstanceRequest instanceRequest && instanceRequest.ViewModelInstance != null)
+                return instanceRequest.ViewModelInstance;
+
+            var viewModel = (IMvxViewModel)Mvx.IoCProvider.IoCConstruct(request.ViewModelType);
+            viewModel.Init(new MvxBundle(request.ParameterValues));
+            if (savedState != null)
+                viewModel.ReloadState(savedState);
+            viewModel.Start();
+            viewModel.Prepare();
+            viewModel.InitializeTask = MvxNotifyTask.Create(viewModel.Initialize);
+            return viewModel;
+        }
+    }
+}

@@ -128,7 +128,6 @@ namespace MvvmCross.Core
         {
             App = CreateApp();
             Mvx.IoCProvider.RegisterSingleton<IMvxApplication>(App);
-            App.LoadPlugins(pluginManager);
             App.Initialize();
         }
 

@@ -140,10 +140,35 @@ namespace MvvmCross.IoC
             throw new MvxIoCResolveException("No constructor of " + type.FullName + " can be resolved; not registered: " + string.Join(", ", missing));
         }
 
+        /// <summary>
+        /// Registers a singleton built on first resolve. A build that throws keeps nothing, so a later resolve
+        /// tries again; a build that needs itself fails instead of looping.
+        /// </summary>
         private void SetLazy(Type type, Func<object> factory)
         {
-            var lazy = new Lazy<object>(factory, System.Threading.LazyThreadSafetyMode.ExecutionAndPublication);
-            Set(type, () => lazy.Value);
+            var gate = new object();
+            object instance = null;
+            var built = false;
+            var building = false;
+            Set(type, () =>
+            {
+                lock (gate)
+                {
+                    if (built) return instance;
+                    if (building) throw new MvxIoCResolveException("Circular dependency while building " + type.FullName);
+                    building = true;
+                    try
+                    {
+                        instance = factory();
+                        built = true;
+                        return instance;
+                    }
+                    finally
+                    {
+                        building = false;
+                    }
+                }
+            });
         }
 
         private void Set(Type type, Func<object> resolver)

@@ -22,7 +22,6 @@ namespace MvvmCross.Localization
     {
         private readonly string _namespaceName;
         private readonly string _typeName;
-        private IMvxTextProvider _textProvider;
 
         public MvxLanguageBinder(string namespaceName = null, string typeName = null)
         {
@@ -30,7 +29,8 @@ namespace MvvmCross.Localization
             _typeName = typeName;
         }
 
-        protected IMvxTextProvider TextProvider => _textProvider ?? (_textProvider = Mvx.IoCProvider.Resolve<IMvxTextProvider>());
+        /// <summary>The text provider registered now (a new setup may register another).</summary>
+        protected IMvxTextProvider TextProvider => Mvx.IoCProvider.Resolve<IMvxTextProvider>();
 
         public virtual string GetText(string entryKey) => TextProvider.GetText(_namespaceName, _typeName, entryKey);
 

@@ -1,5 +1,4 @@
-// Stands in for MvvmCross's JSON localization and resource loader plugins (MvvmCross.Plugin.JsonLocalization,
-// MvvmCross.Plugin.ResourceLoader), which are not served here.
+// Stands in for MvvmCross's JSON localization and resource loader plugins (MvvmCross.Plugin.JsonLocalization, .ResourceLoader), which are not served here.
 using System;
 using System.Collections.Generic;
 using System.IO;

@@ -10,24 +10,14 @@ namespace MvvmCross.Navigation
 {
     public interface IMvxNavigationService
     {
-        event EventHandler<MvxNavigateEventArgs> AfterNavigate;
-        event EventHandler<MvxNavigateEventArgs> AfterClose;
-
         Task Navigate<TViewModel>(IMvxBundle presentationBundle = null, CancellationToken cancellationToken = default)
             where TViewModel : IMvxViewModel;
 
         Task Navigate<TViewModel, TParameter>(TParameter param, IMvxBundle presentationBundle = null, CancellationToken cancellationToken = default)
             where TViewModel : IMvxViewModel<TParameter>;
 
-        Task<TResult> Navigate<TViewModel, TResult>(IMvxBundle presentationBundle = null, CancellationToken cancellationToken = default)
-            where TViewModel : IMvxViewModelResult<TResult>;
-
         Task<TResult> Navigate<TViewModel, TParameter, TResult>(TParameter param, IMvxBundle presentationBundle = null, CancellationToken cancellationToken = default)
             where TViewModel : IMvxViewModel<TParameter, TResult>;
-
-        Task Navigate(Type viewModelType, IMvxBundle presentationBundle = null, CancellationToken cancellationToken = default);
-
-        Task Navigate(IMvxViewModel viewModel, IMvxBundle presentationBundle = null, CancellationToken cancellationToken = default);
 
         Task<bool> Close(IMvxViewModel viewModel, CancellationToken cancellationToken = default);
 
@@ -36,25 +26,12 @@ namespace MvvmCross.Navigation
         Task<bool> ChangePresentation(MvxPresentationHint hint, CancellationToken cancellationToken = default);
     }
 
-    public class MvxNavigateEventArgs : EventArgs
-    {
-        public MvxNavigateEventArgs(IMvxViewModel viewModel)
-        {
-            ViewModel = viewModel;
-        }
-
-        public IMvxViewModel ViewModel { get; }
-    }
-
     /// <summary>
     /// Builds the view model through IoC, runs Prepare, Prepare(parameter) and Initialize, then hands it
     /// to the view presenter from IoC. Navigations with a result complete when the view model is closed.
     /// </summary>
     public class MvxNavigationService : IMvxNavigationService
     {
-        public event EventHandler<MvxNavigateEventArgs> AfterNavigate;
-        public event EventHandler<MvxNavigateEventArgs> AfterClose;
-
         protected virtual IMvxViewPresenter ViewPresenter => Mvx.IoCProvider.Resolve<IMvxViewPresenter>();
 
         public Task Navigate<TViewModel>(IMvxBundle presentationBundle = null, CancellationToken cancellationToken = default)
@@ -70,14 +47,6 @@ namespace MvvmCross.Navigation
             await Show(viewModel, presentationBundle).ConfigureAwait(false);
         }
 
-        public async Task<TResult> Navigate<TViewModel, TResult>(IMvxBundle presentationBundle = null, CancellationToken cancellationToken = default)
-            where TViewModel : IMvxViewModelResult<TResult>
-        {
-            var viewModel = (TViewModel)Construct(typeof(TViewModel));
-            viewModel.Prepare();
-            return await ShowForResult<TResult>(viewModel, presentationBundle, cancellationToken).ConfigureAwait(false);
-        }
-
         public async Task<TResult> Navigate<TViewModel, TParameter, TResult>(TParameter param, IMvxBundle presentationBundle = null, CancellationToken cancellationToken = default)
             where TViewModel : IMvxViewModel<TParameter, TResult>
         {
@@ -87,15 +56,12 @@ namespace MvvmCross.Navigation
             return await ShowForResult<TResult>(viewModel, presentationBundle, cancellationToken).ConfigureAwait(false);
         }
 
-        public async Task Navigate(Type viewModelType, IMvxBundle presentationBundle = null, CancellationToken cancellationToken = default)
+        protected async Task Navigate(Type viewModelType, IMvxBundle presentationBundle = null, CancellationToken cancellationToken = default)
         {
             var viewModel = Construct(viewModelType);
             viewModel.Prepare();
             await Show(viewModel, presentationBundle).ConfigureAwait(false);
         }
-
-        public Task Navigate(IMvxViewModel viewModel, IMvxBundle presentationBundle = null, CancellationToken cancellationToken = default)
-            => Show(viewModel, presentationBundle);
 
         /// <summary>
         /// Asks the presenter to close the view model; a caller waiting on it for a result gets
@@ -106,7 +72,6 @@ namespace MvvmCross.Navigation
             var completion = TakeCompletion(viewModel);
             var closed = await ViewPresenter.Close(viewModel).ConfigureAwait(false);
             completion?.TrySetResult(null);
-            AfterClose?.Invoke(this, new MvxNavigateEventArgs(viewModel));
             return closed;
         }
 
@@ -116,7 +81,6 @@ namespace MvvmCross.Navigation
             var completion = TakeCompletion(viewModel);
             var closed = await ViewPresenter.Close(viewModel).ConfigureAwait(false);
             completion?.TrySetResult(result);
-            AfterClose?.Invoke(this, new MvxNavigateEventArgs(viewModel));
             return closed;
         }
 
@@ -136,7 +100,6 @@ namespace MvvmCross.Navigation
                 PresentationValues = presentationBundle?.Data
             };
             await ViewPresenter.Show(request).ConfigureAwait(false);
-            AfterNavigate?.Invoke(this, new MvxNavigateEventArgs(viewModel));
         }
 
         private async Task<TResult> ShowForResult<TResult>(IMvxViewModelResult<TResult> viewModel, IMvxBundle presentationBundle, CancellationToken cancellationToken)

@@ -19,12 +19,12 @@ namespace MvvmCross.Plugin.File
 
     /// <summary>
     /// Paths are relative to <see cref="RootFolder"/>; the root is the host's choice (the app's private
-    /// storage on a device), a folder under the temp path unless the host sets one.
+    /// storage on a device), a new folder under the temp path for each process unless the host sets one.
     /// </summary>
     public class MvxFileStore : IMvxFileStore
     {
         /// <summary>Root used by stores created without one; the host sets it before the setup runs.</summary>
-        public static string DefaultRootFolder { get; set; } = Path.Combine(Path.GetTempPath(), "MvxFileStore");
+        public static string DefaultRootFolder { get; set; } = Path.Combine(Path.GetTempPath(), "MvxFileStore-" + Guid.NewGuid().ToString("N"));
 
         public MvxFileStore()
             : this(DefaultRootFolder)

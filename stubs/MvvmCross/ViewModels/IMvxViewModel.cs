@@ -11,7 +11,6 @@ namespace MvvmCross.ViewModels
         void ViewDisappearing();
         void ViewDisappeared();
         void ViewDestroy(bool viewFinishing = true);
-        void Init(IMvxBundle parameters);
         void ReloadState(IMvxBundle state);
         void Start();
         void SaveState(IMvxBundle state);

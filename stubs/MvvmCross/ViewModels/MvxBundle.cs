@@ -35,11 +35,6 @@ namespace MvvmCross.ViewModels
             Body = body ?? new MvxBundle();
         }
 
-        public MvxPresentationHint(IDictionary<string, string> hints)
-            : this(new MvxBundle(hints))
-        {
-        }
-
         public MvxBundle Body { get; }
     }
 }

@@ -17,16 +17,6 @@ namespace MvvmCross.ViewModels
         protected virtual IMvxLogProvider LogProvider { get; }
     }
 
-    public abstract class MvxNavigationViewModel<TParameter> : MvxNavigationViewModel, IMvxViewModel<TParameter>
-    {
-        protected MvxNavigationViewModel(IMvxLogProvider logProvider, IMvxNavigationService navigationService)
-            : base(logProvider, navigationService)
-        {
-        }
-
-        public abstract void Prepare(TParameter parameter);
-    }
-
     /// <summary>
     /// Completes the caller's navigation with default(TResult) when the view is destroyed while finishing
     /// and no result was given.

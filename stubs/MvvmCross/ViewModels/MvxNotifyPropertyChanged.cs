@@ -15,8 +15,6 @@ namespace MvvmCross.ViewModels
     {
         public event PropertyChangedEventHandler PropertyChanged;
 
-        public bool ShouldAlwaysRaiseInpcOnUserInterfaceThread { get; set; } = true;
-
         protected virtual bool SetProperty<T>(ref T storage, T value, [CallerMemberName] string propertyName = null)
         {
             if (EqualityComparer<T>.Default.Equals(storage, value))

@@ -16,11 +16,9 @@ namespace MvvmCross.ViewModels
         public virtual void ViewDisappeared() { }
         public virtual void ViewDestroy(bool viewFinishing = true) { }
 
-        public void Init(IMvxBundle parameters) => InitFromBundle(parameters);
         public void ReloadState(IMvxBundle state) => ReloadFromBundle(state);
         public void SaveState(IMvxBundle state) => SaveStateToBundle(state);
 
-        protected virtual void InitFromBundle(IMvxBundle parameters) { }
         protected virtual void ReloadFromBundle(IMvxBundle state) { }
         protected virtual void SaveStateToBundle(IMvxBundle bundle) { }
 
@@ -29,31 +27,5 @@ namespace MvvmCross.ViewModels
         public virtual Task Initialize() => Task.CompletedTask;
 
         public MvxNotifyTask InitializeTask { get; set; }
-    }
-
-    public abstract class MvxViewModel<TParameter> : MvxViewModel, IMvxViewModel<TParameter>
-    {
-        public abstract void Prepare(TParameter parameter);
-    }
-
-    /// <summary>
-    /// Completes the caller's navigation with default(TResult) when the view is destroyed while finishing
-    /// and no result was given.
-    /// </summary>
-    public abstract class MvxViewModelResult<TResult> : MvxViewModel, IMvxViewModelResult<TResult>
-    {
-        public TaskCompletionSource<object> CloseCompletionSource { get; set; }
-
-        public override void ViewDestroy(bool viewFinishing = true)
-        {
-            if (viewFinishing)
-                CloseCompletionSource?.TrySetResult(default(TResult));
-            base.ViewDestroy(viewFinishing);
-        }
-    }
-
-    public abstract class MvxViewModel<TParameter, TResult> : MvxViewModelResult<TResult>, IMvxViewModel<TParameter, TResult>
-    {
-        public abstract void Prepare(TParameter parameter);
     }
 }

@@ -26,14 +26,6 @@ namespace MvvmCross.ViewModels
         public static MvxViewModelRequest GetDefaultRequest(Type viewModelType) => new MvxViewModelRequest(viewModelType);
     }
 
-    public class MvxViewModelRequest<TViewModel> : MvxViewModelRequest where TViewModel : IMvxViewModel
-    {
-        public MvxViewModelRequest(IMvxBundle parameterBundle = null, IMvxBundle presentationBundle = null)
-            : base(typeof(TViewModel), parameterBundle, presentationBundle)
-        {
-        }
-    }
-
     /// <summary>A request carrying a view model already built and prepared by the navigation service.</summary>
     public class MvxViewModelInstanceRequest : MvxViewModelRequest
     {
@@ -41,11 +33,6 @@ namespace MvvmCross.ViewModels
             : base(viewModelInstance?.GetType())
         {
             ViewModelInstance = viewModelInstance;
-        }
-
-        public MvxViewModelInstanceRequest(Type viewModelType)
-            : base(viewModelType)
-        {
         }
 
         public IMvxViewModel ViewModelInstance { get; set; }
@@ -58,7 +45,7 @@ namespace MvvmCross.ViewModels
 
     /// <summary>
     /// Builds a view model through IoC for a view started without one: saved state is reloaded, then
-    /// Prepare and Initialize run.
+    /// Start, Prepare and Initialize run (Initialize's task is kept in InitializeTask).
     /// </summary>
     public class MvxViewModelLoader : IMvxViewModelLoader
     {
@@ -68,7 +55,6 @@ namespace MvvmCross.ViewModels
                 return instanceRequest.ViewModelInstance;
 
             var viewModel = (IMvxViewModel)Mvx.IoCProvider.IoCConstruct(request.ViewModelType);
-            viewModel.Init(new MvxBundle(request.ParameterValues));
             if (savedState != null)
                 viewModel.ReloadState(savedState);
             viewModel.Start();

@@ -1,0 +1,977 @@
+// Stands in for the Android host's SDK (Android.App, Android.Content, Android.OS and the other non-view
+// namespaces), which can't be had here: plain members that keep what they are given and read the device state
+// from Android.AndroidHost.
+using System;
+using System.Collections.Generic;
+using System.Diagnostics;
+using System.IO;
+using System.Linq;
+using System.Text;
+using Android.Content;
+using Android.Content.PM;
+using Android.Content.Res;
+using Android.Graphics;
+using Android.Graphics.Drawables;
+using Android.Locations;
+using Android.Net;
+using Android.OS;
+using Android.Runtime;
+using Android.Util;
+using Android.Views;
+using Android.Views.InputMethods;
+
+namespace Android
+{
+    public class Manifest : Java.Lang.Object
+    {
+        public class Permission : Java.Lang.Object
+        {
+            public const string AccessBackgroundLocation = "android.permission.ACCESS_BACKGROUND_LOCATION";
+            public const string AccessFineLocation = "android.permission.ACCESS_FINE_LOCATION";
+            public const string Bluetooth = "android.permission.BLUETOOTH";
+            public const string BluetoothAdmin = "android.permission.BLUETOOTH_ADMIN";
+            public const string Camera = "android.permission.CAMERA";
+            public const string Vibrate = "android.permission.VIBRATE";
+            public const string WriteExternalStorage = "android.permission.WRITE_EXTERNAL_STORAGE";
+        }
+    }
+}
+
+namespace Android.Runtime
+{
+    public enum JniHandleOwnership { DoNotTransfer = 0, TransferLocalRef = 1, TransferGlobalRef = 2 }
+
+    public class RaiseThrowableEventArgs : EventArgs
+    {
+        public RaiseThrowableEventArgs(System.Exception exception) => Exception = exception;
+
+        public System.Exception Exception { get; }
+        public bool Handled { get; set; }
+    }
+
+    public static class AndroidEnvironment
+    {
+        public static event EventHandler<RaiseThrowableEventArgs> UnhandledExceptionRaiser;
+
+        internal static void Raise(System.Exception exception) => UnhandledExceptionRaiser?.Invoke(null, new RaiseThrowableEventArgs(exception));
+    }
+
+    [AttributeUsage(AttributeTargets.Parameter | AttributeTargets.ReturnValue)]
+    public sealed class GeneratedEnumAttribute : Attribute
+    {
+    }
+
+    [AttributeUsage(AttributeTargets.Class | AttributeTargets.Interface | AttributeTargets.Method | AttributeTargets.Property | AttributeTargets.Constructor | AttributeTargets.Field)]
+    public sealed class RegisterAttribute : Attribute
+    {
+        public RegisterAttribute(string name) => Name = name;
+
+        public string Name { get; }
+    }
+}
+
+namespace Android.App
+{
+    [AttributeUsage(AttributeTargets.Class)]
+    public sealed class ActivityAttribute : Attribute
+    {
+        public ConfigChanges ConfigurationChanges { get; set; }
+        public bool MainLauncher { get; set; }
+        public bool NoHistory { get; set; }
+        public string Theme { get; set; }
+        public string Label { get; set; }
+        public SoftInput WindowSoftInputMode { get; set; }
+    }
+
+    [AttributeUsage(AttributeTargets.Class)]
+    public sealed class ServiceAttribute : Attribute
+    {
+    }
+
+    [AttributeUsage(AttributeTargets.Class, AllowMultiple = true)]
+    public sealed class IntentFilterAttribute : Attribute
+    {
+        public IntentFilterAttribute(string[] actions) => Actions = actions;
+
+        public string[] Actions { get; }
+    }
+
+    /// <summary>The application: its context is the one the host holds.</summary>
+    public class Application : ContextWrapper
+    {
+        public static Android.Content.Context Context => AndroidHost.Application;
+    }
+
+    /// <summary>
+    /// An activity: keeps its layout id and content view, hands out the views asked for by id (see
+    /// <see cref="View.FindViewById{T}"/>), and tells the host when it finishes. The host runs its lifecycle.
+    /// </summary>
+    public class Activity : ContextThemeWrapper
+    {
+        private readonly ViewStore _views = new ViewStore();
+
+        public Activity() { }
+
+        protected Activity(IntPtr javaReference, JniHandleOwnership transfer) : base(javaReference, transfer) { }
+
+        public Intent Intent { get; set; }
+        public int ContentViewId { get; private set; }
+        public View ContentView { get; private set; }
+        public bool IsFinishing { get; private set; }
+        public Window Window { get; } = new Window();
+        public IWindowManager WindowManager => WindowManagerImpl.Instance;
+        /// <summary>The last (enter, exit) animation pair asked for.</summary>
+        public (int Enter, int Exit) PendingTransition { get; private set; }
+
+        public virtual void SetContentView(int layoutResID) => ContentViewId = layoutResID;
+        public virtual void SetContentView(View view) => ContentView = view;
+
+        public T FindViewById<T>(int id) where T : View => _views.Find<T>(this, ContentView, id);
+        public View FindViewById(int id) => _views.Find(ContentView, id);
+
+        public virtual void Finish()
+        {
+            if (IsFinishing)
+                return;
+            IsFinishing = true;
+            AndroidHost.OnFinished(this);
+        }
+
+        internal void MarkFinishing() => IsFinishing = true;
+
+        public virtual void OnBackPressed() => Finish();
+        public virtual void OnRequestPermissionsResult(int requestCode, string[] permissions, Permission[] grantResults) { }
+        public virtual void OnWindowFocusChanged(bool hasFocus) { }
+        public void OverridePendingTransition(int enterAnim, int exitAnim) => PendingTransition = (enterAnim, exitAnim);
+
+        protected virtual void OnCreate(Bundle savedInstanceState) { }
+        protected virtual void OnStart() { }
+        protected virtual void OnResume() { }
+        protected virtual void OnDestroy() { }
+
+        internal void PerformCreate(Bundle savedInstanceState) => OnCreate(savedInstanceState);
+        internal void PerformStart() => OnStart();
+        internal void PerformResume() => OnResume();
+    }
+
+    /// <summary>A notification as NotificationCompat.Builder built it.</summary>
+    public class Notification : Java.Lang.Object
+    {
+        public const string CategoryService = "service";
+
+        public string ChannelId { get; set; }
+        public string ContentTitle { get; set; }
+        public string ContentText { get; set; }
+        public PendingIntent ContentIntent { get; set; }
+        public IList<AndroidX.Core.App.NotificationCompat.Action> Actions { get; } = new List<AndroidX.Core.App.NotificationCompat.Action>();
+        public int SmallIcon { get; set; }
+        public Bitmap LargeIcon { get; set; }
+        public bool AutoCancel { get; set; }
+        public bool Ongoing { get; set; }
+        public string Category { get; set; }
+        public int Priority { get; set; }
+        public Android.Net.Uri Sound { get; set; }
+    }
+
+    public enum NotificationImportance { None = 0, Min = 1, Low = 2, Default = 3, High = 4, Max = 5 }
+
+    public class NotificationChannel : Java.Lang.Object
+    {
+        public NotificationChannel(string id, string name, NotificationImportance importance)
+        {
+            Id = id;
+            Name = name;
+            Importance = importance;
+        }
+
+        public string Id { get; }
+        public string Name { get; }
+        public NotificationImportance Importance { get; }
+        public string Description { get; set; }
+    }
+
+    /// <summary>The device's notification shade: notifications posted by id, and channels.</summary>
+    public class NotificationManager : Java.Lang.Object
+    {
+        private readonly Dictionary<int, Notification> _notifications = new Dictionary<int, Notification>();
+        private readonly Dictionary<string, NotificationChannel> _channels = new Dictionary<string, NotificationChannel>();
+
+        public IReadOnlyDictionary<int, Notification> Notifications => _notifications;
+        public IReadOnlyDictionary<string, NotificationChannel> Channels => _channels;
+
+        public void Notify(int id, Notification notification) => _notifications[id] = notification;
+        public void Cancel(int id) => _notifications.Remove(id);
+        public void CreateNotificationChannel(NotificationChannel channel) => _channels[channel.Id] = channel;
+        public NotificationChannel GetNotificationChannel(string channelId) => _channels.TryGetValue(channelId, out var channel) ? channel : null;
+    }
+
+    [Flags]
+    public enum PendingIntentFlags { OneShot = 0x40000000, NoCreate = 0x20000000, CancelCurrent = 0x10000000, UpdateCurrent = 0x08000000, Immutable = 0x04000000 }
+
+    /// <summary>
+    /// An intent to be sent later (by a notification): the same kind, request code and target give the same
+    /// PendingIntent, whose extras UpdateCurrent replaces.
+    /// </summary>
+    public class PendingIntent : Java.Lang.Object
+    {
+        internal static readonly Dictionary<string, PendingIntent> Registry = new Dictionary<string, PendingIntent>();
+
+        private PendingIntent(string kind, Context context, int requestCode, Intent intent)
+        {
+            Kind = kind;
+            Context = context;
+            RequestCode = requestCode;
+            Intent = intent;
+        }
+
+        public string Kind { get; }
+        public Context Context { get; }
+        public int RequestCode { get; }
+        public Intent Intent { get; }
+
+        public static PendingIntent GetActivity(Context context, int requestCode, Intent intent, PendingIntentFlags flags) => Get("activity", context, requestCode, intent, flags);
+        public static PendingIntent GetBroadcast(Context context, int requestCode, Intent intent, PendingIntentFlags flags) => Get("broadcast", context, requestCode, intent, flags);
+
+        private static PendingIntent Get(string kind, Context context, int requestCode, Intent intent, PendingIntentFlags flags)
+        {
+            var key = string.Join("|", kind, requestCode, intent.Action, intent.ComponentType?.FullName, intent.Data);
+            if (Registry.TryGetValue(key, out var existing) && !flags.HasFlag(PendingIntentFlags.CancelCurrent))
+            {
+                if (flags.HasFlag(PendingIntentFlags.UpdateCurrent))
+                    existing.Intent.ReplaceExtras(intent);
+                return existing;
+            }
+            return Registry[key] = new PendingIntent(kind, context, requestCode, new Intent(intent));
+        }
+
+        /// <summary>Performs the operation: starts the activity or sends the broadcast.</summary>
+        public void Send()
+        {
+            if (Kind == "activity")
+                Context.StartActivity(new Intent(Intent));
+            else
+                AndroidHost.SendBroadcast(new Intent(Intent));
+        }
+    }
+
+    public enum StartCommandFlags { None = 0, Redelivery = 1, Retry = 2 }
+
+    public enum StartCommandResult { StickyCompatibility = 0, Sticky = 1, NotSticky = 2, RedeliverIntent = 3 }
+
+    /// <summary>A service the host creates on StartService and keeps running until it is stopped.</summary>
+    public abstract class Service : ContextWrapper
+    {
+        public int LastStartId { get; internal set; }
+        public int? ForegroundId { get; private set; }
+
+        public abstract IBinder OnBind(Intent intent);
+        public virtual StartCommandResult OnStartCommand(Intent intent, [GeneratedEnum] StartCommandFlags flags, int startId) => StartCommandResult.Sticky;
+        public virtual void OnCreate() { }
+        public virtual void OnDestroy() { }
+
+        public void StartForeground(int id, Notification notification)
+        {
+            ForegroundId = id;
+            AndroidHost.NotificationManager.Notify(id, notification);
+        }
+
+        public void StopForeground(bool removeNotification)
+        {
+            if (removeNotification && ForegroundId.HasValue)
+                AndroidHost.NotificationManager.Cancel(ForegroundId.Value);
+            ForegroundId = null;
+        }
+
+        /// <summary>Stops the service when startId is its latest start, as Android does.</summary>
+        public bool StopSelfResult(int startId)
+        {
+            if (startId != LastStartId)
+                return false;
+            return ServiceHost.Stop(GetType());
+        }
+    }
+
+    internal static class ServiceHost
+    {
+        private static int _startId;
+
+        public static ComponentName Start(Intent intent)
+        {
+            var type = intent.ComponentType;
+            if (!AndroidHost.Services.TryGetValue(type, out var service))
+            {
+                service = (Service)Activator.CreateInstance(type);
+                AndroidHost.Services[type] = service;
+                service.OnCreate();
+            }
+            service.LastStartId = ++_startId;
+            service.OnStartCommand(intent, StartCommandFlags.None, service.LastStartId);
+            return new ComponentName(AndroidHost.PackageName, type.FullName);
+        }
+
+        public static bool Stop(Type type)
+        {
+            if (type == null || !AndroidHost.Services.TryGetValue(type, out var service))
+                return false;
+            AndroidHost.Services.Remove(type);
+            service.OnDestroy();
+            return true;
+        }
+    }
+}
+
+namespace Android.Content
+{
+    [Flags]
+    public enum ActivityFlags { ClearTask = 0x00008000, ClearTop = 0x04000000, NewTask = 0x10000000, SingleTop = 0x20000000, NoHistory = 0x40000000 }
+
+    public abstract class BroadcastReceiver : Java.Lang.Object
+    {
+        public abstract void OnReceive(Context context, Intent intent);
+    }
+
+    [AttributeUsage(AttributeTargets.Class)]
+    public sealed class BroadcastReceiverAttribute : Attribute
+    {
+        public bool Enabled { get; set; }
+        public bool Exported { get; set; }
+    }
+
+    public class ComponentName : Java.Lang.Object
+    {
+        public ComponentName(string pkg, string cls)
+        {
+            PackageName = pkg;
+            ClassName = cls;
+        }
+
+        public string PackageName { get; }
+        public string ClassName { get; }
+    }
+
+    public class ContentResolver : Java.Lang.Object
+    {
+    }
+
+    /// <summary>
+    /// A context: every context of the app shares the host's system services and device state; starting
+    /// activities, services and broadcasts goes through the host.
+    /// </summary>
+    public abstract class Context : Java.Lang.Object
+    {
+        public const string ConnectivityService = "connectivity";
+        public const string InputMethodService = "input_method";
+        public const string LayoutInflaterService = "layout_inflater";
+        public const string LocationService = "location";
+        public const string NotificationService = "notification";
+
+        private static readonly ContentResolver SharedContentResolver = new ContentResolver();
+
+        protected Context() { }
+
+        protected Context(IntPtr javaReference, JniHandleOwnership transfer) : base(javaReference, transfer) { }
+
+        public virtual Context ApplicationContext => AndroidHost.Application;
+        public ContentResolver ContentResolver => SharedContentResolver;
+        public PackageManager PackageManager => PackageManager.Instance;
+        public string PackageName => AndroidHost.PackageName;
+        public Resources Resources => Resources.Instance;
+
+        public Drawable GetDrawable(int id) => new ResourceDrawable(id);
+
+        public Permission CheckSelfPermission(string permission) => AndroidHost.GrantedPermissions.Contains(permission) ? Permission.Granted : Permission.Denied;
+
+        public Java.Lang.Object GetSystemService(string name)
+        {
+            switch (name)
+            {
+                case NotificationService: return AndroidHost.NotificationManager;
+                case LocationService: return AndroidHost.LocationManager;
+                case ConnectivityService: return new ConnectivityManager();
+                case InputMethodService: return InputMethodManager.Instance;
+                case LayoutInflaterService: return LayoutInflater.From(this);
+                default: return null;
+            }
+        }
+
+        public Intent RegisterReceiver(BroadcastReceiver receiver, IntentFilter filter)
+        {
+            AndroidHost.Receivers.Add((this, receiver, filter));
+            return null;
+        }
+
+        /// <summary>Throws, as Android does, when the receiver isn't registered on this context.</summary>
+        public void UnregisterReceiver(BroadcastReceiver receiver)
+        {
+            var index = AndroidHost.Receivers.FindIndex(r => r.Context == this && r.Receiver == receiver);
+            if (index < 0)
+                throw new ArgumentException("Receiver not registered: " + receiver);
+            AndroidHost.Receivers.RemoveAt(index);
+        }
+
+        public void SendBroadcast(Intent intent) => AndroidHost.SendBroadcast(intent);
+
+        public virtual void StartActivity(Intent intent) => AndroidHost.StartActivity(this, intent);
+
+        public ComponentName StartService(Intent intent) => Android.App.ServiceHost.Start(intent);
+        public ComponentName StartForegroundService(Intent intent) => Android.App.ServiceHost.Start(intent);
+        public bool StopService(Intent intent) => Android.App.ServiceHost.Stop(intent.ComponentType);
+    }
+
+    public class ContextWrapper : Context
+    {
+        public ContextWrapper() { }
+
+        protected ContextWrapper(IntPtr javaReference, JniHandleOwnership transfer) : base(javaReference, transfer) { }
+    }
+
+    /// <summary>An intent: action, data, target class, flags, package and extras, kept as given.</summary>
+    public class Intent : Java.Lang.Object
+    {
+        public const string ActionDial = "android.intent.action.DIAL";
+        public const string ActionView = "android.intent.action.VIEW";
+
+        private readonly Dictionary<string, object> _extras = new Dictionary<string, object>();
+
+        public Intent() { }
+
+        public Intent(string action) => Action = action;
+
+        public Intent(string action, Android.Net.Uri uri) : this(action) => Data = uri;
+
+        public Intent(Context packageContext, Type type)
+        {
+            Context = packageContext;
+            ComponentType = type;
+            Component = new ComponentName(AndroidHost.PackageName, type.FullName);
+        }
+
+        public Intent(Intent original)
+        {
+            Action = original.Action;
+            Data = original.Data;
+            Context = original.Context;
+            ComponentType = original.ComponentType;
+            Component = original.Component;
+            Flags = original.Flags;
+            Package = original.Package;
+            ReplaceExtras(original);
+        }
+
+        public string Action { get; set; }
+        public Android.Net.Uri Data { get; private set; }
+        public Context Context { get; }
+        /// <summary>The class the intent targets (activity, service or receiver), when explicit.</summary>
+        public Type ComponentType { get; }
+        public ComponentName Component { get; }
+        public ActivityFlags Flags { get; private set; }
+        public string Package { get; private set; }
+        public IReadOnlyDictionary<string, object> Extras => _extras;
+
+        public Intent SetData(Android.Net.Uri data) { Data = data; return this; }
+        public Intent SetFlags(ActivityFlags flags) { Flags = flags; return this; }
+        public Intent AddFlags(ActivityFlags flags) { Flags |= flags; return this; }
+        public Intent SetPackage(string packageName) { Package = packageName; return this; }
+        public Intent PutExtra(string name, string value) { _extras[name] = value; return this; }
+        public Intent PutExtra(string name, int value) { _extras[name] = value; return this; }
+        /// <summary>Keeps any object (the host passes objects in place of parcels).</summary>
+        public Intent PutExtra(string name, object value) { _extras[name] = value; return this; }
+        public string GetStringExtra(string name) => _extras.TryGetValue(name, out var value) ? value as string : null;
+        public int GetIntExtra(string name, int defaultValue) => _extras.TryGetValue(name, out var value) && value is int i ? i : defaultValue;
+        public object GetExtra(string name) => _extras.TryGetValue(name, out var value) ? value : null;
+
+        public Intent ReplaceExtras(Intent src)
+        {
+            _extras.Clear();
+            foreach (var pair in src._extras)
+                _extras[pair.Key] = pair.Value;
+            return this;
+        }
+    }
+
+    public class IntentFilter : Java.Lang.Object
+    {
+        private readonly List<string> _actions = new List<string>();
+
+        public IntentFilter(string action) => _actions.Add(action);
+
+        public void AddAction(string action) => _actions.Add(action);
+        public bool HasAction(string action) => _actions.Contains(action);
+    }
+}
+
+namespace Android.Content.PM
+{
+    [Flags]
+    public enum ConfigChanges { Locale = 0x4, Keyboard = 0x10, KeyboardHidden = 0x20, Orientation = 0x80, ScreenSize = 0x400, UiMode = 0x200, ScreenLayout = 0x100, SmallestScreenSize = 0x800 }
+
+    public enum Permission { Denied = -1, Granted = 0 }
+
+    [Flags]
+    public enum PackageInfoFlags { Activities = 1 }
+
+    public class PackageInfo : Java.Lang.Object
+    {
+        public string PackageName { get; set; }
+        public string VersionName { get; set; }
+        public int VersionCode { get; set; }
+        public long LongVersionCode { get; set; }
+    }
+
+    /// <summary>Knows the app's own package, versioned as the host sets it.</summary>
+    public class PackageManager : Java.Lang.Object
+    {
+        internal static readonly PackageManager Instance = new PackageManager();
+
+        public class NameNotFoundException : System.Exception
+        {
+            public NameNotFoundException(string name) : base(name) { }
+        }
+
+        public PackageInfo GetPackageInfo(string packageName, PackageInfoFlags flags)
+        {
+            if (packageName != AndroidHost.PackageName)
+                throw new NameNotFoundException(packageName);
+            return new PackageInfo { PackageName = packageName, VersionName = AndroidHost.VersionName, VersionCode = AndroidHost.VersionCode, LongVersionCode = AndroidHost.VersionCode };
+        }
+    }
+}
+
+namespace Android.Content.Res
+{
+    /// <summary>The app's resources: display metrics and colours from the host; fonts and themes by id.</summary>
+    public class Resources : Java.Lang.Object
+    {
+        internal static readonly Resources Instance = new Resources();
+
+        public class Theme : Java.Lang.Object
+        {
+        }
+
+        public class NotFoundException : System.Exception
+        {
+            public NotFoundException(string message) : base(message) { }
+        }
+
+        public DisplayMetrics DisplayMetrics => AndroidHost.DisplayMetrics;
+
+        public Color GetColor(int id, Theme theme) => new Color(ColorOf(id));
+        public Typeface GetFont(int id) => new Typeface(id);
+        public Theme NewTheme() => new Theme();
+
+        internal static int ColorOf(int id)
+            => AndroidHost.Colors.TryGetValue(id, out var argb) ? argb : throw new NotFoundException("Resource ID #0x" + id.ToString("x"));
+    }
+}
+
+namespace Android.OS
+{
+    public class Build : Java.Lang.Object
+    {
+        public class VERSION : Java.Lang.Object
+        {
+            public static string Release => AndroidHost.Release;
+            public static BuildVersionCodes SdkInt => AndroidHost.SdkInt;
+        }
+    }
+
+    public enum BuildVersionCodes { Lollipop = 21, LollipopMr1 = 22, M = 23, N = 24, NMr1 = 25, O = 26, OMr1 = 27, P = 28, Q = 29, R = 30, S = 31, SV2 = 32, Tiramisu = 33 }
+
+    public class Bundle : Java.Lang.Object
+    {
+        private readonly Dictionary<string, object> _values = new Dictionary<string, object>();
+
+        public void Remove(string key) => _values.Remove(key);
+    }
+
+    public interface IBinder
+    {
+    }
+
+    public class Looper : Java.Lang.Object
+    {
+        public static Looper MainLooper { get; } = new Looper();
+    }
+
+    /// <summary>Runs posted work after its delay (on a pool thread: there is no UI thread here).</summary>
+    public class Handler : Java.Lang.Object
+    {
+        public Handler(Looper looper) => Looper = looper;
+
+        public Looper Looper { get; }
+
+        public bool PostDelayed(Java.Lang.IRunnable r, long delayMillis)
+        {
+            System.Threading.Tasks.Task.Delay(TimeSpan.FromMilliseconds(delayMillis)).ContinueWith(_ => r.Run());
+            return true;
+        }
+    }
+
+    public static class SystemClock
+    {
+        private static readonly Stopwatch Clock = Stopwatch.StartNew();
+
+        /// <summary>Milliseconds since boot (here: since the host started); monotonic.</summary>
+        public static long ElapsedRealtime() => Clock.ElapsedMilliseconds;
+
+        public static long ElapsedRealtimeNanos() => Clock.ElapsedTicks * (1000000000L / Stopwatch.Frequency);
+    }
+}
+
+namespace Android.Provider
+{
+    public class Settings : Java.Lang.Object
+    {
+        public class Secure : Java.Lang.Object
+        {
+            public const string AndroidId = "android_id";
+
+            public static string GetString(ContentResolver resolver, string name) => name == AndroidId ? AndroidHost.AndroidId : null;
+        }
+    }
+}
+
+namespace Android.Net
+{
+    /// <summary>A URI kept as its text.</summary>
+    public abstract class Uri : Java.Lang.Object
+    {
+        private const string Unreserved = "_-!.~'()*";
+
+        public static Uri Parse(string uriString) => new StringUri(uriString);
+
+        /// <summary>Percent-encodes UTF-8 bytes of every character but letters, digits and _-!.~'()*.</summary>
+        public static string Encode(string s)
+        {
+            if (s == null)
+                return null;
+            var builder = new StringBuilder();
+            foreach (var b in Encoding.UTF8.GetBytes(s))
+            {
+                var c = (char)b;
+                if (b < 128 && (char.IsLetterOrDigit(c) || Unreserved.IndexOf(c) >= 0))
+                    builder.Append(c);
+                else
+                    builder.Append('%').Append(b.ToString("X2"));
+            }
+            return builder.ToString();
+        }
+
+        private sealed class StringUri : Uri
+        {
+            private readonly string _text;
+
+            public StringUri(string text) => _text = text;
+
+            public override string ToString() => _text;
+        }
+    }
+
+    public class NetworkInfo : Java.Lang.Object
+    {
+        public bool IsConnected { get; internal set; }
+    }
+
+    /// <summary>The active network is there while the host is connected.</summary>
+    public class ConnectivityManager : Java.Lang.Object
+    {
+        public const string ConnectivityAction = "android.net.conn.CONNECTIVITY_CHANGE";
+
+        public NetworkInfo ActiveNetworkInfo => AndroidHost.IsConnected ? new NetworkInfo { IsConnected = true } : null;
+    }
+}
+
+namespace Android.Net.Wifi
+{
+    public class WifiManager : Java.Lang.Object
+    {
+    }
+}
+
+namespace Android.Speech.Tts
+{
+    public class UtteranceProgressListener : Java.Lang.Object
+    {
+    }
+}
+
+namespace Android.Gestures
+{
+    public class GestureOverlayView : Java.Lang.Object
+    {
+    }
+}
+
+namespace Android.Locations
+{
+    public enum Availability { OutOfService = 0, TemporarilyUnavailable = 1, Available = 2 }
+
+    public interface ILocationListener
+    {
+        void OnLocationChanged(Location location);
+        void OnProviderDisabled(string provider);
+        void OnProviderEnabled(string provider);
+        void OnStatusChanged(string provider, Availability status, Bundle extras);
+    }
+
+    public class Location : Java.Lang.Object
+    {
+        public Location(string provider) => Provider = provider;
+
+        public string Provider { get; }
+        public double Latitude { get; set; }
+        public double Longitude { get; set; }
+        public float Speed { get; set; }
+        public float Bearing { get; set; }
+        public float Accuracy { get; set; }
+        public long Time { get; set; }
+        public long ElapsedRealtimeNanos { get; set; }
+    }
+
+    /// <summary>
+    /// The device's location service: providers on or off as the host sets them; the fixes the host feeds
+    /// are kept as last known and go to the listeners registered for their provider.
+    /// </summary>
+    public class LocationManager : Java.Lang.Object
+    {
+        public const string GpsProvider = "gps";
+        public const string NetworkProvider = "network";
+
+        private readonly Dictionary<string, Location> _lastKnown = new Dictionary<string, Location>();
+        private readonly List<(string Provider, ILocationListener Listener)> _listeners = new List<(string, ILocationListener)>();
+
+        public IEnumerable<ILocationListener> Listeners => _listeners.Select(l => l.Listener).Distinct();
+
+        public bool IsProviderEnabled(string provider) => AndroidHost.EnabledProviders.Contains(provider);
+
+        public Location GetLastKnownLocation(string provider) => _lastKnown.TryGetValue(provider, out var location) ? location : null;
+
+        public void RequestLocationUpdates(string provider, long minTime, float minDistance, ILocationListener listener)
+        {
+            lock (_listeners)
+                _listeners.Add((provider, listener));
+        }
+
+        public void RemoveUpdates(ILocationListener listener)
+        {
+            lock (_listeners)
+                _listeners.RemoveAll(l => l.Listener == listener);
+        }
+
+        internal void Feed(Location location)
+        {
+            _lastKnown[location.Provider] = location;
+            List<ILocationListener> listeners;
+            lock (_listeners)
+                listeners = _listeners.Where(l => l.Provider == location.Provider).Select(l => l.Listener).ToList();
+            foreach (var listener in listeners)
+                listener.OnLocationChanged(location);
+        }
+    }
+}
+
+namespace Android.Media
+{
+    public enum Orientation { Undefined = 0, Normal = 1, Rotate180 = 3, Rotate90 = 6, Rotate270 = 8 }
+
+    /// <summary>EXIF tags of an image file; no reader is rebuilt here, so each tag reads as its default.</summary>
+    public class ExifInterface : Java.Lang.Object
+    {
+        public const string TagOrientation = "Orientation";
+
+        public ExifInterface(string filename) => Filename = filename;
+
+        public string Filename { get; }
+
+        public int GetAttributeInt(string tag, int defaultValue) => defaultValue;
+    }
+
+    public enum RingtoneType { Ringtone = 1, Notification = 2, Alarm = 4, All = 7 }
+
+    public class RingtoneManager : Java.Lang.Object
+    {
+        public static Android.Net.Uri GetDefaultUri(RingtoneType type)
+            => Android.Net.Uri.Parse("content://settings/system/" + (type == RingtoneType.Alarm ? "alarm_alert" : type == RingtoneType.Notification ? "notification_sound" : "ringtone"));
+    }
+}
+
+namespace Android.Graphics
+{
+    /// <summary>An ARGB colour.</summary>
+    public struct Color
+    {
+        private readonly int _argb;
+
+        public Color(int argb) => _argb = argb;
+
+        public byte A => (byte)(_argb >> 24);
+        public byte R => (byte)(_argb >> 16);
+        public byte G => (byte)(_argb >> 8);
+        public byte B => (byte)_argb;
+
+        public int ToArgb() => _argb;
+
+        public static implicit operator int(Color color) => color._argb;
+
+        public override string ToString() => "#" + _argb.ToString("X8");
+    }
+
+    [Flags]
+    public enum PaintFlags { AntiAlias = 1, UnderlineText = 8, StrikeThruText = 16 }
+
+    public enum TypefaceStyle { Normal = 0, Bold = 1, Italic = 2, BoldItalic = 3 }
+
+    public class Typeface : Java.Lang.Object
+    {
+        internal Typeface(int resourceId) => ResourceId = resourceId;
+
+        public int ResourceId { get; }
+    }
+
+    public class Rect : Java.Lang.Object
+    {
+        public Rect(int left, int top, int right, int bottom)
+        {
+            Left = left;
+            Top = top;
+            Right = right;
+            Bottom = bottom;
+        }
+
+        public int Left { get; }
+        public int Top { get; }
+        public int Right { get; }
+        public int Bottom { get; }
+
+        /// <summary>Left and top edges are inside, right and bottom edges outside; an empty rectangle holds nothing.</summary>
+        public bool Contains(int x, int y) => Left < Right && Top < Bottom && x >= Left && x < Right && y >= Top && y < Bottom;
+    }
+
+    /// <summary>A bitmap holding encoded image bytes (nothing is decoded or drawn here).</summary>
+    public class Bitmap : Java.Lang.Object
+    {
+        public Bitmap(byte[] data, int resourceId = 0)
+        {
+            Data = data ?? new byte[0];
+            ResourceId = resourceId;
+        }
+
+        public byte[] Data { get; private set; }
+        public int ResourceId { get; }
+        public bool IsRecycled { get; private set; }
+
+        public class CompressFormat : Java.Lang.Object
+        {
+            private CompressFormat() { }
+
+            public static CompressFormat Png { get; } = new CompressFormat();
+        }
+
+        public bool Compress(CompressFormat format, int quality, Stream stream)
+        {
+            stream.Write(Data, 0, Data.Length);
+            return true;
+        }
+
+        public void Recycle()
+        {
+            Data = new byte[0];
+            IsRecycled = true;
+        }
+    }
+
+    public class BitmapFactory : Java.Lang.Object
+    {
+        public class Options : Java.Lang.Object
+        {
+            public bool InJustDecodeBounds { get; set; }
+            public int InSampleSize { get; set; }
+            public int OutHeight { get; set; }
+            public int OutWidth { get; set; }
+        }
+
+        /// <summary>The file's bytes, or null for a missing file or a bounds-only decode (no decoder is rebuilt).</summary>
+        public static Bitmap DecodeFile(string pathName, Options opts)
+            => opts?.InJustDecodeBounds == true || !File.Exists(pathName) ? null : new Bitmap(File.ReadAllBytes(pathName));
+
+        public static Bitmap DecodeResource(Resources res, int id) => new Bitmap(null, id);
+    }
+}
+
+namespace Android.Graphics.Drawables
+{
+    public abstract class Drawable : Java.Lang.Object
+    {
+    }
+
+    /// <summary>A drawable resource, known by its id.</summary>
+    public class ResourceDrawable : Drawable
+    {
+        public ResourceDrawable(int resourceId) => ResourceId = resourceId;
+
+        public int ResourceId { get; }
+    }
+}
+
+namespace Android.Util
+{
+    public enum ComplexUnitType { Px = 0, Dip = 1, Sp = 2, Pt = 3, In = 4, Mm = 5 }
+
+    public enum DisplayMetricsDensity { Low = 120, Medium = 160, Tv = 213, High = 240, Xhigh = 320, Xxhigh = 480, Xxxhigh = 640 }
+
+    public interface IAttributeSet
+    {
+    }
+
+    public class DisplayMetrics : Java.Lang.Object
+    {
+        public float Density { get; set; }
+        public DisplayMetricsDensity DensityDpi { get; set; }
+        public int HeightPixels { get; set; }
+        public int WidthPixels { get; set; }
+
+        internal void SetTo(DisplayMetrics other)
+        {
+            Density = other.Density;
+            DensityDpi = other.DensityDpi;
+            HeightPixels = other.HeightPixels;
+            WidthPixels = other.WidthPixels;
+        }
+    }
+}
+
+namespace Android.Text
+{
+    public class TextChangedEventArgs : EventArgs
+    {
+        public TextChangedEventArgs(IEnumerable<char> text, int start, int before, int after)
+        {
+            Text = text;
+            Start = start;
+            BeforeCount = before;
+            AfterCount = after;
+        }
+
+        public IEnumerable<char> Text { get; }
+        public int Start { get; }
+        public int BeforeCount { get; }
+        public int AfterCount { get; }
+    }
+}
+
+namespace Android.Gms.Common
+{
+    public class ConnectionResult : Java.Lang.Object
+    {
+        public const int Success = 0;
+        public const int ServiceMissing = 1;
+    }
+
+    /// <summary>Play Services are there as the host says.</summary>
+    public class GoogleApiAvailability : Java.Lang.Object
+    {
+        public static GoogleApiAvailability Instance { get; } = new GoogleApiAvailability();
+
+        public int IsGooglePlayServicesAvailable(Context context) => AndroidHost.PlayServicesAvailable ? ConnectionResult.Success : ConnectionResult.ServiceMissing;
+    }
+}

@@ -1,0 +1,219 @@
+// Stands in for the Android host (the device and its system services), which can't be had here: the device
+// state the app reads, set in one place by whoever plays the host (a test or the example).
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
+using Android.App;
+using Android.Content;
+using Android.Content.PM;
+using Android.Locations;
+using Android.OS;
+using Android.Runtime;
+using Android.Util;
+
+namespace Android
+{
+    /// <summary>An Android permission request the app made, waiting for the user's answer.</summary>
+    public class PermissionRequest
+    {
+        public PermissionRequest(Activity activity, string[] permissions, int requestCode)
+        {
+            Activity = activity;
+            Permissions = permissions;
+            RequestCode = requestCode;
+        }
+
+        public Activity Activity { get; }
+        public string[] Permissions { get; }
+        public int RequestCode { get; }
+    }
+
+    /// <summary>
+    /// The device: its ids, locale, SDK level, granted permissions, providers, network, display and colours;
+    /// the system services every context shares (notifications, location, connectivity); the activities,
+    /// services and receivers started; and the host's own actions (feed a GPS fix, answer a permission
+    /// request, tap a notification, send a broadcast, press back, launch an activity).
+    /// </summary>
+    public static class AndroidHost
+    {
+        private static readonly List<Activity> _launched = new List<Activity>();
+
+        static AndroidHost() => Reset();
+
+        public static string AndroidId { get; set; }
+        public static string PackageName { get; set; }
+        public static string VersionName { get; set; }
+        public static int VersionCode { get; set; }
+        public static BuildVersionCodes SdkInt { get; set; }
+        public static string Release { get; set; }
+        public static bool PlayServicesAvailable { get; set; }
+        public static bool IsConnected { get; private set; }
+        public static ISet<string> GrantedPermissions { get; private set; }
+        public static ISet<string> EnabledProviders { get; private set; }
+        /// <summary>Colour resources by id (ARGB), as Resources.GetColor and ContextCompat.GetColor read them.</summary>
+        public static IDictionary<int, int> Colors { get; private set; }
+        public static DisplayMetrics DisplayMetrics { get; private set; }
+
+        public static Application Application { get; private set; }
+        public static NotificationManager NotificationManager { get; private set; }
+        public static LocationManager LocationManager { get; private set; }
+        public static IList<PermissionRequest> PermissionRequests { get; private set; }
+        /// <summary>Every intent handed to StartActivity, in order (views, dialer, browser, maps...).</summary>
+        public static IList<Intent> StartedActivities { get; private set; }
+        public static IDictionary<Type, Service> Services { get; private set; }
+        internal static List<(Context Context, BroadcastReceiver Receiver, IntentFilter Filter)> Receivers { get; private set; }
+        public static IEnumerable<BroadcastReceiver> RegisteredReceivers => Receivers.Select(r => r.Receiver);
+        /// <summary>Activities launched by the host outside the presenter (e.g. the splash screen), not yet finished.</summary>
+        public static IReadOnlyList<Activity> LaunchedActivities => _launched;
+
+        /// <summary>Set by the MvvmCross layer: takes an activity intent (returns false to leave it to the host).</summary>
+        internal static Func<Intent, bool> ActivityStarter { get; set; }
+        internal static Action<Activity> ActivityFinished { get; set; }
+        internal static Func<Activity> TopActivityProvider { get; set; }
+
+        /// <summary>The activity on top: the presenter's top view, else the last activity the host launched.</summary>
+        public static Activity TopActivity => TopActivityProvider?.Invoke() ?? _launched.LastOrDefault();
+
+        /// <summary>Back to a fresh device with default state (nothing granted, connected, GPS and network on).</summary>
+        public static void Reset()
+        {
+            AndroidId = Guid.NewGuid().ToString("N").Substring(0, 16);
+            PackageName = "ixrono.argus.app.droid";
+            VersionName = "1.0.0";
+            VersionCode = 1;
+            SdkInt = BuildVersionCodes.Q;
+            Release = "10";
+            PlayServicesAvailable = true;
+            IsConnected = true;
+            Java.Util.Locale.Default = new Java.Util.Locale("en", "US");
+            GrantedPermissions = new HashSet<string>();
+            EnabledProviders = new HashSet<string> { LocationManager.GpsProvider, LocationManager.NetworkProvider };
+            Colors = new Dictionary<int, int>();
+            DisplayMetrics = new DisplayMetrics { WidthPixels = 1080, HeightPixels = 1920, Density = 3f, DensityDpi = DisplayMetricsDensity.Xxhigh };
+            Application = new Application();
+            NotificationManager = new NotificationManager();
+            LocationManager = new LocationManager();
+            PermissionRequests = new List<PermissionRequest>();
+            StartedActivities = new List<Intent>();
+            Services = new Dictionary<Type, Service>();
+            Receivers = new List<(Context, BroadcastReceiver, IntentFilter)>();
+            _launched.Clear();
+            ActivityStarter = null;
+            ActivityFinished = null;
+            TopActivityProvider = null;
+            PendingIntent.Registry.Clear();
+        }
+
+        /// <summary>A GPS (or network) fix: kept as last known and handed to the listeners registered for it.</summary>
+        public static void FeedLocation(double latitude, double longitude, float speed = 0, float bearing = 0, float accuracy = 5, string provider = LocationManager.GpsProvider)
+            => LocationManager.Feed(new Location(provider)
+            {
+                Latitude = latitude,
+                Longitude = longitude,
+                Speed = speed,
+                Bearing = bearing,
+                Accuracy = accuracy,
+                Time = DateTimeOffset.UtcNow.ToUnixTimeMilliseconds(),
+                ElapsedRealtimeNanos = SystemClock.ElapsedRealtimeNanos()
+            });
+
+        /// <summary>The network goes up or down; the system broadcasts CONNECTIVITY_CHANGE.</summary>
+        public static void SetConnected(bool connected)
+        {
+            IsConnected = connected;
+            SendBroadcast(new Intent(Net.ConnectivityManager.ConnectivityAction));
+        }
+
+        /// <summary>
+        /// Delivers a broadcast: an explicit intent (a receiver class) to a new instance of that receiver, an
+        /// implicit one to every registered receiver whose filter has its action.
+        /// </summary>
+        public static void SendBroadcast(Intent intent)
+        {
+            if (intent.ComponentType != null)
+            {
+                var receiver = (BroadcastReceiver)Activator.CreateInstance(intent.ComponentType);
+                receiver.OnReceive(Application, intent);
+                return;
+            }
+            foreach (var (context, receiver, _) in Receivers.Where(r => r.Filter.HasAction(intent.Action)).ToList())
+                receiver.OnReceive(context, intent);
+        }
+
+        /// <summary>Taps a posted notification (its content intent) or one of its action buttons.</summary>
+        public static bool TapNotification(int id, int? actionIndex = null)
+        {
+            if (!NotificationManager.Notifications.TryGetValue(id, out var notification))
+                return false;
+            var pendingIntent = actionIndex.HasValue ? notification.Actions[actionIndex.Value].ActionIntent : notification.ContentIntent;
+            if (pendingIntent == null)
+                return false;
+            if (!actionIndex.HasValue && notification.AutoCancel)
+                NotificationManager.Cancel(id);
+            pendingIntent.Send();
+            return true;
+        }
+
+        /// <summary>
+        /// The user answers the oldest pending permission request: granting adds its permissions to the granted
+        /// set; the requesting activity gets each permission's state.
+        /// </summary>
+        public static bool AnswerPermissionRequest(bool grant)
+        {
+            var request = PermissionRequests.FirstOrDefault();
+            if (request == null)
+                return false;
+            PermissionRequests.RemoveAt(0);
+            if (grant)
+                GrantedPermissions.UnionWith(request.Permissions);
+            var results = request.Permissions.Select(p => GrantedPermissions.Contains(p) ? Permission.Granted : Permission.Denied).ToArray();
+            request.Activity?.OnRequestPermissionsResult(request.RequestCode, request.Permissions, results);
+            return true;
+        }
+
+        /// <summary>The back key: the top activity's OnBackPressed.</summary>
+        public static void Back() => TopActivity?.OnBackPressed();
+
+        /// <summary>An exception nobody caught reaches AndroidEnvironment.UnhandledExceptionRaiser.</summary>
+        public static void RaiseUnhandledException(Exception exception) => AndroidEnvironment.Raise(exception);
+
+        /// <summary>Creates the activity and runs OnCreate, OnStart, OnResume, as the system does for a launch.</summary>
+        public static Activity Launch(Type activityType, Intent intent = null)
+        {
+            var activity = (Activity)Activator.CreateInstance(activityType);
+            activity.Intent = intent ?? new Intent(Application, activityType);
+            _launched.Add(activity);
+            activity.PerformCreate(null);
+            activity.PerformStart();
+            activity.PerformResume();
+            return activity;
+        }
+
+        public static TActivity Launch<TActivity>() where TActivity : Activity => (TActivity)Launch(typeof(TActivity));
+
+        internal static void StartActivity(Context context, Intent intent)
+        {
+            StartedActivities.Add(intent);
+            if (intent.ComponentType == null || !typeof(Activity).IsAssignableFrom(intent.ComponentType))
+                return;
+            if (ActivityStarter?.Invoke(intent) == true)
+                return;
+            Launch(intent.ComponentType, intent);
+        }
+
+        /// <summary>Another activity came on top: activities declared NoHistory finish.</summary>
+        internal static void OnActivityShown(Activity shown)
+        {
+            foreach (var activity in _launched.Where(a => a != shown && a.GetType().GetCustomAttribute<ActivityAttribute>()?.NoHistory == true).ToList())
+                activity.Finish();
+        }
+
+        internal static void OnFinished(Activity activity)
+        {
+            if (_launched.Remove(activity))
+                return;
+            ActivityFinished?.Invoke(activity);
+        }
+    }
+}

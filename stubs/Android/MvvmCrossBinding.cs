@@ -1,0 +1,638 @@
+// Stands in for MvvmCross's binding layer, its Android views (recycler, fragments) and its Location and
+// Visibility plugins, which can't be had here without the Android host. Binding sets record their
+// descriptions (no view is bound here, as no layout is inflated); the target binding registry keeps the
+// factories and builds bindings from them.
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Globalization;
+using System.Linq;
+using System.Linq.Expressions;
+using Android;
+using Android.Content;
+using Android.Locations;
+using Android.OS;
+using Android.Util;
+using Android.Views;
+using AndroidX.Fragment.App;
+using MvvmCross.Binding.BindingContext;
+using MvvmCross.Binding.Bindings.Target;
+using MvvmCross.Binding.Bindings.Target.Construction;
+using MvvmCross.Converters;
+using MvvmCross.Platforms.Android.Binding.BindingContext;
+using MvvmCross.Plugin;
+using MvvmCross.Plugin.Location;
+using MvvmCross.UI;
+using MvvmCross.ViewModels;
+using MvvmCross.Views;
+
+namespace MvvmCross.Binding
+{
+    public enum MvxBindingMode { Default, TwoWay, OneWay, OneTime, OneWayToSource }
+}
+
+namespace MvvmCross.Binding.Extensions
+{
+    public static class MvxEnumerableExtensions
+    {
+        public static int Count(this IEnumerable enumerable) => enumerable?.Cast<object>().Count() ?? 0;
+    }
+}
+
+namespace MvvmCross.Binding.BindingContext
+{
+    public interface IMvxBindingContext
+    {
+        object DataContext { get; set; }
+        void DelayBind(Action action);
+    }
+
+    public interface IMvxBindingContextOwner
+    {
+        IMvxBindingContext BindingContext { get; set; }
+    }
+
+    /// <summary>Holds the data context; delayed bindings run once one is set (at once if it is).</summary>
+    public class MvxBindingContext : IMvxBindingContext
+    {
+        private readonly List<Action> _delayed = new List<Action>();
+        private object _dataContext;
+
+        public MvxBindingContext(object dataContext = null) => _dataContext = dataContext;
+
+        public object DataContext
+        {
+            get => _dataContext;
+            set
+            {
+                _dataContext = value;
+                if (value == null)
+                    return;
+                var delayed = _delayed.ToList();
+                _delayed.Clear();
+                delayed.ForEach(action => action());
+            }
+        }
+
+        public void DelayBind(Action action)
+        {
+            if (_dataContext != null)
+                action();
+            else
+                _delayed.Add(action);
+        }
+    }
+
+    public static class MvxBindingContextOwnerExtensions
+    {
+        public static MvxFluentBindingDescriptionSet<TTarget, TSource> CreateBindingSet<TTarget, TSource>(this TTarget target)
+            where TTarget : class, IMvxBindingContextOwner
+            => new MvxFluentBindingDescriptionSet<TTarget, TSource>(target);
+
+        public static void DelayBind(this IMvxBindingContextOwner owner, Action action) => owner.BindingContext.DelayBind(action);
+    }
+
+    /// <summary>One binding as described: target object and property, source path.</summary>
+    public class MvxBindingDescription
+    {
+        public object Target { get; set; }
+        public string TargetName { get; set; }
+        public string SourcePath { get; set; }
+    }
+
+    /// <summary>The bindings of a view, as described; Apply (or disposing the set) marks them applied.</summary>
+    public class MvxFluentBindingDescriptionSet<TOwningTarget, TSource> : IDisposable
+        where TOwningTarget : class, IMvxBindingContextOwner
+    {
+        private readonly List<MvxBindingDescription> _descriptions = new List<MvxBindingDescription>();
+
+        public MvxFluentBindingDescriptionSet(TOwningTarget target) => Owner = target;
+
+        public TOwningTarget Owner { get; }
+        public IReadOnlyList<MvxBindingDescription> Descriptions => _descriptions;
+        public bool Applied { get; private set; }
+
+        public MvxFluentBindingDescription<TChildTarget, TSource> Bind<TChildTarget>(TChildTarget childTarget)
+        {
+            var description = new MvxBindingDescription { Target = childTarget };
+            _descriptions.Add(description);
+            return new MvxFluentBindingDescription<TChildTarget, TSource>(childTarget, description);
+        }
+
+        public void Apply() => Applied = true;
+
+        public void Dispose() => Apply();
+    }
+
+    public class MvxFluentBindingDescription<TTarget, TSource>
+    {
+        private readonly TTarget _target;
+        private readonly MvxBindingDescription _description;
+
+        public MvxFluentBindingDescription(TTarget target, MvxBindingDescription description)
+        {
+            _target = target;
+            _description = description;
+        }
+
+        /// <summary>The target property, or the name a Bind...() method gives (e.g. BindClick() is "Click").</summary>
+        public MvxFluentBindingDescription<TTarget, TSource> For(Expression<Func<TTarget, object>> targetPropertyPath)
+        {
+            var body = targetPropertyPath.Body is UnaryExpression unary ? unary.Operand : targetPropertyPath.Body;
+            _description.TargetName = body is MethodCallExpression ? targetPropertyPath.Compile()(_target) as string : PathOf(body);
+            return this;
+        }
+
+        public MvxFluentBindingDescription<TTarget, TSource> To(Expression<Func<TSource, object>> sourcePropertyPath)
+        {
+            _description.SourcePath = PathOf(sourcePropertyPath.Body is UnaryExpression unary ? unary.Operand : sourcePropertyPath.Body);
+            return this;
+        }
+
+        private static string PathOf(Expression expression)
+        {
+            var names = new List<string>();
+            for (var member = expression as MemberExpression; member != null; member = member.Expression as MemberExpression)
+                names.Insert(0, member.Member.Name);
+            return string.Join(".", names);
+        }
+    }
+}
+
+namespace MvvmCross.Binding.Bindings.Target
+{
+    public interface IMvxTargetBinding : IDisposable
+    {
+        Type TargetType { get; }
+        MvxBindingMode DefaultMode { get; }
+        void SetValue(object value);
+        void SubscribeToEvents();
+        event EventHandler<MvxTargetChangedEventArgs> ValueChanged;
+    }
+
+    public class MvxTargetChangedEventArgs : EventArgs
+    {
+        public MvxTargetChangedEventArgs(object value) => Value = value;
+
+        public object Value { get; }
+    }
+
+    /// <summary>A binding to one target object: sets its value; raises ValueChanged when the target changes it.</summary>
+    public abstract class MvxTargetBinding : IMvxTargetBinding
+    {
+        protected MvxTargetBinding(object target) => Target = target;
+
+        public object Target { get; private set; }
+        public abstract Type TargetType { get; }
+        public virtual MvxBindingMode DefaultMode => MvxBindingMode.OneWay;
+
+        public event EventHandler<MvxTargetChangedEventArgs> ValueChanged;
+
+        public abstract void SetValue(object value);
+
+        public virtual void SubscribeToEvents() { }
+
+        protected virtual void FireValueChanged(object newValue) => ValueChanged?.Invoke(this, new MvxTargetChangedEventArgs(newValue));
+
+        public void Dispose()
+        {
+            Dispose(true);
+            Target = null;
+        }
+
+        protected virtual void Dispose(bool isDisposing) { }
+    }
+
+    /// <summary>Sets the (converted) value on the target, unless the target is gone.</summary>
+    public abstract class MvxConvertingTargetBinding : MvxTargetBinding
+    {
+        protected MvxConvertingTargetBinding(object target) : base(target) { }
+
+        public override void SetValue(object value)
+        {
+            var target = Target;
+            if (target == null || ShouldSkipSetValueForViewSpecificReasons(target, value))
+                return;
+            SetValueImpl(target, value);
+        }
+
+        protected virtual bool ShouldSkipSetValueForViewSpecificReasons(object target, object value) => false;
+
+        protected abstract void SetValueImpl(object target, object value);
+    }
+}
+
+namespace MvvmCross.Binding.Bindings.Target.Construction
+{
+    public class MvxTypeAndNamePair
+    {
+        public MvxTypeAndNamePair(Type type, string name)
+        {
+            Type = type;
+            Name = name;
+        }
+
+        public Type Type { get; }
+        public string Name { get; }
+    }
+
+    public interface IMvxPluginTargetBindingFactory
+    {
+        IEnumerable<MvxTypeAndNamePair> SupportedTypes { get; }
+        IMvxTargetBinding CreateBinding(object target, string targetName);
+    }
+
+    public interface IMvxTargetBindingFactoryRegistry
+    {
+        void RegisterFactory(IMvxPluginTargetBindingFactory factory);
+        IMvxTargetBinding CreateBinding(object target, string targetName);
+    }
+
+    /// <summary>A factory for the bindings named targetName on TTarget (and its subclasses).</summary>
+    public class MvxCustomBindingFactory<TTarget> : IMvxPluginTargetBindingFactory where TTarget : class
+    {
+        private readonly string _targetName;
+        private readonly Func<TTarget, IMvxTargetBinding> _targetBindingCreator;
+
+        public MvxCustomBindingFactory(string targetName, Func<TTarget, IMvxTargetBinding> targetBindingCreator)
+        {
+            _targetName = targetName;
+            _targetBindingCreator = targetBindingCreator;
+        }
+
+        public IEnumerable<MvxTypeAndNamePair> SupportedTypes => new[] { new MvxTypeAndNamePair(typeof(TTarget), _targetName) };
+
+        public IMvxTargetBinding CreateBinding(object target, string targetName) => target is TTarget typed ? _targetBindingCreator(typed) : null;
+    }
+
+    /// <summary>
+    /// Keeps the registered factories by (type, name); a binding for a target comes from the factory registered
+    /// for the target's own type or its nearest base type.
+    /// </summary>
+    public class MvxTargetBindingFactoryRegistry : IMvxTargetBindingFactoryRegistry
+    {
+        private readonly Dictionary<(Type, string), IMvxPluginTargetBindingFactory> _factories = new Dictionary<(Type, string), IMvxPluginTargetBindingFactory>();
+
+        public IEnumerable<MvxTypeAndNamePair> Registered => _factories.Keys.Select(k => new MvxTypeAndNamePair(k.Item1, k.Item2));
+
+        public void RegisterFactory(IMvxPluginTargetBindingFactory factory)
+        {
+            foreach (var supported in factory.SupportedTypes)
+                _factories[(supported.Type, supported.Name)] = factory;
+        }
+
+        public IMvxTargetBinding CreateBinding(object target, string targetName)
+        {
+            for (var type = target?.GetType(); type != null; type = type.BaseType)
+            {
+                if (_factories.TryGetValue((type, targetName), out var factory))
+                    return factory.CreateBinding(target, targetName);
+            }
+            return null;
+        }
+    }
+}
+
+namespace MvvmCross.Platforms.Android.Binding
+{
+    public static class MvxAndroidPropertyBindingExtensions
+    {
+        public static string BindClick(this View view) => "Click";
+    }
+}
+
+namespace MvvmCross.Platforms.Android.Binding.Target
+{
+    /// <summary>A converting target binding for an Android view.</summary>
+    public abstract class MvxAndroidTargetBinding : MvxConvertingTargetBinding
+    {
+        protected MvxAndroidTargetBinding(object target) : base(target) { }
+    }
+
+    public abstract class MvxAndroidTargetBinding<TTarget, TValue> : MvxConvertingTargetBinding where TTarget : class
+    {
+        protected MvxAndroidTargetBinding(TTarget target) : base(target) { }
+
+        protected new TTarget Target => (TTarget)base.Target;
+
+        public override Type TargetType => typeof(TValue);
+
+        protected override void SetValueImpl(object target, object value) => SetValueImpl((TTarget)target, value is TValue typed ? typed : default(TValue));
+
+        protected abstract void SetValueImpl(TTarget target, TValue value);
+    }
+}
+
+namespace MvvmCross.Platforms.Android.Binding.BindingContext
+{
+    public interface IMvxLayoutInflaterHolder
+    {
+        LayoutInflater LayoutInflater { get; }
+    }
+
+    public class MvxSimpleLayoutInflaterHolder : IMvxLayoutInflaterHolder
+    {
+        private readonly Context _context;
+
+        public MvxSimpleLayoutInflaterHolder(Context context) => _context = context;
+
+        public LayoutInflater LayoutInflater => LayoutInflater.From(_context);
+    }
+
+    public interface IMvxAndroidBindingContext : IMvxBindingContext
+    {
+        IMvxLayoutInflaterHolder LayoutInflaterHolder { get; set; }
+        View BindingInflate(int resourceId, ViewGroup viewGroup);
+    }
+
+    /// <summary>A binding context with its context and inflater; inflating hands back a plain layout.</summary>
+    public class MvxAndroidBindingContext : MvxBindingContext, IMvxAndroidBindingContext
+    {
+        public MvxAndroidBindingContext(Context droidContext, IMvxLayoutInflaterHolder layoutInflaterHolder, object source = null) : base(source)
+        {
+            Context = droidContext;
+            LayoutInflaterHolder = layoutInflaterHolder;
+        }
+
+        public Context Context { get; }
+        public IMvxLayoutInflaterHolder LayoutInflaterHolder { get; set; }
+
+        public View BindingInflate(int resourceId, ViewGroup viewGroup)
+            => (LayoutInflaterHolder?.LayoutInflater ?? LayoutInflater.From(Context)).Inflate(resourceId, viewGroup);
+    }
+
+    public static class MvxBindingContextOwnerExtensions
+    {
+        public static View BindingInflate(this IMvxBindingContextOwner owner, int resourceId, ViewGroup viewGroup)
+            => ((IMvxAndroidBindingContext)owner.BindingContext).BindingInflate(resourceId, viewGroup);
+    }
+}
+
+namespace MvvmCross.Platforms.Android.Binding.Views
+{
+    public class MvxListView : ViewGroup
+    {
+        public MvxListView(Context context, IAttributeSet attrs) : base(context, attrs) { }
+
+        public IEnumerable ItemsSource { get; set; }
+    }
+}
+
+namespace MvvmCross.Droid.Support.V7.RecyclerView
+{
+    public interface IMvxRecyclerAdapter
+    {
+        IEnumerable ItemsSource { get; set; }
+        int ItemTemplateId { get; set; }
+    }
+
+    /// <summary>Items and their template; view holders get a plain inflated item view with a binding context of their own.</summary>
+    public class MvxRecyclerAdapter : AndroidX.RecyclerView.Widget.RecyclerView.Adapter, IMvxRecyclerAdapter
+    {
+        public MvxRecyclerAdapter(IMvxAndroidBindingContext bindingContext) => BindingContext = bindingContext;
+
+        public IMvxAndroidBindingContext BindingContext { get; }
+        public IEnumerable ItemsSource { get; set; }
+        public int ItemTemplateId { get; set; }
+
+        public override AndroidX.RecyclerView.Widget.RecyclerView.ViewHolder OnCreateViewHolder(ViewGroup parent, int viewType)
+        {
+            var itemBindingContext = new MvxAndroidBindingContext(parent.Context, BindingContext.LayoutInflaterHolder);
+            return new MvxRecyclerViewHolder(InflateViewForHolder(parent, viewType, itemBindingContext), itemBindingContext);
+        }
+
+        protected virtual View InflateViewForHolder(ViewGroup parent, int viewType, IMvxAndroidBindingContext bindingContext)
+            => bindingContext.BindingInflate(ItemTemplateId, null);
+    }
+
+    public class MvxRecyclerView : AndroidX.RecyclerView.Widget.RecyclerView
+    {
+        public MvxRecyclerView(Context context, IAttributeSet attrs) : base(context, attrs) { }
+
+        public new IMvxRecyclerAdapter Adapter { get; set; }
+    }
+
+    public class MvxRecyclerViewHolder : AndroidX.RecyclerView.Widget.RecyclerView.ViewHolder, IMvxBindingContextOwner
+    {
+        public MvxRecyclerViewHolder(View itemView, IMvxAndroidBindingContext context) : base(itemView) => BindingContext = context;
+
+        public IMvxBindingContext BindingContext { get; set; }
+
+        public object DataContext
+        {
+            get => BindingContext.DataContext;
+            set => BindingContext.DataContext = value;
+        }
+    }
+}
+
+namespace MvvmCross.Droid.Support.V4
+{
+    /// <summary>A fragment that is an MvvmCross view; its binding context is made when its view is created.</summary>
+    public class MvxFragment : Fragment, IMvxView, IMvxBindingContextOwner
+    {
+        private IMvxViewModel _viewModel;
+
+        public IMvxBindingContext BindingContext { get; set; }
+
+        public object DataContext
+        {
+            get => BindingContext?.DataContext ?? _viewModel;
+            set
+            {
+                if (value is IMvxViewModel viewModel)
+                    _viewModel = viewModel;
+                if (BindingContext != null)
+                    BindingContext.DataContext = value;
+            }
+        }
+
+        public IMvxViewModel ViewModel
+        {
+            get => _viewModel;
+            set => DataContext = value;
+        }
+
+        public override View OnCreateView(LayoutInflater inflater, ViewGroup container, Bundle savedInstanceState)
+        {
+            BindingContext = BindingContext ?? new MvxAndroidBindingContext(inflater?.Context ?? AndroidHost.Application, new MvxSimpleLayoutInflaterHolder(inflater?.Context ?? AndroidHost.Application), _viewModel);
+            return base.OnCreateView(inflater, container, savedInstanceState);
+        }
+    }
+
+    public abstract class MvxFragment<TViewModel> : MvxFragment where TViewModel : class, IMvxViewModel
+    {
+        public new TViewModel ViewModel
+        {
+            get => (TViewModel)base.ViewModel;
+            set => base.ViewModel = value;
+        }
+    }
+}
+
+namespace MvvmCross.UI
+{
+    public enum MvxVisibility { Visible, Collapsed, Hidden }
+}
+
+namespace MvvmCross.Plugin.Visibility
+{
+    /// <summary>Converts to an MvxVisibility and hands it on as Android's ViewStates (Visible, Gone, Invisible).</summary>
+    public abstract class MvxBaseVisibilityValueConverter : MvxValueConverter
+    {
+        public override object Convert(object value, Type targetType, object parameter, CultureInfo culture)
+        {
+            switch (Convert(value, parameter, culture))
+            {
+                case MvxVisibility.Visible: return ViewStates.Visible;
+                case MvxVisibility.Hidden: return ViewStates.Invisible;
+                default: return ViewStates.Gone;
+            }
+        }
+
+        protected abstract MvxVisibility Convert(object value, object parameter, CultureInfo culture);
+    }
+
+    public abstract class MvxBaseVisibilityValueConverter<T> : MvxBaseVisibilityValueConverter
+    {
+        protected override MvxVisibility Convert(object value, object parameter, CultureInfo culture)
+            => Convert(value is T typed ? typed : default(T), parameter, culture);
+
+        protected abstract MvxVisibility Convert(T value, object parameter, CultureInfo culture);
+    }
+
+    /// <summary>Visible for a true-ish value: true, a non-zero number, a non-empty string, any other object.</summary>
+    public class MvxVisibilityValueConverter : MvxBaseVisibilityValueConverter
+    {
+        protected override MvxVisibility Convert(object value, object parameter, CultureInfo culture)
+        {
+            bool visible;
+            switch (value)
+            {
+                case null: visible = false; break;
+                case bool b: visible = b; break;
+                case string s: visible = s.Length > 0; break;
+                case IConvertible number when !(value is char) && !(value is DateTime): visible = number.ToDouble(CultureInfo.InvariantCulture) != 0; break;
+                default: visible = true; break;
+            }
+            return visible ? MvxVisibility.Visible : MvxVisibility.Collapsed;
+        }
+    }
+}
+
+namespace MvvmCross.Plugin.Location
+{
+    public enum MvxLocationAccuracy { Fine, Coarse }
+
+    public enum MvxLocationTrackingMode { Foreground, Background }
+
+    public enum MvxLocationErrorCode { ServiceUnavailable, PermissionDenied, Network, Timeout }
+
+    public class MvxCoordinates
+    {
+        public double Latitude { get; set; }
+        public double Longitude { get; set; }
+        public double? Altitude { get; set; }
+        public double? Accuracy { get; set; }
+        public double? Heading { get; set; }
+        public double? Speed { get; set; }
+    }
+
+    public class MvxGeoLocation
+    {
+        public MvxCoordinates Coordinates { get; set; }
+        public DateTimeOffset Timestamp { get; set; }
+    }
+
+    public class MvxLocationError
+    {
+        public MvxLocationError(MvxLocationErrorCode code) => Code = code;
+
+        public MvxLocationErrorCode Code { get; set; }
+    }
+
+    public class MvxLocationOptions
+    {
+        public MvxLocationAccuracy Accuracy { get; set; }
+        public TimeSpan TimeBetweenUpdates { get; set; }
+        public int MovementThresholdInM { get; set; }
+        public MvxLocationTrackingMode TrackingMode { get; set; }
+    }
+
+    public interface IMvxLocationWatcher
+    {
+        void Start(MvxLocationOptions options, Action<MvxGeoLocation> success, Action<MvxLocationError> error);
+        void Stop();
+        bool Started { get; }
+        MvxGeoLocation CurrentLocation { get; }
+        MvxGeoLocation LastSeenLocation { get; }
+    }
+
+    /// <summary>
+    /// Watches the device's location service: while started, each fix of the chosen provider (GPS for Fine,
+    /// else network) becomes the current location and goes to the success callback; a disabled provider is a
+    /// ServiceUnavailable error at start.
+    /// </summary>
+    public class MvxAndroidLocationWatcher : Java.Lang.Object, IMvxLocationWatcher, ILocationListener
+    {
+        private Action<MvxGeoLocation> _success;
+        private Action<MvxLocationError> _error;
+
+        public bool Started { get; private set; }
+        public MvxGeoLocation CurrentLocation { get; private set; }
+        public MvxGeoLocation LastSeenLocation { get; private set; }
+
+        public void Start(MvxLocationOptions options, Action<MvxGeoLocation> success, Action<MvxLocationError> error)
+        {
+            if (Started)
+                throw new InvalidOperationException("The location watcher is already started");
+            var manager = AndroidHost.LocationManager;
+            var provider = options?.Accuracy == MvxLocationAccuracy.Coarse ? LocationManager.NetworkProvider : LocationManager.GpsProvider;
+            if (!manager.IsProviderEnabled(provider))
+            {
+                error?.Invoke(new MvxLocationError(MvxLocationErrorCode.ServiceUnavailable));
+                return;
+            }
+            _success = success;
+            _error = error;
+            Started = true;
+            manager.RequestLocationUpdates(provider, (long)(options?.TimeBetweenUpdates.TotalMilliseconds ?? 0), options?.MovementThresholdInM ?? 0, this);
+        }
+
+        public void Stop()
+        {
+            AndroidHost.LocationManager.RemoveUpdates(this);
+            Started = false;
+            CurrentLocation = null;
+        }
+
+        public void OnLocationChanged(global::Android.Locations.Location location)
+        {
+            var geoLocation = new MvxGeoLocation
+            {
+                Coordinates = new MvxCoordinates
+                {
+                    Latitude = location.Latitude,
+                    Longitude = location.Longitude,
+                    Accuracy = location.Accuracy,
+                    Heading = location.Bearing,
+                    Speed = location.Speed
+                },
+                Timestamp = DateTimeOffset.FromUnixTimeMilliseconds(location.Time)
+            };
+            CurrentLocation = LastSeenLocation = geoLocation;
+            _success?.Invoke(geoLocation);
+        }
+
+        public void OnProviderDisabled(string provider) => _error?.Invoke(new MvxLocationError(MvxLocationErrorCode.ServiceUnavailable));
+        public void OnProviderEnabled(string provider) { }
+        public void OnStatusChanged(string provider, Availability status, Bundle extras) { }
+    }
+
+    /// <summary>The Location plugin's Android part: registers the location watcher.</summary>
+    [MvxPlugin]
+    public class Plugin : IMvxPlugin
+    {
+        public void Load() => Mvx.IoCProvider.LazyConstructAndRegisterSingleton<IMvxLocationWatcher, MvxAndroidLocationWatcher>();
+    }
+}

@@ -58,7 +58,7 @@ namespace Ixrono.Argus.App.Plugins.Droid
                     }
 
                     var appInfoPlugin = Mvx.IoCProvider.Resolve<IAppInfoPlugin>();
-                    bool permission = appInfoPlugin.HasPermission(Core.Services.Interfaces.Permission.LocationBackground);
+                    bool permission = appInfoPlugin.HasPermission(Permission.LocationBackground);
 
                     return permission
                            && (LocationManager.IsProviderEnabled(LocationManager.GpsProvider) ||

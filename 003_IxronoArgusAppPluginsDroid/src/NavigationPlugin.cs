@@ -54,7 +54,7 @@ namespace Ixrono.Argus.App.Plugins.Droid
             }
         }
 
-        private static Activity GetCurrentActivity()
+        private static Android.App.Activity GetCurrentActivity()
         {
             return Mvx.IoCProvider.Resolve<IMvxAndroidCurrentTopActivity>().Activity;
         }
@@ -98,7 +98,7 @@ namespace Ixrono.Argus.App.Plugins.Droid
             var normalizedCoordinates = GetNormalizedWaypoints(coordinates, address);
 
             var destinationCoordinate = normalizedCoordinates.Last();
-            var waypointCoordinates = normalizedCoordinates.SkipLast(1);
+            var waypointCoordinates = normalizedCoordinates.Take(normalizedCoordinates.Count - 1);
 
             string destination = GetLocationText(destinationCoordinate.Longitude,
                 destinationCoordinate.Latitude);

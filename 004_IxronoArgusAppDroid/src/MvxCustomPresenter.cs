@@ -1,8 +1,12 @@
 using System.Collections.Generic;
 using System.Reflection;
 using System.Threading.Tasks;
+using Android.App;
+using Android.Content;
 using Android.Views;
+using MvvmCross;
 using MvvmCross.Platforms.Android.Presenters;
+using MvvmCross.Platforms.Android.Views;
 using MvvmCross.ViewModels;
 using MvvmCross.Views;
 using Ixrono.Argus.App.Core.Interfaces;
@@ -22,6 +26,21 @@ namespace Ixrono.Argus.App.Droid
         /// Delegates to Setup, which tracks the open activities.
         /// </summary>
         public int ViewModelStackCount => Setup.ViewModelStackCount();
+
+        /// <summary>
+        /// A request whose presentation bundle holds "Clear" (ClearStackAndShowViewModel) starts its
+        /// activity with ClearTask, so the back stack is cleared before the view model is shown.
+        /// </summary>
+        public override Task<bool> Show(MvxViewModelRequest request)
+        {
+            if (request.PresentationValues == null || !request.PresentationValues.ContainsKey("Clear"))
+                return base.Show(request);
+
+            var intent = Mvx.IoCProvider.Resolve<IMvxAndroidViewModelRequestTranslator>().GetIntentFor(request);
+            intent.AddFlags(ActivityFlags.ClearTask | ActivityFlags.NewTask);
+            Application.Context.StartActivity(intent);
+            return Task.FromResult(true);
+        }
 
         /// <summary>
         /// Finishes the activity showing the given view model; returns false when nothing matching

@@ -609,12 +609,10 @@ namespace Android.OS
 
     public static class SystemClock
     {
-        private static readonly Stopwatch Clock = Stopwatch.StartNew();
+        /// <summary>Milliseconds since boot (here: the host machine's monotonic clock, which counts from its boot); monotonic.</summary>
+        public static long ElapsedRealtime() => Stopwatch.GetTimestamp() / (Stopwatch.Frequency / 1000);
 
-        /// <summary>Milliseconds since boot (here: since the host started); monotonic.</summary>
-        public static long ElapsedRealtime() => Clock.ElapsedMilliseconds;
-
-        public static long ElapsedRealtimeNanos() => Clock.ElapsedTicks * (1000000000L / Stopwatch.Frequency);
+        public static long ElapsedRealtimeNanos() => Stopwatch.GetTimestamp() * (1000000000L / Stopwatch.Frequency);
     }
 }
 

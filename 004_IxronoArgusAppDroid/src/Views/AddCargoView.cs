@@ -3,7 +3,6 @@ using Android.Content.PM;
 using Android.OS;
 using Android.Views;
 using Ixrono.Argus.App.Core.ViewModels;
-using Ixrono.Argus.App.Droid.Bases;
 
 namespace Ixrono.Argus.App.Droid.Views
 {

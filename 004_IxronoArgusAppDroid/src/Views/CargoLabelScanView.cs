@@ -11,7 +11,6 @@ using MvvmCross.Binding.Extensions;
 using MvvmCross.Droid.Support.V7.RecyclerView;
 using MvvmCross.Platforms.Android;
 using MvvmCross.Platforms.Android.Binding;
-using Ixrono.Argus.App.Core.CodeGeneration;
 using Ixrono.Argus.App.Core.Extensions;
 using Ixrono.Argus.App.Core.NavigationEntities.Parameters;
 using Ixrono.Argus.App.Core.ViewModels;

@@ -27,8 +27,13 @@ namespace Ixrono.Argus.App.Droid.Views
 	/// background.
 	/// </summary>
 	public abstract class CompatViewBase<TViewModel> : MvxAppCompatActivity<TViewModel>, ISlidingMenuActivity, View.IOnClickListener
-		where TViewModel : class, IViewModel
+		where TViewModel : class, IViewModel, MvvmCross.ViewModels.IMvxViewModel
 	{
+		/// <summary>
+		/// The configuration changes a screen handles itself instead of being recreated.
+		/// </summary>
+		protected const ConfigChanges DefaultConfigSettings = ConfigChanges.Orientation | ConfigChanges.ScreenSize;
+
 		private readonly Language _language;
 
 		/// <summary>

@@ -11,7 +11,6 @@ using MvvmCross;
 using MvvmCross.Binding.BindingContext;
 using Ixrono.Argus.App.Core.Extensions;
 using Ixrono.Argus.App.Core.ViewModels;
-using Ixrono.Argus.App.Droid.Bases;
 using Ixrono.Argus.App.Plugins;
 using Ixrono.Argus.Models;
 

@@ -1,0 +1,154 @@
+using System;
+using System.Globalization;
+using System.Threading.Tasks;
+using Acr.UserDialogs;
+using Android;
+using Android.Views;
+using Android.Widget;
+using Ixrono.Argus.App.Core.Extensions;
+using Ixrono.Argus.App.Core.ViewModels;
+using Ixrono.Argus.App.Droid;
+using Ixrono.Argus.App.Droid.Controls;
+using Ixrono.Argus.App.Droid.Views;
+using Ixrono.Argus.App.Plugins;
+using MvvmCross;
+using MvvmCross.Binding.Bindings.Target.Construction;
+using MvvmCross.Commands;
+using MvvmCross.Converters;
+using MvvmCross.Navigation;
+using Xunit;
+
+namespace Ixrono.Argus.Tests
+{
+    /// <summary>
+    /// Rules of the Android parts (003, 004) that the jobs rest on, run through their own classes on the
+    /// stand-in host after a start as in DroidStartTests.
+    /// </summary>
+    [Collection("Mvx")]
+    public class DroidRulesTests
+    {
+        [Fact]
+        public async Task LicenceAcceptanceWaitsForTheLocationAnswerAndADenialKeepsTheLicence()
+        {
+            var presenter = DroidApp.Start(DroidApp.NewFolder());
+            await presenter.Shown<EulaViewModel>();
+            var dialogs = (RecordingUserDialogs)UserDialogs.Instance;
+            var appInfo = Mvx.IoCProvider.Resolve<IAppInfoPlugin>();
+
+            // What EulaView's accept button does; the answer reaches EulaView.OnRequestPermissionsResult.
+            appInfo.RequestPermission(Permission.Location);
+            var request = Assert.Single(AndroidHost.PermissionRequests);
+            Assert.Equal(new[] { Manifest.Permission.AccessFineLocation }, request.Permissions);
+            Assert.Equal(11, request.RequestCode);
+            AndroidHost.AnswerPermissionRequest(false);
+
+            Assert.Equal("AccessDeniedLocation".Translate(), Assert.Single(dialogs.Alerts).Message);
+            Assert.IsType<EulaView>(presenter.CurrentActivity);
+            Assert.False(appInfo.HasPermission(Permission.Location));
+
+            appInfo.RequestPermission(Permission.Location);
+            AndroidHost.AnswerPermissionRequest(true);
+            await presenter.Shown<LoginViewModel>();
+            Assert.True(Permission.Location.IsGranted);
+            Assert.True(appInfo.HasPermission(Permission.Location));
+        }
+
+        [Fact]
+        public async Task CameraIsGrantedOnlyWithVibrateTooAndAnUnknownCodeGivesNothing()
+        {
+            var presenter = DroidApp.Start(DroidApp.NewFolder());
+            await presenter.Shown<EulaViewModel>();
+            var appInfo = Mvx.IoCProvider.Resolve<IAppInfoPlugin>();
+
+            Assert.False(appInfo.PermissionsReceived(new[] { Manifest.Permission.Camera }, 14).IsGranted);
+            var camera = appInfo.PermissionsReceived(new[] { Manifest.Permission.Vibrate, Manifest.Permission.Camera }, 14);
+            Assert.Same(Permission.Camera, camera);
+            Assert.True(camera.IsGranted);
+            Assert.Null(appInfo.PermissionsReceived(new[] { Manifest.Permission.Camera }, 99));
+        }
+
+        [Fact]
+        public async Task DeviceIdIsTheAndroidIdInUpperCasePairsAndGpsNeedsBackgroundLocationAndAProvider()
+        {
+            var presenter = DroidApp.Start(DroidApp.NewFolder());
+            await presenter.Shown<EulaViewModel>();
+            AndroidHost.AndroidId = "a1b2c3d4e5f60718";
+            var deviceInfo = Mvx.IoCProvider.Resolve<IDeviceInfoPlugin>();
+
+            Assert.Equal("A1:B2:C3:D4:E5:F6:07:18", deviceInfo.DeviceId);
+            AndroidHost.AndroidId = "ffffffffffffffff";
+            Assert.Equal("A1:B2:C3:D4:E5:F6:07:18", deviceInfo.DeviceId);
+
+            Assert.False(deviceInfo.GpsEnabled);
+            AndroidHost.GrantedPermissions.Add(Manifest.Permission.AccessBackgroundLocation);
+            AndroidHost.EnabledProviders.Remove(Android.Locations.LocationManager.GpsProvider);
+            Assert.True(deviceInfo.GpsEnabled);
+            AndroidHost.EnabledProviders.Clear();
+            Assert.False(deviceInfo.GpsEnabled);
+        }
+
+        [Fact]
+        public async Task ANotificationOpenedOnNoScreenShowsMainOnAClearedStack()
+        {
+            var presenter = DroidApp.Start(DroidApp.NewFolder());
+            await presenter.Shown<EulaViewModel>();
+            await Mvx.IoCProvider.Resolve<IMvxNavigationService>().Navigate<NotificationViewModel>();
+            var notification = await presenter.Shown<NotificationViewModel>();
+            Assert.Equal(2, presenter.ViewStack.Count);
+
+            notification.OnResume();
+
+            await presenter.Shown<MainViewModel>();
+            Assert.IsType<MainView>(Assert.Single(presenter.ViewStack));
+        }
+
+        [Fact]
+        public async Task ClickExRunsTheBoundCommandOncePerDoubleTap()
+        {
+            var presenter = DroidApp.Start(DroidApp.NewFolder());
+            await presenter.Shown<EulaViewModel>();
+            var registry = Mvx.IoCProvider.Resolve<IMvxTargetBindingFactoryRegistry>();
+            var context = AndroidHost.Application;
+
+            foreach (var control in new View[] { new ButtonEx(context, null), new ImageButtonEx(context, null), new LinearLayoutEx(context, null) })
+            {
+                var runs = 0;
+                registry.CreateBinding(control, "ClickEx").SetValue(new MvxCommand(() => runs++));
+                control.PerformClick();
+                control.PerformClick();
+                Assert.True(runs == 1, control + " ran " + runs);
+            }
+
+            var text = new TextView(context) { PaintFlags = Android.Graphics.PaintFlags.UnderlineText };
+            var strikeThrough = registry.CreateBinding(text, "StrikeThroughText");
+            strikeThrough.SetValue(true);
+            Assert.Equal(Android.Graphics.PaintFlags.UnderlineText | Android.Graphics.PaintFlags.StrikeThruText, text.PaintFlags);
+            strikeThrough.SetValue(false);
+            Assert.Equal(Android.Graphics.PaintFlags.UnderlineText, text.PaintFlags);
+        }
+
+        [Fact]
+        public async Task ValueConvertersAreRegisteredUnderTheirLayoutNamesWithTheirRules()
+        {
+            var presenter = DroidApp.Start(DroidApp.NewFolder());
+            await presenter.Shown<EulaViewModel>();
+            var registry = Mvx.IoCProvider.Resolve<IMvxValueConverterRegistry>();
+            object Convert(string name, object value, object parameter = null)
+                => registry.Find(name).Convert(value, typeof(object), parameter, CultureInfo.InvariantCulture);
+
+            Assert.Equal(ViewStates.Gone, Convert("BooleanVisibility", true));
+            Assert.Equal(ViewStates.Visible, Convert("BooleanInvertedVisibility", true));
+            Assert.Equal(ViewStates.Visible, Convert("GuidVisibility", Guid.NewGuid()));
+            Assert.Equal(ViewStates.Visible, Convert("GuidInvertedVisibility", Guid.Empty));
+            Assert.Equal(ViewStates.Visible, Convert("StringVisibility", ""));
+            Assert.Equal(ViewStates.Gone, Convert("StringInvertedVisibility", null));
+            Assert.Equal(ViewStates.Visible, Convert("NotNullVisibility", 0));
+            Assert.Equal(ViewStates.Gone, Convert("NullVisibility", ""));
+
+            AndroidHost.Colors[Resource.Color.cardViewGrey] = 0x111111;
+            AndroidHost.Colors[Resource.Color.scanCardViewGreen] = 0x00ff00;
+            Assert.Equal(0x111111, ((Android.Graphics.Color)Convert("HeaderColor", false)).ToArgb());
+            Assert.Equal(0x00ff00, ((Android.Graphics.Color)Convert("HeaderColor", true, true)).ToArgb());
+        }
+    }
+}

@@ -152,6 +152,7 @@ namespace Android.App
         internal void PerformCreate(Bundle savedInstanceState) => OnCreate(savedInstanceState);
         internal void PerformStart() => OnStart();
         internal void PerformResume() => OnResume();
+        internal void PerformDestroy() => OnDestroy();
     }
 
     /// <summary>A notification as NotificationCompat.Builder built it.</summary>

@@ -61,6 +61,7 @@ namespace Android
         public static IList<PermissionRequest> PermissionRequests { get; private set; }
         /// <summary>Every intent handed to StartActivity, in order (views, dialer, browser, maps...).</summary>
         public static IList<Intent> StartedActivities { get; private set; }
+        public static IList<string> ViewErrors { get; private set; }
         public static IDictionary<Type, Service> Services { get; private set; }
         internal static List<(Context Context, BroadcastReceiver Receiver, IntentFilter Filter)> Receivers { get; private set; }
         public static IEnumerable<BroadcastReceiver> RegisteredReceivers => Receivers.Select(r => r.Receiver);
@@ -96,6 +97,7 @@ namespace Android
             LocationManager = new LocationManager();
             PermissionRequests = new List<PermissionRequest>();
             StartedActivities = new List<Intent>();
+            ViewErrors = new List<string>();
             Services = new Dictionary<Type, Service>();
             Receivers = new List<(Context, BroadcastReceiver, IntentFilter)>();
             _launched.Clear();

@@ -169,8 +169,8 @@ namespace MvvmCross.Platforms.Android.Presenters
     /// <summary>
     /// Keeps the stack of activities shown, each with its view model set. Show pushes a new view of the view
     /// model's view type (the view model of an instance request, else one loaded through IMvxViewModelLoader)
-    /// and runs the view model lifecycle (the one below disappears; the new one is created and appears); the
-    /// activities' own Android lifecycle (OnCreate, OnResume...) is not run, as no layout is inflated here.
+    /// and runs the view model lifecycle (the one below disappears; the new one is created and appears), then
+    /// the activity's own lifecycle (OnCreate, OnStart, OnResume) on plain views, as no layout is inflated here.
     /// An activity's Finish pops it: the one below reappears and its view model is destroyed. Starting an
     /// activity intent with ClearTop clears the stack down to that view type (keeping the one found with
     /// SingleTop, else replacing it), or clears it all when none is found, then shows a new view of it with a
@@ -277,6 +277,20 @@ namespace MvvmCross.Platforms.Android.Presenters
             if (previous != null && previous.GetType().GetCustomAttribute<ActivityAttribute>()?.NoHistory == true)
                 previous.Finish();
             AndroidHost.OnActivityShown(activity);
+            RunView(activity, a => { a.PerformCreate(null); a.PerformStart(); a.PerformResume(); });
+        }
+
+        /// <summary>Runs the view's own Android lifecycle; what fails for want of a real layout is kept in <see cref="AndroidHost.ViewErrors"/>.</summary>
+        private static void RunView(Activity activity, Action<Activity> step)
+        {
+            try
+            {
+                step(activity);
+            }
+            catch (Exception e)
+            {
+                AndroidHost.ViewErrors.Add(activity.GetType().Name + ": " + e.Message);
+            }
         }
 
         private void OnActivityFinished(Activity activity) => Remove(activity, reveal: true);
@@ -302,6 +316,9 @@ namespace MvvmCross.Platforms.Android.Presenters
             if (wasTop)
                 viewModel?.ViewDisappeared();
             belowViewModel?.ViewAppeared();
+            if (belowViewModel != null)
+                RunView(below, a => a.PerformResume());
+            RunView(activity, a => a.PerformDestroy());
             viewModel?.ViewDestroy(true);
         }
     }

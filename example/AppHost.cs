@@ -1,0 +1,297 @@
+// The host's part of the start (Android can't be had here): starts the stand-in server unless one is
+// named, points the stand-in device's storage and resources at folders, launches the project's
+// SplashScreen (whose setup is the project's Setup) and reads and drives the screen it shows.
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.ComponentModel;
+using System.IO;
+using System.Linq;
+using System.Net.Http;
+using System.Reflection;
+using System.Text;
+using System.Threading.Tasks;
+using System.Windows.Input;
+using Acr.UserDialogs;
+using Android;
+using Ixrono.Argus.App.Core.Services.Interfaces;
+using Ixrono.Argus.App.Droid;
+using Ixrono.Argus.Stubs.Server;
+using Microsoft.AspNetCore.Builder;
+using MvvmCross;
+using MvvmCross.Commands;
+using MvvmCross.Platforms.Android.Core;
+using MvvmCross.Platforms.Android.Presenters;
+using MvvmCross.Plugin.File;
+using MvvmCross.Plugin.ResourceLoader;
+using MvvmCross.Views;
+
+namespace Ixrono.Argus.Example
+{
+    public sealed class AppHost : IAsyncDisposable
+    {
+        private WebApplication _server;
+        private int _dialogsSeen;
+        private readonly HashSet<int> _notificationsSeen = new HashSet<int>();
+
+        /// <summary>The server's base address, e.g. http://127.0.0.1:5099.</summary>
+        public string ServerUrl { get; private set; }
+
+        /// <summary>The environment to sign in with: the server's address and its "test" environment.</summary>
+        public string Environment => ServerUrl + "/test";
+
+        public static async Task<AppHost> StartAsync(string serverUrl = null, string dataDir = null)
+        {
+            var host = new AppHost();
+            if (serverUrl == null)
+            {
+                host._server = await StubServer.StartAsync();
+                serverUrl = host._server.Urls.First();
+            }
+            host.ServerUrl = serverUrl.TrimEnd('/');
+            AndroidHost.Reset();
+            MvxAndroidSetupSingleton.Reset();
+            UserDialogs.Instance = new RecordingUserDialogs();
+            MvxFileStore.DefaultRootFolder = dataDir ?? Path.Combine(Path.GetTempPath(), "argus-" + Guid.NewGuid().ToString("N"));
+            MvxResourceLoader.Root = Path.Combine(AppContext.BaseDirectory, "Assets");
+            AndroidHost.Launch<SplashScreen>();
+            await host.SettleAsync();
+            return host;
+        }
+
+        public MvxAndroidViewPresenter Presenter => (MvxAndroidViewPresenter)Mvx.IoCProvider.Resolve<IMvxAndroidViewPresenter>();
+
+        public object ViewModel => (Presenter.CurrentActivity as IMvxView)?.ViewModel;
+
+        public RecordingUserDialogs Dialogs => (RecordingUserDialogs)UserDialogs.Instance;
+
+        /// <summary>Follows a path such as "MyTours.Tours[0].AcceptCommand" from the current view model.</summary>
+        public object Get(string path) => Resolve(path, out _, out _);
+
+        public async Task Set(string path, string value)
+        {
+            var target = Resolve(path, out var owner, out var property);
+            if (property == null || !property.CanWrite)
+                throw new InvalidOperationException(path + " can't be set");
+            property.SetValue(owner, Convert(value, property.PropertyType));
+            await SettleAsync();
+        }
+
+        /// <summary>Runs the command at the path; its argument is a path on the view model or a plain value.</summary>
+        public async Task Run(string path, string argument = null)
+        {
+            if (!(Get(path) is ICommand command))
+                throw new InvalidOperationException(path + " is not a command");
+            object parameter = null;
+            if (argument != null)
+            {
+                var type = command.GetType().GetInterfaces().FirstOrDefault(i => i.IsGenericType && i.GetGenericTypeDefinition() == typeof(IMvxCommand<>))?.GetGenericArguments()[0];
+                try { parameter = Get(argument); }
+                catch (Exception) { parameter = Convert(argument, type ?? typeof(string)); }
+            }
+            if (!command.CanExecute(parameter))
+                throw new InvalidOperationException(path + " can't run now");
+            var running = command switch
+            {
+                IMvxAsyncCommand async => async.ExecuteAsync(parameter),
+                _ => Task.Run(() => command.Execute(parameter))
+            };
+            await Task.WhenAny(running, Task.Delay(TimeSpan.FromSeconds(2)));
+            await SettleAsync();
+        }
+
+        /// <summary>Sets how the next confirmations are answered, and answers a pending permission request.</summary>
+        public async Task Answer(bool yes)
+        {
+            Dialogs.ConfirmAnswer = yes;
+            if (AndroidHost.PermissionRequests.Any())
+                AndroidHost.AnswerPermissionRequest(yes);
+            await SettleAsync();
+        }
+
+        public async Task Gps(double latitude, double longitude)
+        {
+            AndroidHost.FeedLocation(latitude, longitude);
+            await SettleAsync();
+        }
+
+        public async Task Back()
+        {
+            AndroidHost.Back();
+            await SettleAsync();
+        }
+
+        /// <summary>Has the server push a control-tower pop-up to the signed-in user.</summary>
+        public async Task Hub(string text)
+        {
+            var user = Mvx.IoCProvider.Resolve<IAuthenticationService>().User?.Username;
+            using var http = new HttpClient();
+            await http.PostAsync($"{Environment}/_push?user={Uri.EscapeDataString(user ?? "")}", new StringContent(text, Encoding.UTF8, "text/plain"));
+            await SettleAsync();
+        }
+
+        /// <summary>The server's state, as JSON.</summary>
+        public async Task<string> ServerState()
+        {
+            using var http = new HttpClient();
+            return await http.GetStringAsync(Environment + "/_state");
+        }
+
+        /// <summary>Waits until the screen stops changing (the app's work runs on its own tasks).</summary>
+        public async Task SettleAsync(double maxSeconds = 20)
+        {
+            var end = DateTime.UtcNow.AddSeconds(maxSeconds);
+            string last = null;
+            var stable = 0;
+            while (DateTime.UtcNow < end && stable < 3)
+            {
+                await Task.Delay(150);
+                var now = Render(false);
+                var busy = Dialogs.Progresses.Any(p => p.IsShowing);
+                stable = now == last && !busy ? stable + 1 : 0;
+                last = now;
+            }
+        }
+
+        /// <summary>The screen as text: view, view model, its properties and commands, and what was shown since the last call.</summary>
+        public string Screen() => Render(true);
+
+        private string Render(bool markSeen)
+        {
+            var text = new StringBuilder();
+            var activity = Presenter.CurrentActivity;
+            var viewModel = ViewModel;
+            text.AppendLine($"== {activity?.GetType().Name ?? "(no view)"} : {viewModel?.GetType().Name ?? "(no view model)"}");
+            if (viewModel != null)
+                RenderViewModel(text, viewModel, "  ");
+            var shown = Dialogs.Shown;
+            for (var i = markSeen ? _dialogsSeen : shown.Count; i < shown.Count; i++)
+                text.AppendLine("  dialog: " + Describe(shown[i], false));
+            foreach (var error in AndroidHost.ViewErrors)
+                text.AppendLine("  view error: " + error);
+            foreach (var request in AndroidHost.PermissionRequests)
+                text.AppendLine("  permission request: " + string.Join(", ", request.Permissions));
+            foreach (var notification in AndroidHost.NotificationManager.Notifications.Where(n => !_notificationsSeen.Contains(n.Key)))
+            {
+                text.AppendLine($"  notification {notification.Key}: {notification.Value.ContentTitle} | {notification.Value.ContentText}");
+                if (markSeen) _notificationsSeen.Add(notification.Key);
+            }
+            if (markSeen) _dialogsSeen = shown.Count;
+            return text.ToString();
+        }
+
+        /// <summary>Readable properties (lists with their rows, child view models nested) and then the commands.</summary>
+        private static void RenderViewModel(StringBuilder text, object viewModel, string indent)
+        {
+            var commands = new List<string>();
+            foreach (var property in indent.Length > 2 ? Own(viewModel.GetType()) : Readable(viewModel.GetType()))
+            {
+                if (typeof(ICommand).IsAssignableFrom(property.PropertyType))
+                {
+                    commands.Add(property.Name);
+                    continue;
+                }
+                var value = Read(property, viewModel);
+                if (value is IEnumerable list && !(value is string))
+                {
+                    var rows = list.Cast<object>().ToList();
+                    text.AppendLine($"{indent}{property.Name}: {rows.Count} rows");
+                    for (var i = 0; i < rows.Count; i++)
+                        text.AppendLine($"{indent}  [{i}] {Describe(rows[i], true)}");
+                }
+                else if (IsPlain(property.PropertyType) || value == null)
+                    text.AppendLine($"{indent}{property.Name} = {Describe(value, false)}");
+                else if (value.GetType().Name.EndsWith("ViewModel") && indent.Length < 6)
+                {
+                    text.AppendLine($"{indent}{property.Name}: {value.GetType().Name}");
+                    RenderViewModel(text, value, indent + "  ");
+                }
+            }
+            text.AppendLine(indent + "commands: " + string.Join(", ", commands));
+        }
+
+        /// <summary>What a row or child view model adds to the screens' shared base.</summary>
+        private static IEnumerable<PropertyInfo> Own(Type type) =>
+            Readable(type).Where(p => !p.DeclaringType.Name.StartsWith("ViewModelBase") && !p.DeclaringType.Namespace.StartsWith("MvvmCross"));
+
+        private static IEnumerable<PropertyInfo> Readable(Type type) =>
+            type.GetProperties(BindingFlags.Public | BindingFlags.Instance)
+                .Where(p => p.CanRead && p.GetIndexParameters().Length == 0 && p.GetMethod.IsPublic)
+                .OrderBy(p => p.Name);
+
+        private static object Read(PropertyInfo property, object owner)
+        {
+            try { return property.GetValue(owner); }
+            catch (Exception e) { return "<" + (e.InnerException ?? e).GetType().Name + ">"; }
+        }
+
+        private static bool IsPlain(Type type)
+        {
+            type = Nullable.GetUnderlyingType(type) ?? type;
+            return type.IsPrimitive || type.IsEnum || type == typeof(string) || type == typeof(decimal) || type == typeof(Guid) || type == typeof(DateTime) || type == typeof(TimeSpan);
+        }
+
+        private static string Describe(object value, bool row)
+        {
+            if (value == null) return "null";
+            if (value is string s) return "\"" + s + "\"";
+            if (IsPlain(value.GetType())) return value.ToString();
+            var parts = Own(value.GetType())
+                .Where(p => IsPlain(p.PropertyType) && !(value is INotifyPropertyChanged && p.Name == "ShouldAlwaysRaiseInpcOnUserInterfaceThread"))
+                .Select(p => (p.Name, Value: Read(p, value)))
+                .Where(p => !row || !(p.Value == null || p.Value is false || "".Equals(p.Value) || p.Value is 0))
+                .Select(p => p.Name + "=" + Describe(p.Value, false));
+            var commands = row ? Own(value.GetType()).Where(p => typeof(ICommand).IsAssignableFrom(p.PropertyType) && Read(p, value) != null).Select(p => p.Name).ToList() : new List<string>();
+            return value.GetType().Name + " {" + string.Join(", ", parts) + "}" + (commands.Any() ? " commands: " + string.Join(", ", commands) : "");
+        }
+
+        private object Resolve(string path, out object owner, out PropertyInfo property)
+        {
+            object current = ViewModel;
+            owner = null;
+            property = null;
+            foreach (var segment in path.Split('.'))
+            {
+                var name = segment;
+                var indexes = new List<int>();
+                var bracket = segment.IndexOf('[');
+                if (bracket >= 0)
+                {
+                    name = segment.Substring(0, bracket);
+                    indexes.AddRange(segment.Substring(bracket).Split(new[] { '[', ']' }, StringSplitOptions.RemoveEmptyEntries).Select(int.Parse));
+                }
+                if (current == null)
+                    throw new InvalidOperationException($"{path}: nothing before {segment}");
+                owner = current;
+                property = current.GetType().GetProperty(name, BindingFlags.Public | BindingFlags.Instance)
+                           ?? throw new InvalidOperationException($"{path}: {current.GetType().Name} has no {name}");
+                current = property.GetValue(current);
+                foreach (var index in indexes)
+                {
+                    current = ((IEnumerable)current).Cast<object>().ElementAt(index);
+                    property = null;
+                }
+            }
+            return current;
+        }
+
+        private static object Convert(string value, Type type)
+        {
+            var plain = Nullable.GetUnderlyingType(type) ?? type;
+            if (value == "null") return null;
+            if (plain == typeof(string) || plain == typeof(object)) return value;
+            if (plain.IsEnum) return Enum.Parse(plain, value, true);
+            if (plain == typeof(Guid)) return Guid.Parse(value);
+            return System.Convert.ChangeType(value, plain, System.Globalization.CultureInfo.InvariantCulture);
+        }
+
+        public async ValueTask DisposeAsync()
+        {
+            if (_server != null)
+            {
+                await _server.StopAsync();
+                await _server.DisposeAsync();
+            }
+        }
+    }
+}

@@ -1,0 +1,39 @@
+using System;
+using System.Threading.Tasks;
+using Ixrono.Argus.App.Core.ViewModels;
+using Ixrono.Argus.Example;
+using Xunit;
+
+namespace Ixrono.Argus.Tests
+{
+    /// <summary>The app started as the example starts it, driven as a user would.</summary>
+    internal static class AppSession
+    {
+        /// <summary>Accepts the licence, signs in with the seed's driver and picks a vehicle: the main screen shows.</summary>
+        public static async Task<AppHost> SignedInAsync(string username = "driver1", string password = "pass1", int vehicle = 0)
+        {
+            var host = await AppHost.StartAsync();
+            await host.Run("AcceptCommand");
+            await host.Answer(true);
+            await host.Set("Environment", host.Environment);
+            await host.Set("Username", username);
+            await host.Set("Password", password);
+            await host.Run("LoginCommand");
+            await host.Answer(true);
+            await host.Answer(true);
+            await host.Run($"Source[{vehicle}].SelectVehicleCommand");
+            await host.Answer(true);
+            Assert.IsType<MainViewModel>(host.ViewModel);
+            return host;
+        }
+
+        /// <summary>Waits until the top view model is a T.</summary>
+        public static async Task<T> Shown<T>(this AppHost host, double seconds = 10) where T : class
+        {
+            var end = DateTime.UtcNow.AddSeconds(seconds);
+            while (!(host.ViewModel is T) && DateTime.UtcNow < end)
+                await Task.Delay(50);
+            return host.ViewModel as T ?? throw new TimeoutException($"{typeof(T).Name} not shown; on top: {host.ViewModel}");
+        }
+    }
+}

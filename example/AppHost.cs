@@ -287,6 +287,7 @@ namespace Ixrono.Argus.Example
 
         public async ValueTask DisposeAsync()
         {
+            AndroidHost.Reset();
             if (_server != null)
             {
                 await _server.StopAsync();

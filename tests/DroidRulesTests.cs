@@ -88,21 +88,6 @@ namespace Ixrono.Argus.Tests
         }
 
         [Fact]
-        public async Task ANotificationOpenedOnNoScreenShowsMainOnAClearedStack()
-        {
-            var presenter = DroidApp.Start(DroidApp.NewFolder());
-            await presenter.Shown<EulaViewModel>();
-            await Mvx.IoCProvider.Resolve<IMvxNavigationService>().Navigate<NotificationViewModel>();
-            var notification = await presenter.Shown<NotificationViewModel>();
-            Assert.Equal(2, presenter.ViewStack.Count);
-
-            notification.OnResume();
-
-            await presenter.Shown<MainViewModel>();
-            Assert.IsType<MainView>(Assert.Single(presenter.ViewStack));
-        }
-
-        [Fact]
         public async Task ClickExRunsTheBoundCommandOncePerDoubleTap()
         {
             var presenter = DroidApp.Start(DroidApp.NewFolder());

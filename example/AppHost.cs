@@ -287,6 +287,9 @@ namespace Ixrono.Argus.Example
 
         public async ValueTask DisposeAsync()
         {
+            // As the process ends, its screens go (bottom first, so none reappears): their OnDestroy runs.
+            foreach (var screen in Presenter.ViewStack)
+                screen.Finish();
             AndroidHost.Reset();
             if (_server != null)
             {

@@ -10,9 +10,9 @@ namespace Ixrono.Argus.Tests
     internal static class AppSession
     {
         /// <summary>Accepts the licence, signs in with the seed's driver and picks a vehicle: the main screen shows.</summary>
-        public static async Task<AppHost> SignedInAsync(string username = "driver1", string password = "pass1", int vehicle = 0)
+        public static async Task<AppHost> SignedInAsync(string username = "driver1", string password = "pass1", int vehicle = 0, string serverUrl = null)
         {
-            var host = await AppHost.StartAsync();
+            var host = await AppHost.StartAsync(serverUrl);
             await host.Run("AcceptCommand");
             await host.Answer(true);
             await host.Set("Environment", host.Environment);

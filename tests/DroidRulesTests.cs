@@ -16,13 +16,14 @@ using MvvmCross.Binding.Bindings.Target.Construction;
 using MvvmCross.Commands;
 using MvvmCross.Converters;
 using MvvmCross.Navigation;
+using Ixrono.Argus.Example;
 using Xunit;
 
 namespace Ixrono.Argus.Tests
 {
     /// <summary>
     /// Rules of the Android parts (003, 004) that the jobs rest on, run through their own classes on the
-    /// stand-in host after a start as in DroidStartTests.
+    /// stand-in host after a start as the example does it.
     /// </summary>
     [Collection("Mvx")]
     public class DroidRulesTests
@@ -30,8 +31,9 @@ namespace Ixrono.Argus.Tests
         [Fact]
         public async Task LicenceAcceptanceWaitsForTheLocationAnswerAndADenialKeepsTheLicence()
         {
-            var presenter = DroidApp.Start(DroidApp.NewFolder());
-            await presenter.Shown<EulaViewModel>();
+            await using var host = await AppHost.StartAsync();
+            var presenter = host.Presenter;
+            await host.Shown<EulaViewModel>();
             var dialogs = (RecordingUserDialogs)UserDialogs.Instance;
             var appInfo = Mvx.IoCProvider.Resolve<IAppInfoPlugin>();
 
@@ -48,7 +50,7 @@ namespace Ixrono.Argus.Tests
 
             appInfo.RequestPermission(Permission.Location);
             AndroidHost.AnswerPermissionRequest(true);
-            await presenter.Shown<LoginViewModel>();
+            await host.Shown<LoginViewModel>();
             Assert.True(Permission.Location.IsGranted);
             Assert.True(appInfo.HasPermission(Permission.Location));
         }
@@ -56,8 +58,9 @@ namespace Ixrono.Argus.Tests
         [Fact]
         public async Task CameraIsGrantedOnlyWithVibrateTooAndAnUnknownCodeGivesNothing()
         {
-            var presenter = DroidApp.Start(DroidApp.NewFolder());
-            await presenter.Shown<EulaViewModel>();
+            await using var host = await AppHost.StartAsync();
+            var presenter = host.Presenter;
+            await host.Shown<EulaViewModel>();
             var appInfo = Mvx.IoCProvider.Resolve<IAppInfoPlugin>();
 
             Assert.False(appInfo.PermissionsReceived(new[] { Manifest.Permission.Camera }, 14).IsGranted);
@@ -70,8 +73,9 @@ namespace Ixrono.Argus.Tests
         [Fact]
         public async Task DeviceIdIsTheAndroidIdInUpperCasePairsAndGpsNeedsBackgroundLocationAndAProvider()
         {
-            var presenter = DroidApp.Start(DroidApp.NewFolder());
-            await presenter.Shown<EulaViewModel>();
+            await using var host = await AppHost.StartAsync();
+            var presenter = host.Presenter;
+            await host.Shown<EulaViewModel>();
             AndroidHost.AndroidId = "a1b2c3d4e5f60718";
             var deviceInfo = Mvx.IoCProvider.Resolve<IDeviceInfoPlugin>();
 
@@ -90,8 +94,9 @@ namespace Ixrono.Argus.Tests
         [Fact]
         public async Task ClickExRunsTheBoundCommandOncePerDoubleTap()
         {
-            var presenter = DroidApp.Start(DroidApp.NewFolder());
-            await presenter.Shown<EulaViewModel>();
+            await using var host = await AppHost.StartAsync();
+            var presenter = host.Presenter;
+            await host.Shown<EulaViewModel>();
             var registry = Mvx.IoCProvider.Resolve<IMvxTargetBindingFactoryRegistry>();
             var context = AndroidHost.Application;
 
@@ -115,8 +120,9 @@ namespace Ixrono.Argus.Tests
         [Fact]
         public async Task ValueConvertersAreRegisteredUnderTheirLayoutNamesWithTheirRules()
         {
-            var presenter = DroidApp.Start(DroidApp.NewFolder());
-            await presenter.Shown<EulaViewModel>();
+            await using var host = await AppHost.StartAsync();
+            var presenter = host.Presenter;
+            await host.Shown<EulaViewModel>();
             var registry = Mvx.IoCProvider.Resolve<IMvxValueConverterRegistry>();
             object Convert(string name, object value, object parameter = null)
                 => registry.Find(name).Convert(value, typeof(object), parameter, CultureInfo.InvariantCulture);

@@ -77,6 +77,8 @@ namespace Ixrono.Argus.App.Plugins.Droid
         private void StartLocationTracker()
         {
             _lastLocationReceived = 0;
+            // A restart replaces the timer, so the previous one is disposed first.
+            _locationUpdateTimer?.Dispose();
             // Every 2 seconds the counter grows by 2; once it exceeds twice the update interval
             // the tracker restarts, e.g. 5000 ms restarts after more than 10 s without a reading.
             _locationUpdateTimer = new System.Threading.Timer((e) =>

@@ -76,12 +76,15 @@ namespace Android
         /// <summary>The activity on top: the presenter's top view, else the last activity the host launched.</summary>
         public static Activity TopActivity => TopActivityProvider?.Invoke() ?? _launched.LastOrDefault();
 
-        /// <summary>Back to a fresh device with default state (nothing granted, connected, GPS and network on); running services are destroyed.</summary>
+        /// <summary>Back to a fresh device with default state (nothing granted, connected, GPS and network on); running services are destroyed and open permission requests refused.</summary>
         public static void Reset()
         {
             // As when the process ends: the running services are destroyed first.
             foreach (var service in Services?.Values.ToList() ?? new List<Service>())
                 service.OnDestroy();
+            // Its open permission dialogs go too: they answer as refused, so nothing of the old app waits on a later app's answer.
+            while (PermissionRequests?.Count > 0)
+                AnswerPermissionRequest(false);
             AndroidId = Guid.NewGuid().ToString("N").Substring(0, 16);
             PackageName = "ixrono.argus.app.droid";
             VersionName = "1.0.0";

@@ -221,17 +221,25 @@ public class Store
         return true;
     }
 
-    /// <summary>Realised quantities of the same shipment at the tour's other stops, keyed by cargo id.</summary>
+    /// <summary>
+    /// Realised quantities of the same shipment at the tour's other stops, keyed by the cargo id the
+    /// asking stop holds for the same cargo (the same cargo id, or else the same type of cargo).
+    /// </summary>
     public Dictionary<string, int?> OtherParty(Guid tourId, string shipmentReference, string locationId)
     {
         var tour = FindTour(tourId);
         if (tour == null)
             return null;
+        List<PlanningCargo> Cargos(IEnumerable<Activity> activities) =>
+            activities.SelectMany(a => a.Shipments.Where(s => s.Reference == shipmentReference)).SelectMany(s => s.Cargos).ToList();
+        var own = Cargos(tour.Activities.Where(a => a.LocationId == locationId));
         var result = new Dictionary<string, int?>();
-        foreach (var activity in tour.Activities.Where(a => a.LocationId != locationId))
-            foreach (var cargo in activity.Shipments.Where(s => s.Reference == shipmentReference).SelectMany(s => s.Cargos))
-                if (cargo.CargoId != null)
-                    result[cargo.CargoId] = cargo.Quantity;
+        foreach (var cargo in Cargos(tour.Activities.Where(a => a.LocationId != locationId)))
+        {
+            var key = (own.FirstOrDefault(c => c.CargoId == cargo.CargoId) ?? own.FirstOrDefault(c => c.TypeOfCargo == cargo.TypeOfCargo))?.CargoId ?? cargo.CargoId;
+            if (key != null)
+                result[key] = cargo.Quantity;
+        }
         return result;
     }
 

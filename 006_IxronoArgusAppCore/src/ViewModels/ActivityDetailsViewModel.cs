@@ -946,9 +946,8 @@ namespace Ixrono.Argus.App.Core.ViewModels
                     }
                 }
 
-                // This loop writes every non-empty entry back onto its own key, so it leaves the
-                // dictionary's contents as they were.
-                foreach (var kvp in DynamicFieldValues)
+                // Mandatory field values are copied the same way.
+                foreach (var kvp in MandatoryFields)
                 {
                     if (!string.IsNullOrEmpty(kvp.Value))
                     {

@@ -35,6 +35,7 @@ namespace Ixrono.Argus.App.Core.ViewModels
             // refreshed before the new value is stored.
             set
             {
+                _languageProviderService.CurrentLanguage = value;
                 Title = "ImportantInfo".Translate();
                 RaisePropertyChanged(() => AcceptButtonText);
                 RaisePropertyChanged(() => DisclaimerText);

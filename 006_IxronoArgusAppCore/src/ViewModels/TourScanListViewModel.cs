@@ -35,9 +35,9 @@ namespace Ixrono.Argus.App.Core.ViewModels
 
         public void Delete(TourScanListRowViewModel rowViewModel)
         {
-            // Removes the row from the view only. ScannedOrders, which Complete reads, keeps the
-            // order.
+            // Removes the row and its order, so Complete no longer sends it.
             Source.Remove(rowViewModel);
+            ScannedOrders.RemoveAll(e => e.Id == rowViewModel.Id);
         }
 
         private async Task Back()

@@ -1,0 +1,140 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Threading.Tasks;
+using Android.Webkit;
+using Ixrono.Argus.App.Core.Services;
+using Ixrono.Argus.App.Core.Services.Interfaces;
+using Ixrono.Argus.App.Core.Services.Rest.Interfaces;
+using Ixrono.Argus.App.Core.ViewModels;
+using Ixrono.Argus.App.Droid;
+using Ixrono.Argus.App.Droid.Views;
+using Ixrono.Argus.App.Plugins;
+using Ixrono.Argus.Example;
+using Ixrono.Argus.Models;
+using MvvmCross;
+using Newtonsoft.Json.Linq;
+using Xunit;
+
+namespace Ixrono.Argus.Tests
+{
+    /// <summary>Jobs 1–3 and 18 (licence, sign-in, vehicle, sign-out), the sign-in errors, and sign-in through 006's REST services.</summary>
+    [Collection("Mvx")]
+    public class JobSignInTests
+    {
+        private static IFileStorageService Storage => Mvx.IoCProvider.Resolve<IFileStorageService>();
+
+        [Fact]
+        public async Task AcceptingTheLicenceInDutchStoresTheLanguageShowsTheDutchLicenceAndClearsTheStackToLogin()
+        {
+            await using var host = await AppHost.StartAsync();
+            var eula = Assert.IsType<EulaViewModel>(host.ViewModel);
+            eula.SelectedLanguage = eula.Languages.Single(l => l.Id == "nl");
+            await host.SettleAsync();
+
+            Assert.Equal("nl", Storage.RetrieveObject<Language>()?.Id);
+            // The view follows the view model's language through its binding, which the stand-in doesn't run.
+            var view = Assert.IsType<EulaView>(host.Presenter.CurrentActivity);
+            view.SelectedLanguage = eula.SelectedLanguage;
+            var url = view.FindViewById<WebView>(Resource.Id.EulaViewContent).Url;
+            Assert.Equal("file:///android_asset/Licenses/EULA_nl.html", url);
+            Assert.True(File.Exists(Path.Combine(AppContext.BaseDirectory, "Assets", "Licenses", "EULA_nl.html")));
+
+            await host.Run("AcceptCommand");
+            Assert.True(Storage.RetrieveBoolean(StorageKeys.EulaAccepted));
+            Assert.IsType<LoginView>(Assert.Single(host.Presenter.ViewStack));
+        }
+
+        [Fact]
+        public async Task SigningInAndChoosingAVehicleStoresTheSessionAndShowsTheMainScreen()
+        {
+            await using var host = await AppHost.StartAsync();
+            await host.Run("AcceptCommand");
+            await host.Answer(true);
+            await host.Set("Environment", host.Environment);
+            await host.Set("Username", "driver1");
+            await host.Set("Password", "pass1");
+            await host.Run("LoginCommand");
+            await host.Answer(true);
+            await host.Answer(true);
+
+            // Job 2: GET /hi and GET /simplehello passed; the vehicles come from GET /vehicles.
+            var select = await host.Shown<SelectVehicleViewModel>();
+            Assert.Equal(new[] { "TRUCK1", "TRUCK2" }, select.Source.Select(v => v.Vehicle.Code));
+            var restConfig = Mvx.IoCProvider.Resolve<IRestConfig>();
+            Assert.Equal((host.ServerUrl, "test", "driver1"), (restConfig.Url, restConfig.Environment, restConfig.Credentials.UserName));
+            Assert.Equal(host.Environment, Storage.RetrieveText(StorageKeys.Environment));
+            Assert.Null(Storage.RetrieveObject<ReadOnlyUser>());
+
+            // Job 3: GET /hello completes the sign-in and its answer is stored.
+            await host.Run("Source[1].SelectVehicleCommand");
+            await host.Answer(true);
+            var main = await host.Shown<MainViewModel>();
+            Assert.IsType<MainView>(Assert.Single(host.Presenter.ViewStack));
+            Assert.Equal(("driver1", "TRUCK2"), (main.User.Username, main.Vehicle.Code));
+            Assert.Equal("Jan Jansen", Storage.RetrieveObject<ReadOnlyUser>().FullName);
+            Assert.Equal("TRUCK2", Storage.RetrieveObject<Vehicle>().Code);
+            Assert.NotEmpty(Storage.RetrieveObject<List<ControlTowerApp>>().Single().Settings.DynamicFields);
+            Assert.NotNull(Storage.RetrieveObject<ControlTowerSettingsBase>());
+            Assert.NotNull(Mvx.IoCProvider.Resolve<IApplicationSettings>().AppSettings);
+            Assert.Contains("NL", Storage.RetrieveObject<Translations>().Keys);
+            Assert.NotNull(Storage.RetrieveText(StorageKeys.LastUpdated));
+        }
+
+        [Theory]
+        [InlineData("/test", "", "pass1", "Fill in the username.")]
+        [InlineData("/nowhere", "driver1", "pass1", "The environment is unknown.")]
+        [InlineData("/test", "driver1", "wrong", "The username or password is wrong.")]
+        public async Task ASignInErrorIsShownAsAnAlertAndNothingIsStored(string environment, string username, string password, string message)
+        {
+            await using var host = await AppHost.StartAsync();
+            await host.Run("AcceptCommand");
+            await host.Answer(true);
+            await host.Set("Environment", host.ServerUrl + environment);
+            await host.Set("Username", username);
+            await host.Set("Password", password);
+            await host.Run("LoginCommand");
+            await host.Answer(true);
+            await host.Answer(true);
+
+            Assert.Equal(message, host.Dialogs.Alerts.Last().Message);
+            Assert.IsType<LoginViewModel>(host.ViewModel);
+            Assert.Null(Storage.RetrieveObject<ReadOnlyUser>());
+            Assert.Null(Storage.RetrieveObject<Vehicle>());
+            Assert.Null(Storage.RetrieveText(StorageKeys.LastUpdated));
+        }
+
+        [Fact]
+        public async Task SigningOutStopsTheServicesClearsTheCredentialsAndShowsLogin()
+        {
+            await using var host = await AppSession.SignedInAsync();
+            Assert.Contains("driver1", (JArray)JObject.Parse(await host.ServerState())["hubUsers"]!);
+            Assert.True(Mvx.IoCProvider.Resolve<IGeoLocationPlugin>().Started);
+
+            await host.Run("LogOutCommand");
+            await host.Run("YesCommand");
+
+            var login = await host.Shown<LoginViewModel>();
+            Assert.IsType<LoginView>(Assert.Single(host.Presenter.ViewStack));
+            Assert.Equal("driver1", login.Username);
+            Assert.Null(Mvx.IoCProvider.Resolve<IRestConfig>().Credentials);
+            Assert.Null(Mvx.IoCProvider.Resolve<IUpdateService>().Tours);
+            Assert.False(Mvx.IoCProvider.Resolve<IGeoLocationPlugin>().Started);
+            Assert.Empty((JArray)JObject.Parse(await host.ServerState())["hubUsers"]!);
+        }
+
+        [Fact]
+        public async Task LoginWithAVehicleTheServerDoesNotKnowIsRefusedAndStoresNothing()
+        {
+            await using var host = await AppHost.StartAsync();
+            var authentication = Mvx.IoCProvider.Resolve<IAuthenticationService>();
+            Assert.True(await authentication.CheckEnvironmentExists(host.Environment));
+            Assert.True(await authentication.SimpleLogin(host.Environment, "driver1", "pass1"));
+
+            Assert.Equal(AuthenticationResult.WrongPasswordOrVehicle, await authentication.Login("NO-SUCH-TRUCK"));
+            Assert.Null(Storage.RetrieveObject<Vehicle>());
+            Assert.Null(Storage.RetrieveObject<ReadOnlyUser>());
+        }
+    }
+}

@@ -93,10 +93,10 @@ namespace Ixrono.Argus.Tests
             var stored = Storage.RetrieveObject<App.Core.Models.InternalSettings>();
             Assert.True(stored.AutoAcceptScannedTours && stored.UseTextToSpeech);
 
-            // Android shows no screen for the sub-settings, so its view model is made as navigation makes it.
-            var subSettings = (SubSettingsViewModel)Mvx.IoCProvider.Resolve<IMvxViewModelLoader>().LoadViewModel(new MvxViewModelRequest(typeof(SubSettingsViewModel)), null);
+            await host.Run("OpenSubSettingsCommand");
+            var subSettings = await host.Shown<SubSettingsViewModel>();
             Assert.True(subSettings.IsFollowingVisible);
-            subSettings.IsFollowing = true;
+            await host.Set("IsFollowing", "true");
             await host.Gps(52.09, 5.12);
 
             var follow = Assert.Single(JObject.Parse(await host.ServerState())["followUpdates"]!);

@@ -20,17 +20,9 @@ namespace Xamarin.Essentials
             }
         }
 
-        public static void Vibrate() => Vibrate(TimeSpan.FromMilliseconds(500));
-
-        public static void Vibrate(double duration) => Vibrate(TimeSpan.FromMilliseconds(duration));
-
-        public static void Vibrate(TimeSpan duration)
+        public static void Vibrate(double duration)
         {
-            lock (_vibrations) _vibrations.Add(duration);
-        }
-
-        public static void Cancel()
-        {
+            lock (_vibrations) _vibrations.Add(TimeSpan.FromMilliseconds(duration));
         }
     }
 

@@ -11,6 +11,7 @@ using Ixrono.Argus.App.Droid;
 using Ixrono.Argus.App.Droid.Controls;
 using Ixrono.Argus.App.Droid.Views;
 using Ixrono.Argus.App.Plugins;
+using Ixrono.Argus.App.Plugins.Droid;
 using MvvmCross;
 using MvvmCross.Binding.Bindings.Target.Construction;
 using MvvmCross.Commands;
@@ -77,7 +78,8 @@ namespace Ixrono.Argus.Tests
             var presenter = host.Presenter;
             await host.Shown<EulaViewModel>();
             AndroidHost.AndroidId = "a1b2c3d4e5f60718";
-            var deviceInfo = Mvx.IoCProvider.Resolve<IDeviceInfoPlugin>();
+            // A fresh plugin, as Setup makes one: the app's own may have read and kept the id already.
+            var deviceInfo = new DeviceInfoPlugin();
 
             Assert.Equal("A1:B2:C3:D4:E5:F6:07:18", deviceInfo.DeviceId);
             AndroidHost.AndroidId = "ffffffffffffffff";

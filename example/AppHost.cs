@@ -14,8 +14,10 @@ using System.Threading.Tasks;
 using System.Windows.Input;
 using Acr.UserDialogs;
 using Android;
+using Android.Graphics;
 using Ixrono.Argus.App.Core.Services.Interfaces;
 using Ixrono.Argus.App.Droid;
+using Ixrono.Argus.App.Droid.Controls;
 using Ixrono.Argus.Stubs.Server;
 using Microsoft.AspNetCore.Builder;
 using MvvmCross;
@@ -25,6 +27,12 @@ using MvvmCross.Platforms.Android.Presenters;
 using MvvmCross.Plugin.File;
 using MvvmCross.Plugin.ResourceLoader;
 using MvvmCross.Views;
+using Plugin.BLE;
+using Plugin.BLE.Abstractions;
+using Plugin.BLE.Abstractions.Contracts;
+using Xamarin.Controls;
+using ZXing;
+using ZXing.OneD;
 
 namespace Ixrono.Argus.Example
 {
@@ -32,6 +40,8 @@ namespace Ixrono.Argus.Example
     {
         private WebApplication _server;
         private int _dialogsSeen;
+        private int _activitiesSeen;
+        private int _spokenSeen = Xamarin.Essentials.TextToSpeech.Spoken.Count;
         private readonly HashSet<int> _notificationsSeen = new HashSet<int>();
 
         /// <summary>The server's base address, e.g. http://127.0.0.1:5099.</summary>
@@ -50,6 +60,9 @@ namespace Ixrono.Argus.Example
             }
             host.ServerUrl = serverUrl.TrimEnd('/');
             AndroidHost.Reset();
+            var app = Path.Combine(AppContext.BaseDirectory, "App");
+            AndroidHost.Install(Path.Combine(app, "AndroidManifest.xml"), Path.Combine(app, "values"), typeof(Resource.Color));
+            CrossBluetoothLE.Current = new BluetoothLE();
             MvxAndroidSetupSingleton.Reset();
             UserDialogs.Instance = new RecordingUserDialogs();
             MvxFileStore.DefaultRootFolder = dataDir ?? Path.Combine(Path.GetTempPath(), "argus-" + Guid.NewGuid().ToString("N"));
@@ -73,7 +86,14 @@ namespace Ixrono.Argus.Example
             var target = Resolve(path, out var owner, out var property);
             if (property == null || !property.CanWrite)
                 throw new InvalidOperationException(path + " can't be set");
-            property.SetValue(owner, Convert(value, property.PropertyType));
+            // A value that is a path on the view model sets that object, as a spinner or list selection does.
+            object selected = null;
+            if (!IsPlain(property.PropertyType))
+            {
+                try { selected = Get(value); }
+                catch (Exception) { }
+            }
+            property.SetValue(owner, property.PropertyType.IsInstanceOfType(selected) ? selected : Convert(value, property.PropertyType));
             await SettleAsync();
         }
 
@@ -118,6 +138,76 @@ namespace Ixrono.Argus.Example
         public async Task Back()
         {
             AndroidHost.Back();
+            await SettleAsync();
+        }
+
+        /// <summary>Taps a notification, or its action with that title.</summary>
+        public async Task Tap(int id, string action = null)
+        {
+            if (!AndroidHost.NotificationManager.Notifications.TryGetValue(id, out var notification))
+                throw new InvalidOperationException("no notification " + id);
+            int? index = null;
+            if (action != null)
+            {
+                index = notification.Actions.ToList().FindIndex(a => string.Equals(a.Title, action, StringComparison.OrdinalIgnoreCase));
+                if (index < 0)
+                    throw new InvalidOperationException($"notification {id} has no action {action}");
+            }
+            AndroidHost.TapNotification(id, index);
+            await SettleAsync();
+        }
+
+        /// <summary>The system finishes the app's screens (bottom first, so none reappears); the process and its services keep running.</summary>
+        public async Task Close()
+        {
+            FinishScreens();
+            await SettleAsync();
+        }
+
+        private void FinishScreens()
+        {
+            foreach (var screen in Presenter.ViewStack)
+                screen.Finish();
+        }
+
+        /// <summary>A finger draws a stroke on the signature pad of the screen.</summary>
+        public async Task Draw()
+        {
+            var pad = Presenter.CurrentActivity?.FindViews<SignaturePadView>().FirstOrDefault()
+                      ?? throw new InvalidOperationException("no signature pad on this screen");
+            pad.DrawStroke(new PointF(10, 40), new PointF(60, 15), new PointF(110, 45));
+            await SettleAsync();
+        }
+
+        /// <summary>The camera of the screen sees a barcode of the text: a preview frame (NV21) of it goes to the camera preview.</summary>
+        public async Task Scan(string text)
+        {
+            var camera = Presenter.CurrentActivity?.FindViews<CameraPreviewView>().FirstOrDefault(c => c.IsScanning)
+                         ?? throw new InvalidOperationException("no camera scanning on this screen");
+            const int width = 640, height = 160;
+            var bars = new Code128Writer().encode(text, BarcodeFormat.CODE_128, width, height);
+            var frame = Enumerable.Repeat((byte)128, width * height * 3 / 2).ToArray();
+            for (var y = 0; y < height; y++)
+                for (var x = 0; x < width; x++)
+                    frame[y * width + x] = bars[x, y] ? (byte)0 : (byte)255;
+            if (camera.OnPreviewFrame(frame, width, height) == null)
+                throw new InvalidOperationException("the camera found no barcode");
+            await SettleAsync();
+        }
+
+        /// <summary>Turns the phone's Bluetooth on or off.</summary>
+        public async Task Bluetooth(bool on)
+        {
+            CrossBluetoothLE.Current.State = on ? BluetoothState.On : BluetoothState.Off;
+            await SettleAsync();
+        }
+
+        /// <summary>Puts a beacon in Bluetooth range; its address comes from its name.</summary>
+        public async Task Beacon(string name, int rssi)
+        {
+            using var md5 = System.Security.Cryptography.MD5.Create();
+            var address = System.Convert.ToHexString(md5.ComputeHash(Encoding.UTF8.GetBytes(name)), 0, 6);
+            CrossBluetoothLE.Current.Adapter.AddDeviceInRange(new Device(Guid.Parse("00000000-0000-0000-0000-" + address), name, rssi));
             await SettleAsync();
         }
 
@@ -173,10 +263,22 @@ namespace Ixrono.Argus.Example
                 text.AppendLine("  permission request: " + string.Join(", ", request.Permissions));
             foreach (var notification in AndroidHost.NotificationManager.Notifications.Where(n => !_notificationsSeen.Contains(n.Key)))
             {
-                text.AppendLine($"  notification {notification.Key}: {notification.Value.ContentTitle} | {notification.Value.ContentText}");
+                var actions = notification.Value.Actions.Any() ? " [" + string.Join(", ", notification.Value.Actions.Select(a => a.Title)) + "]" : "";
+                text.AppendLine($"  notification {notification.Key}: {notification.Value.ContentTitle} | {notification.Value.ContentText}{actions}");
                 if (markSeen) _notificationsSeen.Add(notification.Key);
             }
-            if (markSeen) _dialogsSeen = shown.Count;
+            var started = AndroidHost.StartedActivities.ToList();
+            foreach (var intent in started.Skip(_activitiesSeen).Where(i => !typeof(IMvxView).IsAssignableFrom(i.ComponentType)))
+                text.AppendLine($"  started: {intent.Action} {intent.Data}");
+            var spoken = Xamarin.Essentials.TextToSpeech.Spoken;
+            foreach (var utterance in spoken.Skip(_spokenSeen))
+                text.AppendLine("  spoken: " + utterance.Text);
+            if (markSeen)
+            {
+                _dialogsSeen = shown.Count;
+                _activitiesSeen = started.Count;
+                _spokenSeen = spoken.Count;
+            }
             return text.ToString();
         }
 
@@ -287,9 +389,8 @@ namespace Ixrono.Argus.Example
 
         public async ValueTask DisposeAsync()
         {
-            // As the process ends, its screens go (bottom first, so none reappears): their OnDestroy runs.
-            foreach (var screen in Presenter.ViewStack)
-                screen.Finish();
+            // As the process ends, its screens go: their OnDestroy runs.
+            FinishScreens();
             AndroidHost.Reset();
             if (_server != null)
             {

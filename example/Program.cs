@@ -32,6 +32,12 @@ while ((line = Console.ReadLine()) != null)
             case "gps": await host.Gps(Parse(words[1]), Parse(words[2])); break;
             case "photo": Xamarin.Essentials.MediaPicker.NextPhotoPath = words[1]; break;
             case "hub": await host.Hub(line.Substring(4)); break;
+            case "tap": await host.Tap(int.Parse(words[1]), words.Length > 2 ? words[2] : null); break;
+            case "close": await host.Close(); break;
+            case "draw": await host.Draw(); break;
+            case "scan": await host.Scan(line.Substring(5)); break;
+            case "bluetooth": await host.Bluetooth(words[1] == "on"); break;
+            case "beacon": await host.Beacon(words[1], int.Parse(words[2])); break;
             case "back": await host.Back(); break;
             case "wait": await Task.Delay(TimeSpan.FromSeconds(Parse(words[1]))); await host.SettleAsync(); break;
             case "state": Console.WriteLine(await host.ServerState()); break;

@@ -11,8 +11,11 @@ namespace Ixrono.Argus.Tests
     {
         /// <summary>Accepts the licence, signs in with the seed's driver and picks a vehicle: the main screen shows.</summary>
         public static async Task<AppHost> SignedInAsync(string username = "driver1", string password = "pass1", int vehicle = 0, string serverUrl = null)
+            => await (await AppHost.StartAsync(serverUrl)).SignIn(username, password, vehicle);
+
+        /// <summary>The same on a started app.</summary>
+        public static async Task<AppHost> SignIn(this AppHost host, string username = "driver1", string password = "pass1", int vehicle = 0)
         {
-            var host = await AppHost.StartAsync(serverUrl);
             await host.Run("AcceptCommand");
             await host.Answer(true);
             await host.Set("Environment", host.Environment);

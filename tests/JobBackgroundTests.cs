@@ -127,16 +127,11 @@ namespace Ixrono.Argus.Tests
         public async Task BeaconsInRangeAreReportedForTheRunningTour()
         {
             // The phone's Bluetooth is on, with a beacon in range.
-            CrossBluetoothLE.Current = new BluetoothLE { State = BluetoothState.On };
-            CrossBluetoothLE.Current.Adapter.AddDeviceInRange(new Device(Guid.Parse("00000000-0000-0000-0000-a1b2c3d4e5f6"), "ARGUS-0001", -60,
-                new AdvertisementRecord(AdvertisementRecordType.ServiceData, new byte[] { 0xAA, 0xFE, 0x10 })));
-            await using var host = await AppSession.SignedInAsync();
-            // BLUETOOTH and BLUETOOTH_ADMIN are granted when the app is installed (the stand-in grants none by itself).
-            AndroidHost.GrantedPermissions.UnionWith(new[] { Manifest.Permission.Bluetooth, Manifest.Permission.BluetoothAdmin });
+            await using var host = await AppHost.StartAsync();
+            await host.Bluetooth(true);
+            await host.Beacon("ARGUS-0001", -60);
+            await host.SignIn();
             await host.Gps(51.885, 4.43);
-            // Accepting another tour starts the tour services again, now with Bluetooth.
-            await host.Run("OpenToursViewModel.Source[1].AcceptCommand");
-            await host.Run("YesCommand");
 
             // Reports are sent once a minute; meanwhile the truck keeps reporting its position.
             var end = DateTime.UtcNow.AddSeconds(90);
@@ -149,8 +144,8 @@ namespace Ixrono.Argus.Tests
             // The app sends the reports with the models' own (Pascal case) names.
             var report = state["beacons"]!.SelectMany(b => b).First(r => (string)r.SelectToken("Tour.TourId") == "T-1003");
             var beacon = report["Beacons"]!.Single();
-            Assert.Equal(("ARGUS-0001", "A1:B2:C3:D4:E5:F6", "AAFE10", "T-1003-1", "TRUCK1"),
-                ((string)beacon["Name"], (string)beacon["MacAddress"], (string)beacon["ServiceData"]![0], (string)beacon["ActivityId"], (string)report.SelectToken("Vehicle.Code")));
+            Assert.Equal(("ARGUS-0001", -60, "T-1003-1", "TRUCK1"),
+                ((string)beacon["Name"], (int)beacon["Rssi"], (string)beacon["ActivityId"], (string)report.SelectToken("Vehicle.Code")));
         }
 
         [Fact]

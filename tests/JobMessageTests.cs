@@ -84,7 +84,7 @@ namespace Ixrono.Argus.Tests
             await using var host = await AppSession.SignedInAsync();
             await host.Run("OpenSettingsCommand");
             var settings = Assert.IsType<SettingsViewModel>(host.ViewModel);
-            settings.SelectedLanguage = settings.Languages.Single(l => l.Id == "nl");
+            await host.Set("SelectedLanguage", "Languages[1]");
             await host.Set("AutoAcceptScannedTour", "true");
             await host.Set("UseTextToSpeech", "true");
 

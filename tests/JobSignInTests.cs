@@ -30,8 +30,7 @@ namespace Ixrono.Argus.Tests
         {
             await using var host = await AppHost.StartAsync();
             var eula = Assert.IsType<EulaViewModel>(host.ViewModel);
-            eula.SelectedLanguage = eula.Languages.Single(l => l.Id == "nl");
-            await host.SettleAsync();
+            await host.Set("SelectedLanguage", "Languages[1]");
 
             Assert.Equal("nl", Storage.RetrieveObject<Language>()?.Id);
             // The view follows the view model's language through its binding, which the stand-in doesn't run.

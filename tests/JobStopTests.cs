@@ -129,7 +129,8 @@ namespace Ixrono.Argus.Tests
 
             await host.Run("AddSignOnGlassCommand");
             await host.Shown<SignOnGlassViewModel>();
-            ((Activity)host.Presenter.CurrentActivity).FindViewById<SignaturePadView>(Resource.Id.signPad).DrawStroke(new PointF(2, 2), new PointF(30, 20));
+            await host.Draw();
+            Assert.Empty(AndroidHost.ViewErrors);
             await host.Set("IdInformation", "K. de Vries");
             await host.Run("SaveCommand");
             Assert.Same(stop, await host.Shown<ActivityDetailsViewModel>());
@@ -146,10 +147,6 @@ namespace Ixrono.Argus.Tests
             Assert.Equal((1920, 1440), (SKBitmap.Decode(documents["POD.jpg"]).Width, SKBitmap.Decode(documents["POD.jpg"]).Height));
         }
 
-        /// <summary>The camera preview of the scan screen on top, which hands each barcode on to its view model.</summary>
-        private static CameraPreviewView Scanner(AppHost host, int layout) =>
-            ((Activity)host.Presenter.CurrentActivity).FindViewById<LinearLayout>(layout).Children.OfType<CameraPreviewView>().Single();
-
         [Fact]
         public async Task ScannedAndTypedQuantitiesAndLabelsGoBackToTheStop()
         {
@@ -159,8 +156,7 @@ namespace Ixrono.Argus.Tests
             await host.Run("Cargos[0].ScanCommand");
             var scan = await host.Shown<CargoScanViewModel>();
             await host.Answer(true);
-            Scanner(host, Resource.Id.mainlayer).OnScanResult(new Result("PAL-3001", null, null, BarcodeFormat.CODE_128));
-            await host.SettleAsync();
+            await host.Scan("PAL-3001");
             Assert.Equal("1/6", scan.Totals);
             await host.Run("ShowListCommand");
             await host.Shown<CargoScanListViewModel>();
@@ -172,7 +168,7 @@ namespace Ixrono.Argus.Tests
             await host.Run("Cargos[1].ScanCommand");
             await host.Shown<CargoLabelScanViewModel>();
             await host.Answer(true);
-            Scanner(host, Resource.Id.scannerLayout).OnScanResult(new Result("LBL-1", null, null, BarcodeFormat.CODE_128));
+            await host.Scan("LBL-1");
             foreach (var label in new[] { "LBL-2", "LBL-3" })
             {
                 await host.Set("ScanValue", label);

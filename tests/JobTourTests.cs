@@ -110,15 +110,13 @@ namespace Ixrono.Argus.Tests
         {
             await using var host = await AppSession.SignedInAsync();
             var main = host.ViewModel;
-            Assert.True(AndroidHost.TapNotification(2));
-            await host.SettleAsync();
+            await host.Tap(2);
             Assert.Same(main, host.ViewModel);
             Assert.IsType<MainView>(Assert.Single(host.Presenter.ViewStack));
 
             // With the app's screens gone while the tour is tracked, the tap opens Main on a cleared stack.
-            foreach (var screen in host.Presenter.ViewStack)
-                screen.Finish();
-            Assert.True(AndroidHost.TapNotification(2));
+            await host.Close();
+            await host.Tap(2);
             var reopened = await host.Shown<MainViewModel>();
             await host.SettleAsync();
             Assert.NotSame(main, reopened);

@@ -4,9 +4,7 @@ using System.Threading.Tasks;
 using Android.App;
 using Android.Content;
 using Android.Views;
-using MvvmCross;
 using MvvmCross.Platforms.Android.Presenters;
-using MvvmCross.Platforms.Android.Views;
 using MvvmCross.ViewModels;
 using MvvmCross.Views;
 using Ixrono.Argus.App.Core.Interfaces;
@@ -36,7 +34,7 @@ namespace Ixrono.Argus.App.Droid
             if (request.PresentationValues == null || !request.PresentationValues.ContainsKey("Clear"))
                 return base.Show(request);
 
-            var intent = Mvx.IoCProvider.Resolve<IMvxAndroidViewModelRequestTranslator>().GetIntentFor(request);
+            var intent = CreateIntentForRequest(request);
             intent.AddFlags(ActivityFlags.ClearTask | ActivityFlags.NewTask);
             Application.Context.StartActivity(intent);
             return Task.FromResult(true);

@@ -128,6 +128,8 @@ namespace Android.App
 
         public T FindViewById<T>(int id) where T : View => _views.Find<T>(this, ContentView, id);
         public View FindViewById(int id) => _views.Find(ContentView, id);
+        /// <summary>The activity's views of a type (the host's finger and camera find what they act on).</summary>
+        public IEnumerable<T> FindViews<T>() where T : View => _views.All(ContentView).OfType<T>();
 
         public virtual void Finish()
         {

@@ -2,8 +2,11 @@
 // state the app reads, set in one place by whoever plays the host (a test or the example).
 using System;
 using System.Collections.Generic;
+using System.Globalization;
+using System.IO;
 using System.Linq;
 using System.Reflection;
+using System.Xml.Linq;
 using Android.App;
 using Android.Content;
 using Android.Content.PM;
@@ -111,6 +114,32 @@ namespace Android
             ActivityFinished = null;
             TopActivityProvider = null;
             PendingIntent.Registry.Clear();
+        }
+
+        /// <summary>The permissions of protection level "normal" among those the app may declare: Android grants them at install.</summary>
+        private static readonly string[] NormalPermissions =
+        {
+            Manifest.Permission.Bluetooth, Manifest.Permission.BluetoothAdmin, Manifest.Permission.Vibrate,
+            "android.permission.INTERNET", "android.permission.ACCESS_NETWORK_STATE", "android.permission.FOREGROUND_SERVICE"
+        };
+
+        /// <summary>
+        /// Installs the app from its manifest and value resources, as the system does from its package: the normal
+        /// permissions the manifest declares are granted (dangerous ones are asked for at run time), and each colour
+        /// of the values files gets the id its Resource.Color class gives that name.
+        /// </summary>
+        public static void Install(string manifestPath, string valuesFolder, Type colorIds)
+        {
+            XNamespace android = "http://schemas.android.com/apk/res/android";
+            GrantedPermissions.UnionWith(XDocument.Load(manifestPath).Descendants("uses-permission")
+                .Select(p => (string)p.Attribute(android + "name")).Intersect(NormalPermissions));
+            foreach (var color in Directory.GetFiles(valuesFolder, "*.xml").SelectMany(f => XDocument.Load(f).Descendants("color")))
+            {
+                var id = colorIds.GetField((string)color.Attribute("name"));
+                var hex = color.Value.Trim().TrimStart('#');
+                if (id != null)
+                    Colors[(int)id.GetValue(null)] = unchecked((int)(uint.Parse(hex, NumberStyles.HexNumber) | (hex.Length == 6 ? 0xFF000000 : 0)));
+            }
         }
 
         /// <summary>A GPS (or network) fix: kept as last known and handed to the listeners registered for it.</summary>

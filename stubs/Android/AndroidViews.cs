@@ -41,6 +41,11 @@ namespace Android.Views
             return made;
         }
 
+        /// <summary>The root and the views handed out, with every view inside them.</summary>
+        public IEnumerable<View> All(View root) => new[] { root }.Concat(_made.Values.ToList()).Where(v => v != null).SelectMany(Descendants).Distinct();
+
+        private static IEnumerable<View> Descendants(View view) => new[] { view }.Concat((view as ViewGroup)?.Children.ToList().SelectMany(Descendants) ?? Enumerable.Empty<View>());
+
         private static View FindIn(View view, int id)
         {
             if (view == null)

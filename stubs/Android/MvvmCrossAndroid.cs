@@ -212,8 +212,20 @@ namespace MvvmCross.Platforms.Android.Presenters
             var viewModel = request is MvxViewModelInstanceRequest instance && instance.ViewModelInstance != null
                 ? instance.ViewModelInstance
                 : Mvx.IoCProvider.Resolve<IMvxViewModelLoader>().LoadViewModel(request, null);
-            Push(viewType, ViewsContainer.GetIntentFor(request), viewModel);
+            Push(viewType, CreateIntentForRequest(request), viewModel);
             return Task.FromResult(true);
+        }
+
+        /// <summary>
+        /// The intent for a request; an instance request's view model goes with it (MvvmCross keeps it in its
+        /// view model cache, and the intent carries its key), which GetIntentFor alone drops.
+        /// </summary>
+        protected virtual Intent CreateIntentForRequest(MvxViewModelRequest request)
+        {
+            var intent = ViewsContainer.GetIntentFor(request);
+            if (request is MvxViewModelInstanceRequest)
+                intent.PutExtra(LaunchDataKey, (object)request);
+            return intent;
         }
 
         /// <summary>Finishes the activity showing the view model; false when none shows it.</summary>
@@ -369,7 +381,12 @@ namespace MvvmCross.Platforms.Android.Views
         public Intent GetIntentFor(MvxViewModelRequest request)
         {
             var intent = new Intent(AndroidHost.Application, GetViewType(request.ViewModelType));
-            intent.PutExtra(MvxAndroidViewPresenter.LaunchDataKey, (object)request);
+            // As on a device, the request travels serialized: a view model instance doesn't go with it.
+            intent.PutExtra(MvxAndroidViewPresenter.LaunchDataKey, (object)new MvxViewModelRequest(request.ViewModelType)
+            {
+                ParameterValues = request.ParameterValues,
+                PresentationValues = request.PresentationValues
+            });
             intent.AddFlags(ActivityFlags.NewTask);
             return intent;
         }

@@ -5,9 +5,9 @@ using Ixrono.Argus.App.Core.ViewModels;
 namespace Ixrono.Argus.App.Droid.Views
 {
 	/// <summary>
-	/// Map screen: once created, the view model takes the locations the tour details left in the
-	/// temporary cache (Init); the base hands on its resume. The map drawing is not among the
-	/// shipped layouts.
+	/// Map screen: the view model takes the locations the tour details left in the temporary
+	/// cache in its Init, which MvvmCross calls as it loads it; the base hands on its resume. The
+	/// map drawing is not among the shipped layouts.
 	/// </summary>
 	[Activity(ConfigurationChanges = Android.Content.PM.ConfigChanges.Orientation | Android.Content.PM.ConfigChanges.ScreenSize)]
 	public class MapView : CompatViewBase<MapViewModel>
@@ -15,7 +15,6 @@ namespace Ixrono.Argus.App.Droid.Views
 		protected override void OnCreate(Bundle bundle)
 		{
 			base.OnCreate(bundle);
-			ViewModel?.Init();
 		}
 	}
 }

@@ -27,7 +27,7 @@ namespace MvvmCross.Navigation
     }
 
     /// <summary>
-    /// Builds the view model through IoC, runs Prepare, Prepare(parameter) and Initialize, then hands it
+    /// Builds the view model through IoC, runs Prepare, Prepare(parameter), its Init (by convention) and Initialize, then hands it
     /// to the view presenter from IoC. Navigations with a result complete when the view model is closed.
     /// </summary>
     public class MvxNavigationService : IMvxNavigationService
@@ -92,6 +92,7 @@ namespace MvvmCross.Navigation
 
         private async Task Show(IMvxViewModel viewModel, IMvxBundle presentationBundle)
         {
+            MvxViewModelLoader.CallInit(viewModel);
             var initialize = viewModel.Initialize();
             viewModel.InitializeTask = MvxNotifyTask.Create(() => initialize);
             await initialize.ConfigureAwait(false);

@@ -1,6 +1,7 @@
 // Stands in for MvvmCross's view model requests and loader (MvvmCross.ViewModels), which are not served here.
 using System;
 using System.Collections.Generic;
+using System.Reflection;
 using MvvmCross.IoC;
 
 namespace MvvmCross.ViewModels
@@ -44,8 +45,8 @@ namespace MvvmCross.ViewModels
     }
 
     /// <summary>
-    /// Builds a view model through IoC for a view started without one: saved state is reloaded, then
-    /// Start, Prepare and Initialize run (Initialize's task is kept in InitializeTask).
+    /// Builds a view model through IoC for a view started without one: saved state is reloaded, then Start,
+    /// Prepare, its Init (see <see cref="CallInit"/>) and Initialize run (Initialize's task is kept in InitializeTask).
     /// </summary>
     public class MvxViewModelLoader : IMvxViewModelLoader
     {
@@ -59,8 +60,16 @@ namespace MvvmCross.ViewModels
                 viewModel.ReloadState(savedState);
             viewModel.Start();
             viewModel.Prepare();
+            CallInit(viewModel);
             viewModel.InitializeTask = MvxNotifyTask.Create(viewModel.Initialize);
             return viewModel;
         }
+
+        /// <summary>
+        /// MvvmCross's convention: a view model's public parameterless Init runs as it is loaded; here after Prepare,
+        /// where the app's view models resolve the services their Init reads.
+        /// </summary>
+        internal static void CallInit(IMvxViewModel viewModel)
+            => viewModel.GetType().GetMethod("Init", BindingFlags.Public | BindingFlags.Instance, null, Type.EmptyTypes, null)?.Invoke(viewModel, null);
     }
 }

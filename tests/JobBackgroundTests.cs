@@ -9,9 +9,6 @@ using Ixrono.Argus.App.Core.ViewModels;
 using Ixrono.Argus.Example;
 using Ixrono.Argus.Stubs.Server;
 using Newtonsoft.Json.Linq;
-using Plugin.BLE;
-using Plugin.BLE.Abstractions;
-using Plugin.BLE.Abstractions.Contracts;
 using Xunit;
 
 namespace Ixrono.Argus.Tests
@@ -126,12 +123,12 @@ namespace Ixrono.Argus.Tests
         [Fact]
         public async Task BeaconsInRangeAreReportedForTheRunningTour()
         {
-            // The phone's Bluetooth is on, with a beacon in range.
+            // A beacon in range; the phone's Bluetooth comes on once the truck has a position.
             await using var host = await AppHost.StartAsync();
-            await host.Bluetooth(true);
             await host.Beacon("ARGUS-0001", -60);
             await host.SignIn();
             await host.Gps(51.885, 4.43);
+            await host.Bluetooth(true);
 
             // Reports are sent once a minute; meanwhile the truck keeps reporting its position.
             var end = DateTime.UtcNow.AddSeconds(90);

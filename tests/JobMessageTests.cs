@@ -84,7 +84,7 @@ namespace Ixrono.Argus.Tests
             await using var host = await AppSession.SignedInAsync();
             await host.Run("OpenSettingsCommand");
             var settings = Assert.IsType<SettingsViewModel>(host.ViewModel);
-            await host.Set("SelectedLanguage", "Languages[1]");
+            await host.Set("SelectedLanguage", $"Languages[{settings.Languages.FindIndex(l => l.Id == "nl")}]");
             await host.Set("AutoAcceptScannedTour", "true");
             await host.Set("UseTextToSpeech", "true");
 

@@ -103,8 +103,11 @@ namespace Ixrono.Argus.App.Droid
 			public const int ToolbarMenuToolbar = 0x7f080033;
 			public const int fragment_mytour_tabs = 0x7f080034;
 			public const int fragment_mytour_viewPager = 0x7f080035;
-			public const int messagesview = 0x7f080036;
-			public const int NoteEditText = 0x7f080037;
+			public const int mapNextLocation = 0x7f080036;
+			public const int mapFutureLocations = 0x7f080037;
+			public const int mapTourUpdates = 0x7f080038;
+			public const int messagesview = 0x7f080039;
+			public const int NoteEditText = 0x7f08003a;
 		}
 
 		public partial class Layout
@@ -137,8 +140,10 @@ namespace Ixrono.Argus.App.Droid
 			public const int view_all_user_messag = 0x7f04002b;
 			public const int view_cargo_list = 0x7f04002c;
 			public const int view_main = 0x7f04002d;
-			public const int view_select_vehicle = 0x7f04002e;
-			public const int view_user_messag = 0x7f04002f;
+			public const int view_map = 0x7f04002e;
+			public const int view_select_vehicle = 0x7f04002f;
+			public const int view_sub_settings = 0x7f040030;
+			public const int view_user_messag = 0x7f040031;
 		}
 
 		public partial class Style

@@ -4,11 +4,14 @@ using Ixrono.Argus.App.Core.ViewModels;
 namespace Ixrono.Argus.App.Droid.Views
 {
 	/// <summary>
-	/// Sub-settings screen (follow-me) opened from the menu; its controls are not among the shipped
-	/// layouts.
+	/// Sub-settings screen opened from the menu: the follow-me toggle and the screen's other
+	/// commands.
 	/// </summary>
 	[Activity(ConfigurationChanges = DefaultConfigSettings)]
 	public class SubSettingsView : CompatViewBase<SubSettingsViewModel>
 	{
+		public SubSettingsView() : base(Resource.Layout.view_sub_settings)
+		{
+		}
 	}
 }

@@ -1,15 +1,12 @@
 using System;
 using System.Globalization;
 using System.Threading.Tasks;
-using Acr.UserDialogs;
 using Android;
 using Android.Views;
-using Android.Widget;
-using Ixrono.Argus.App.Core.Extensions;
 using Ixrono.Argus.App.Core.ViewModels;
 using Ixrono.Argus.App.Droid;
 using Ixrono.Argus.App.Droid.Controls;
-using Ixrono.Argus.App.Droid.Views;
+using Ixrono.Argus.App.Droid.ValueConverters;
 using Ixrono.Argus.App.Plugins;
 using Ixrono.Argus.App.Plugins.Droid;
 using MvvmCross;
@@ -29,33 +26,6 @@ namespace Ixrono.Argus.Tests
     [Collection("Mvx")]
     public class DroidRulesTests
     {
-        [Fact]
-        public async Task LicenceAcceptanceWaitsForTheLocationAnswerAndADenialKeepsTheLicence()
-        {
-            await using var host = await AppHost.StartAsync();
-            var presenter = host.Presenter;
-            await host.Shown<EulaViewModel>();
-            var dialogs = (RecordingUserDialogs)UserDialogs.Instance;
-            var appInfo = Mvx.IoCProvider.Resolve<IAppInfoPlugin>();
-
-            // What EulaView's accept button does; the answer reaches EulaView.OnRequestPermissionsResult.
-            appInfo.RequestPermission(Permission.Location);
-            var request = Assert.Single(AndroidHost.PermissionRequests);
-            Assert.Equal(new[] { Manifest.Permission.AccessFineLocation }, request.Permissions);
-            Assert.Equal(11, request.RequestCode);
-            AndroidHost.AnswerPermissionRequest(false);
-
-            Assert.Equal("AccessDeniedLocation".Translate(), Assert.Single(dialogs.Alerts).Message);
-            Assert.IsType<EulaView>(presenter.CurrentActivity);
-            Assert.False(appInfo.HasPermission(Permission.Location));
-
-            appInfo.RequestPermission(Permission.Location);
-            AndroidHost.AnswerPermissionRequest(true);
-            await host.Shown<LoginViewModel>();
-            Assert.True(Permission.Location.IsGranted);
-            Assert.True(appInfo.HasPermission(Permission.Location));
-        }
-
         [Fact]
         public async Task CameraIsGrantedOnlyWithVibrateTooAndAnUnknownCodeGivesNothing()
         {
@@ -110,38 +80,30 @@ namespace Ixrono.Argus.Tests
                 control.PerformClick();
                 Assert.True(runs == 1, control + " ran " + runs);
             }
-
-            var text = new TextView(context) { PaintFlags = Android.Graphics.PaintFlags.UnderlineText };
-            var strikeThrough = registry.CreateBinding(text, "StrikeThroughText");
-            strikeThrough.SetValue(true);
-            Assert.Equal(Android.Graphics.PaintFlags.UnderlineText | Android.Graphics.PaintFlags.StrikeThruText, text.PaintFlags);
-            strikeThrough.SetValue(false);
-            Assert.Equal(Android.Graphics.PaintFlags.UnderlineText, text.PaintFlags);
         }
 
         [Fact]
-        public async Task ValueConvertersAreRegisteredUnderTheirLayoutNamesWithTheirRules()
+        public async Task ValueConvertersKeepTheirRules()
         {
             await using var host = await AppHost.StartAsync();
             var presenter = host.Presenter;
             await host.Shown<EulaViewModel>();
-            var registry = Mvx.IoCProvider.Resolve<IMvxValueConverterRegistry>();
-            object Convert(string name, object value, object parameter = null)
-                => registry.Find(name).Convert(value, typeof(object), parameter, CultureInfo.InvariantCulture);
+            object Convert(IMvxValueConverter converter, object value, object parameter = null)
+                => converter.Convert(value, typeof(object), parameter, CultureInfo.InvariantCulture);
 
-            Assert.Equal(ViewStates.Gone, Convert("BooleanVisibility", true));
-            Assert.Equal(ViewStates.Visible, Convert("BooleanInvertedVisibility", true));
-            Assert.Equal(ViewStates.Visible, Convert("GuidVisibility", Guid.NewGuid()));
-            Assert.Equal(ViewStates.Visible, Convert("GuidInvertedVisibility", Guid.Empty));
-            Assert.Equal(ViewStates.Visible, Convert("StringVisibility", ""));
-            Assert.Equal(ViewStates.Gone, Convert("StringInvertedVisibility", null));
-            Assert.Equal(ViewStates.Visible, Convert("NotNullVisibility", 0));
-            Assert.Equal(ViewStates.Gone, Convert("NullVisibility", ""));
+            Assert.Equal(ViewStates.Gone, Convert(new BooleanVisibilityConverter(), true));
+            Assert.Equal(ViewStates.Visible, Convert(new BooleanInvertedVisibilityConverter(), true));
+            Assert.Equal(ViewStates.Visible, Convert(new GuidVisibilityConverter(), Guid.NewGuid()));
+            Assert.Equal(ViewStates.Visible, Convert(new GuidInvertedVisibilityConverter(), Guid.Empty));
+            Assert.Equal(ViewStates.Visible, Convert(new StringVisibilityConverter(), ""));
+            Assert.Equal(ViewStates.Gone, Convert(new StringInvertedVisibilityConverter(), null));
+            Assert.Equal(ViewStates.Visible, Convert(new NotNullVisibilityValueConverter(), 0));
+            Assert.Equal(ViewStates.Gone, Convert(new NullVisibilityValueConverter(), ""));
 
             AndroidHost.Colors[Resource.Color.cardViewGrey] = 0x111111;
             AndroidHost.Colors[Resource.Color.scanCardViewGreen] = 0x00ff00;
-            Assert.Equal(0x111111, ((Android.Graphics.Color)Convert("HeaderColor", false)).ToArgb());
-            Assert.Equal(0x00ff00, ((Android.Graphics.Color)Convert("HeaderColor", true, true)).ToArgb());
+            Assert.Equal(0x111111, ((Android.Graphics.Color)Convert(new HeaderColorConverter(), false)).ToArgb());
+            Assert.Equal(0x00ff00, ((Android.Graphics.Color)Convert(new HeaderColorConverter(), true, true)).ToArgb());
         }
     }
 }

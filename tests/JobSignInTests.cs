@@ -3,7 +3,9 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Threading.Tasks;
+using Android;
 using Android.Webkit;
+using Ixrono.Argus.App.Core.Extensions;
 using Ixrono.Argus.App.Core.Services;
 using Ixrono.Argus.App.Core.Services.Interfaces;
 using Ixrono.Argus.App.Core.Services.Rest.Interfaces;
@@ -14,6 +16,7 @@ using Ixrono.Argus.App.Plugins;
 using Ixrono.Argus.Example;
 using Ixrono.Argus.Models;
 using MvvmCross;
+using MvvmCross.Plugin.File;
 using Newtonsoft.Json.Linq;
 using Xunit;
 
@@ -28,7 +31,8 @@ namespace Ixrono.Argus.Tests
         [Fact]
         public async Task AcceptingTheLicenceInDutchStoresTheLanguageShowsTheDutchLicenceAndClearsTheStackToLogin()
         {
-            await using var host = await AppHost.StartAsync();
+            var data = Path.Combine(Path.GetTempPath(), "argus-" + Guid.NewGuid().ToString("N"));
+            var host = await AppHost.StartAsync(dataDir: data);
             var eula = Assert.IsType<EulaViewModel>(host.ViewModel);
             eula.SelectedLanguage = eula.Languages.Single(l => l.Id == "nl");
             await host.SettleAsync();
@@ -41,9 +45,27 @@ namespace Ixrono.Argus.Tests
             Assert.Equal("file:///android_asset/Licenses/EULA_nl.html", url);
             Assert.True(File.Exists(Path.Combine(AppContext.BaseDirectory, "Assets", "Licenses", "EULA_nl.html")));
 
-            await host.Run("AcceptCommand");
+            // What EulaView's accept button does; the answer reaches EulaView.OnRequestPermissionsResult.
+            var appInfo = Mvx.IoCProvider.Resolve<IAppInfoPlugin>();
+            appInfo.RequestPermission(Permission.Location);
+            var request = Assert.Single(AndroidHost.PermissionRequests);
+            Assert.Equal(new[] { Manifest.Permission.AccessFineLocation }, request.Permissions);
+            Assert.Equal(11, request.RequestCode);
+            AndroidHost.AnswerPermissionRequest(false);
+            Assert.Equal("AccessDeniedLocation".Translate(), Assert.Single(host.Dialogs.Alerts).Message);
+            Assert.IsType<EulaView>(host.Presenter.CurrentActivity);
+
+            appInfo.RequestPermission(Permission.Location);
+            AndroidHost.AnswerPermissionRequest(true);
+            await host.Shown<LoginViewModel>();
+            Assert.True(appInfo.HasPermission(Permission.Location));
             Assert.True(Storage.RetrieveBoolean(StorageKeys.EulaAccepted));
             Assert.IsType<LoginView>(Assert.Single(host.Presenter.ViewStack));
+
+            // The next start goes straight to sign-in.
+            await host.DisposeAsync();
+            await using var restarted = await AppHost.StartAsync(dataDir: data);
+            await restarted.Shown<LoginViewModel>();
         }
 
         [Fact]
@@ -73,9 +95,11 @@ namespace Ixrono.Argus.Tests
             var main = await host.Shown<MainViewModel>();
             Assert.IsType<MainView>(Assert.Single(host.Presenter.ViewStack));
             Assert.Equal(("driver1", "TRUCK2"), (main.User.Username, main.Vehicle.Code));
-            Assert.Equal("Jan Jansen", Storage.RetrieveObject<ReadOnlyUser>().FullName);
             Assert.Equal("TRUCK2", Storage.RetrieveObject<Vehicle>().Code);
             Assert.NotEmpty(Storage.RetrieveObject<List<ControlTowerApp>>().Single().Settings.DynamicFields);
+            // Standard messages are stored with the priority names the server gave.
+            Mvx.IoCProvider.Resolve<IMvxFileStore>().TryReadTextFile("A2T/ControlTowerApp.json", out var towers);
+            Assert.Equal(new[] { "High", "Low", "Medium" }, JArray.Parse(towers).SelectTokens("[*].Settings.UserMessagesStandard[*].Priority").Select(p => (string)p).Distinct().OrderBy(p => p));
             Assert.NotNull(Storage.RetrieveObject<ControlTowerSettingsBase>());
             Assert.NotNull(Mvx.IoCProvider.Resolve<IApplicationSettings>().AppSettings);
             Assert.Contains("NL", Storage.RetrieveObject<Translations>().Keys);

@@ -47,6 +47,7 @@ namespace Ixrono.Argus.Tests
             Assert.Equal("1. Depot Rotterdam", stop.ActivityName);
             Assert.Equal(3, stop.Cargos.Count);
             Assert.Equal("seal", stop.MandatoryFields.Single().Key);
+            Assert.True(stop.IsArrived);
             Assert.Equal(1, (int)(await Stop(host, 0))["status"]!);
             Assert.Contains(JObject.Parse(await host.ServerState())["arrivals"]!, a => (string)a["id"] == stop.Activity.Id.ToString());
         }

@@ -78,12 +78,14 @@ namespace Ixrono.Argus.Tests
             Assert.Equal(("T-1003", "Accepted", "Deliver at gate 3"), (details.TourId, details.TourStatus, details.Activities[1].Notes));
             Assert.Equal(new[] { "1. Depot Rotterdam", "2. Supermarkt Utrecht", "3. Bouwmarkt Amersfoort" }, details.Activities.Select(a => a.ActivityName));
 
+            await host.Gps(51.9, 4.5);
             await host.Run("MapCommand");
             var map = await host.Shown<MapViewModel>();
             Assert.Equal((51.885, 4.43), (map.NextActivityLocation.Latitude, map.NextActivityLocation.Longitude));
             Assert.Equal(new[] { 52.092, 52.155 }, map.FutureLocations.Select(l => l.Latitude));
+            Assert.Equal(new[] { 51.9 }, map.TourUpdates.Select(u => u.Location.Latitude));
             await host.Gps(52.0, 5.0);
-            Assert.Contains(map.TourUpdates, u => u.Location.Latitude == 52.0);
+            Assert.Equal(new[] { 51.9, 52.0 }, map.TourUpdates.Select(u => u.Location.Latitude));
             await host.Back();
             Assert.Same(details, host.ViewModel);
         }
@@ -96,6 +98,8 @@ namespace Ixrono.Argus.Tests
             List<DepartureActivityRequest> Queue() => Mvx.IoCProvider.Resolve<IFileStorageService>().RetrieveObject<List<DepartureActivityRequest>>(nameof(DepartureActivityRequest));
             var unknownStop = Guid.NewGuid();
             var amersfoort = Guid.Parse("66666666-0000-0000-0000-000000001033");
+            // A departure left queued since the day before yesterday is dropped unsent.
+            Mvx.IoCProvider.Resolve<IFileStorageService>().StoreObject(new List<DepartureActivityRequest> { new DepartureActivityRequest { Id = amersfoort, Message = "stale", TimeStamp = DateTime.Now.AddDays(-2) } }, nameof(DepartureActivityRequest));
 
             Assert.True(await activities.ConfirmDeparture(unknownStop, null, null, null, null, null, null, null, null, null));
             Assert.Equal(new[] { unknownStop }, Queue().Select(r => r.Id));

@@ -9,7 +9,5 @@ namespace Ixrono.Argus.Models.Enums
     High,
     Medium,
     Low,
-    Important = High,
-    Normal = Medium,
   }
 }

@@ -55,7 +55,7 @@ namespace Ixrono.Argus.App.Core.Extensions
                         ActivityId = message.ActivityId,
                         ControlTowerId = message.ControlTowerId.GetValueOrDefault(),
                         ActivityCode = message.ActivityCode,
-                        ImportantMessage = (message.Priority == UserMessagePriority.Important),
+                        ImportantMessage = (message.Priority == UserMessagePriority.High),
                         IsRouteMessage = message.MessageType == UserMessageType.Route
                     });
                 }

@@ -412,6 +412,7 @@ namespace Ixrono.Argus.App.Core.Services
 
                     _logRestService.LogInfo("Add new update for tour: " + tour.TourId);
                     AddUpdateAsync("tourUpdates", tourLocUpdate);
+                    AddUpdateAsync("tourSessionUpdates", tourLocUpdate);
                 }
 
                 // Send updates

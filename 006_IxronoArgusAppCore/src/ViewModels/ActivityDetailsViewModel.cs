@@ -899,6 +899,8 @@ namespace Ixrono.Argus.App.Core.ViewModels
 
                         return;
                     }
+
+                    activity.Status = ActivityStatus.Arrived;
                 }
             }
 

@@ -269,7 +269,7 @@ namespace Ixrono.Argus.App.Core.ViewModels
                 Source = UserMessageSource.Tablet,
                 Status = UserMessageStatus.Sent,
                 CustomMessage = SelectedStandardMessage == null? InputMessage : null,
-                Priority = UserMessagePriority.Normal,
+                Priority = UserMessagePriority.Medium,
                 StandardMessage = SelectedStandardMessage == null? null : new UserMessageStandardSelection{ Id = SelectedStandardMessage.Id, Message = SelectedStandardMessage.Message, Priority = SelectedStandardMessage.Priority, SelectedSubOption = SelectedStandardMessage.SelectedOption == null? null: new UserMessageStandardSubOption{ Id = SelectedStandardMessage.SelectedOption.Id, Description = SelectedStandardMessage.SelectedOption.Message, Priority = SelectedStandardMessage.SelectedOption.Priority}},
                 Type = messageType,
                 Sender = new User { Id = AuthenticationService.User.Id, FirstName = AuthenticationService.User.FirstName, LastName = AuthenticationService.User.LastName },

@@ -130,6 +130,16 @@ namespace Ixrono.Argus.Example
             await SettleAsync();
         }
 
+        /// <summary>Has the control tower send the signed-in user a message on the user's running tour: the server stores it and pushes it.</summary>
+        public async Task Message(string priority, string text)
+        {
+            var user = Mvx.IoCProvider.Resolve<IAuthenticationService>().User?.Username;
+            using var http = new HttpClient();
+            (await http.PostAsync($"{Environment}/_message?user={Uri.EscapeDataString(user ?? "")}&priority={Uri.EscapeDataString(priority)}",
+                new StringContent(text, Encoding.UTF8, "text/plain"))).EnsureSuccessStatusCode();
+            await SettleAsync();
+        }
+
         /// <summary>The server's state, as JSON.</summary>
         public async Task<string> ServerState()
         {

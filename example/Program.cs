@@ -32,6 +32,7 @@ while ((line = Console.ReadLine()) != null)
             case "gps": await host.Gps(Parse(words[1]), Parse(words[2])); break;
             case "photo": Xamarin.Essentials.MediaPicker.NextPhotoPath = words[1]; break;
             case "hub": await host.Hub(line.Substring(4)); break;
+            case "message": await host.Message(words[1], words.Length > 2 ? words[2] : ""); break;
             case "back": await host.Back(); break;
             case "wait": await Task.Delay(TimeSpan.FromSeconds(Parse(words[1]))); await host.SettleAsync(); break;
             case "state": Console.WriteLine(await host.ServerState()); break;

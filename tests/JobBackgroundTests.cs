@@ -1,8 +1,6 @@
 using System;
 using System.IO;
 using System.Linq;
-using System.Net.Http;
-using System.Text;
 using System.Threading.Tasks;
 using Android;
 using Ixrono.Argus.App.Core.ViewModels;
@@ -20,17 +18,6 @@ namespace Ixrono.Argus.Tests
     [Collection("Mvx")]
     public class JobBackgroundTests
     {
-        private const string TourT1003 = "55555555-0000-0000-0000-000000001003";
-
-        /// <summary>The server stores the message and pushes it to the driver over the hub (ShowUserMessage).</summary>
-        private static async Task PushUserMessage(AppHost host, string text, int priority = 2)
-        {
-            using var http = new HttpClient();
-            var body = new JObject { ["customMessage"] = text, ["priority"] = priority, ["type"] = 1, ["tour"] = new JObject { ["id"] = TourT1003 } };
-            (await http.PostAsync($"{host.Environment}/_push?user=driver1&method=ShowUserMessage", new StringContent(body.ToString(), Encoding.UTF8, "application/json"))).EnsureSuccessStatusCode();
-            await host.SettleAsync();
-        }
-
         private static async Task<JObject> WaitForState(AppHost host, Func<JObject, bool> condition, double seconds)
         {
             var end = DateTime.UtcNow.AddSeconds(seconds);
@@ -59,10 +46,17 @@ namespace Ixrono.Argus.Tests
         [Fact]
         public async Task ThePullOpensAnUnreadHighPriorityMessageOfTheFocusedTour()
         {
-            await using var host = await AppSession.SignedInAsync();
+            // A control tower that leaves the messages to the pull instead of notifying.
+            var seed = JObject.Parse(File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "seed.json")));
+            seed["controlTowers"]![0]!["settings"]!["disableUserMessageNotifications"] = true;
+            var seedPath = Path.Combine(Path.GetTempPath(), "argus-seed-" + Guid.NewGuid().ToString("N") + ".json");
+            File.WriteAllText(seedPath, seed.ToString());
+            await using var server = await StubServer.StartAsync(seedPath: seedPath);
+            File.Delete(seedPath);
+            await using var host = await AppSession.SignedInAsync(serverUrl: server.Urls.First());
             await host.Run("AcceptedToursViewModel.Source[1].ShowDetailsCommand");
             await host.Shown<TourDetailsViewModel>();
-            await PushUserMessage(host, "Urgent: call the office", priority: 1);
+            await host.Message("High", "Urgent: call the office");
 
             var chat = await host.Shown<UserMessageViewModel>();
             Assert.True(chat.ImportantMessage);
@@ -74,21 +68,15 @@ namespace Ixrono.Argus.Tests
         [Fact]
         public async Task AUserMessageNotificationIsMarkedReadOrShownFromItsActions()
         {
-            // A control tower that notifies instead of leaving the messages to the pull.
-            var seed = JObject.Parse(File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "seed.json")));
-            seed["controlTowers"]![0]!["settings"]!["disableUserMessageNotifications"] = false;
-            var seedPath = Path.Combine(Path.GetTempPath(), "argus-seed-" + Guid.NewGuid().ToString("N") + ".json");
-            File.WriteAllText(seedPath, seed.ToString());
-            await using var server = await StubServer.StartAsync(seedPath: seedPath);
-            File.Delete(seedPath);
-            await using var host = await AppSession.SignedInAsync(serverUrl: server.Urls.First());
-
-            await PushUserMessage(host, "Gate 5 is open again");
-            await PushUserMessage(host, "Unload at dock 2");
+            await using var host = await AppSession.SignedInAsync();
+            await host.Message("Medium", "Gate 5 is open again");
+            await host.Message("Low", "Unload at dock 2");
             var notifications = AndroidHost.NotificationManager.Notifications;
             var first = notifications.Single(n => n.Value.ContentText == "Gate 5 is open again").Key;
             var second = notifications.Single(n => n.Value.ContentText == "Unload at dock 2").Key;
-            Assert.Equal(6, (int)Message(JObject.Parse(await host.ServerState()), "Unload at dock 2")["status"]!);
+            // Stored as the control tower's message to driver1 on T-1003, and seen (Viewed) once notified.
+            var stored = Message(JObject.Parse(await host.ServerState()), "Unload at dock 2");
+            Assert.Equal((1, "driver1", "T-1003", 3, 6), ((int)stored["source"]!, (string)stored["receiver"]!["username"], (string)stored["tour"]!["tourId"], (int)stored["priority"]!, (int)stored["status"]!));
 
             Assert.True(AndroidHost.TapNotification(first, 0));
             await host.SettleAsync();
@@ -104,23 +92,27 @@ namespace Ixrono.Argus.Tests
         }
 
         [Fact]
-        public async Task TrafficWarningsOfAnAcceptedTourAreNotifiedAndSpokenInDutch()
+        public async Task ATrafficWarningNearThePositionIsNotifiedAndSpokenInDutchAndNoneFarFromIt()
         {
-            await using var host = await AppSession.SignedInAsync("driver2", "pass2", 1);
+            const string jam = "Traffic jam on the A28 near Zwolle";
+            bool Warned() => AndroidHost.NotificationManager.Notifications.Values.Any(n => n.ContentTitle == jam);
+            // T-1003's stops lie over 25 km from the jam, so the request sent at sign-in, without a position, gets nothing.
+            await using var host = await AppSession.SignedInAsync();
             await host.Run("OpenSettingsCommand");
             var settings = Assert.IsType<SettingsViewModel>(host.ViewModel);
             settings.SelectedLanguage = settings.Languages.Single(l => l.Id == "nl");
             await host.Set("UseTextToSpeech", "true");
             await host.Back();
-            Assert.Empty(AndroidHost.NotificationManager.Notifications);
 
-            await host.Run("OpenToursViewModel.Source[2].AcceptCommand");
-            await host.Answer(true);
-            await host.Run("YesCommand");
-
-            await host.Shown<TourDetailsViewModel>();
-            Assert.Contains(AndroidHost.NotificationManager.Notifications.Values, n => n.ContentTitle == "Traffic jam on the A12 near Utrecht");
-            Assert.Contains(Xamarin.Essentials.TextToSpeech.Spoken, u => u.Text == "Traffic jam on the A12 near Utrecht");
+            // Warnings are fetched every 10 s (the seed's interval): none at the depot in Rotterdam, the jam's near Zwolle.
+            await host.Gps(51.885, 4.43);
+            await Task.Delay(TimeSpan.FromSeconds(12));
+            Assert.False(Warned());
+            await host.Gps(52.5, 6.1);
+            for (var end = DateTime.UtcNow.AddSeconds(15); !Warned() && DateTime.UtcNow < end;)
+                await Task.Delay(250);
+            Assert.True(Warned());
+            Assert.Contains(Xamarin.Essentials.TextToSpeech.Spoken, u => u.Text == jam);
         }
 
         [Fact]
@@ -166,7 +158,7 @@ namespace Ixrono.Argus.Tests
             await host.Run("AllUserMessageCommand");
             await host.Run("SelectUserMessageThreadCommand", "AllMessages[0]");
             var chat = Assert.IsType<UserMessageViewModel>(host.ViewModel);
-            await PushUserMessage(host, "Dock 4 is free");
+            await host.Message("Medium", "Dock 4 is free");
             Assert.Equal("Dock 4 is free", chat.Messages.Last().Message);
         }
     }

@@ -252,7 +252,7 @@ namespace Ixrono.Argus.Tests
             var main = await host.Shown<MainViewModel>();
             Assert.Contains(main.AcceptedToursViewModel.Source, r => r.Item?.TourId == "T-1004" && r.Finished);
             var tour = await Tour();
-            Assert.Equal((2, true), ((int)tour["status"]!, (bool)tour["isFinished"]!));
+            Assert.Equal((2, true, "All delivered"), ((int)tour["status"]!, (bool)tour["isFinished"]!, (string)tour["activityRemarks"]![0]!["details"]));
         }
 
         [Fact]

@@ -224,12 +224,7 @@ public static class StubServer
         Get("userMessageStandard", _ => Container(s.Standards()));
 
         // While a tour runs.
-        Post("traffic", c =>
-        {
-            var request = c.Raw<TrafficInfoForTourRequest>();
-            var running = request?.TourIds?.Any(id => s.FindTour(id) is { Status: Status.Accepted } t && t.User?.Id == c.User.Id) == true;
-            return Container(running ? s.S.Traffic : new List<TrafficInformation>());
-        });
+        Post("traffic", c => Container(s.TrafficNear(c.Raw<TrafficInfoForTourRequest>(), c.User.Id)));
         Post("beacons", c => { s.S.Beacons.Add(JToken.Parse(c.Body)); return Container(true); });
         Post("log", c =>
         {
@@ -248,14 +243,6 @@ public static class StubServer
         Post("_push", c =>
         {
             var name = c.Query("user") ?? "";
-            if (string.Equals(c.Query("method"), "ShowUserMessage", StringComparison.OrdinalIgnoreCase))
-            {
-                var message = c.Raw<UserMessage>();
-                message.Source = message.Source == UserMessageSource.Unknown ? UserMessageSource.CMS : message.Source;
-                message.Receiver ??= (User)Store.Public(s.S.Users.FirstOrDefault(u => u.Username.Equals(name, StringComparison.OrdinalIgnoreCase)));
-                message = s.AddMessage(message, null);
-                return Ok(new { delivered = hub.Push(name, "ShowUserMessage", message), message });
-            }
             HubMessage hubMessage = null;
             try { hubMessage = JToken.Parse(c.Body) is JObject ? c.Raw<HubMessage>() : null; }
             catch (Newtonsoft.Json.JsonException) { }
@@ -263,6 +250,20 @@ public static class StubServer
             if (hubMessage.MessageId == Guid.Empty)
                 hubMessage.MessageId = Guid.NewGuid();
             return Ok(new { delivered = hub.Push(name, "ShowMessage", hubMessage), message = hubMessage });
+        }, auth: false);
+        // A new unread message from the control tower to the user on the user's running tour, pushed as the server does.
+        Post("_message", c =>
+        {
+            var user = s.S.Users.FirstOrDefault(u => u.Username.Equals(c.Query("user") ?? "", StringComparison.OrdinalIgnoreCase));
+            var tour = s.S.Tours.FirstOrDefault(t => !t.IsDeleted && t.Status == Status.Accepted && t.User?.Id == user?.Id);
+            if (tour == null || !Enum.TryParse<UserMessagePriority>(c.Query("priority"), true, out var priority) || string.IsNullOrWhiteSpace(c.Body))
+                return Fail(400, new ResultContainer<UserMessage>("A user with a running tour, a priority and a text are needed"));
+            var message = s.AddMessage(new UserMessage
+            {
+                Source = UserMessageSource.CMS, Type = UserMessageType.RouteMessage, Priority = priority, CustomMessage = c.Body,
+                ExternalUsername = tour.ControlTowerDisplayName, Receiver = (User)Store.Public(user), Tour = new TourReference { Id = tour.Id }
+            }, null);
+            return Ok(new { delivered = hub.Push(user.Username, "ShowUserMessage", message), message });
         }, auth: false);
     }
 }

@@ -291,6 +291,8 @@ public class Store
         tour.Status = Status.Finished;
         tour.IsFinished = true;
         tour.EndDate = DateTime.Now;
+        if (!string.IsNullOrWhiteSpace(request.Message))
+            (tour.ActivityRemarks ??= new List<ActivityRemark>()).Add(new ActivityRemark { Details = request.Message, Timestamp = request.TimeStamp, IsTourRemark = true });
         return (true, open);
     }
 
@@ -306,6 +308,42 @@ public class Store
         tour.Vehicle = null;
         tour.LastUpdated = DateTime.Now;
         return true;
+    }
+    #endregion
+
+    #region Traffic
+    /// <summary>How far from the driver (or, without a position, from a stop of a running tour) an incident is sent.</summary>
+    public const double TrafficRadiusInMeters = 25000;
+
+    /// <summary>
+    /// The seeded incidents within the radius of the request's location, or of the stops of its listed
+    /// running tours when it has none, each with its distance from the nearest of those points.
+    /// </summary>
+    public List<TrafficInformation> TrafficNear(TrafficInfoForTourRequest request, Guid userId)
+    {
+        var points = request?.Location is { } location ? new List<(double, double)> { (location.Latitude, location.Longitude) }
+            : (request?.TourIds ?? new List<Guid>()).Select(FindTour).Where(t => t is { Status: Status.Accepted } && t.User?.Id == userId)
+                .SelectMany(t => t.Activities).Where(a => a.Address != null).Select(a => (a.Address.Latitude, a.Address.Longitude)).ToList();
+        var result = new List<TrafficInformation>();
+        foreach (var incident in S.Traffic)
+        {
+            var distance = points.SelectMany(p => (incident.Coordinates ?? new List<Coordinate>()).Select(c => Meters(p, (c.Latitude, c.Longitude))))
+                .DefaultIfEmpty(double.MaxValue).Min();
+            if (distance > TrafficRadiusInMeters)
+                continue;
+            var near = Clone(incident);
+            near.DistanceFromStartInMeters = (int)Math.Round(distance);
+            result.Add(near);
+        }
+        return result;
+    }
+
+    /// <summary>The great-circle distance between two positions (haversine, mean earth radius).</summary>
+    private static double Meters((double Lat, double Lon) a, (double Lat, double Lon) b)
+    {
+        double Rad(double degrees) => degrees * Math.PI / 180;
+        var h = Math.Pow(Math.Sin(Rad(b.Lat - a.Lat) / 2), 2) + Math.Cos(Rad(a.Lat)) * Math.Cos(Rad(b.Lat)) * Math.Pow(Math.Sin(Rad(b.Lon - a.Lon) / 2), 2);
+        return 2 * 6371000 * Math.Asin(Math.Sqrt(h));
     }
     #endregion
 

@@ -38,6 +38,7 @@ while ((line = Console.ReadLine()) != null)
             case "scan": await host.Scan(line.Substring(5)); break;
             case "bluetooth": await host.Bluetooth(words[1] == "on"); break;
             case "beacon": await host.Beacon(words[1], int.Parse(words[2])); break;
+            case "message": await host.Message(words[1], words.Length > 2 ? words[2] : ""); break;
             case "back": await host.Back(); break;
             case "wait": await Task.Delay(TimeSpan.FromSeconds(Parse(words[1]))); await host.SettleAsync(); break;
             case "state": Console.WriteLine(await host.ServerState()); break;

@@ -42,7 +42,8 @@ namespace Ixrono.Argus.Example
         private int _dialogsSeen;
         private int _activitiesSeen;
         private int _spokenSeen = Xamarin.Essentials.TextToSpeech.Spoken.Count;
-        private readonly HashSet<int> _notificationsSeen = new HashSet<int>();
+        /// <summary>The notifications printed; one posted again under the same id is a new one.</summary>
+        private readonly HashSet<Android.App.Notification> _notificationsSeen = new HashSet<Android.App.Notification>();
 
         /// <summary>The server's base address, e.g. http://127.0.0.1:5099.</summary>
         public string ServerUrl { get; private set; }
@@ -271,11 +272,11 @@ namespace Ixrono.Argus.Example
                 text.AppendLine("  view error: " + error);
             foreach (var request in AndroidHost.PermissionRequests)
                 text.AppendLine("  permission request: " + string.Join(", ", request.Permissions));
-            foreach (var notification in AndroidHost.NotificationManager.Notifications.Where(n => !_notificationsSeen.Contains(n.Key)))
+            foreach (var notification in AndroidHost.NotificationManager.Notifications.Where(n => !_notificationsSeen.Contains(n.Value)))
             {
                 var actions = notification.Value.Actions.Any() ? " [" + string.Join(", ", notification.Value.Actions.Select(a => a.Title)) + "]" : "";
                 text.AppendLine($"  notification {notification.Key}: {notification.Value.ContentTitle} | {notification.Value.ContentText}{actions}");
-                if (markSeen) _notificationsSeen.Add(notification.Key);
+                if (markSeen) _notificationsSeen.Add(notification.Value);
             }
             var started = AndroidHost.StartedActivities.ToList();
             foreach (var intent in started.Skip(_activitiesSeen).Where(i => !typeof(IMvxView).IsAssignableFrom(i.ComponentType)))

@@ -75,12 +75,11 @@ namespace Ixrono.Argus.Tests
             var stored = Message(JObject.Parse(await host.ServerState()), "Unload at dock 2");
             Assert.Equal((1, "driver1", "T-1003", 3, 6), ((int)stored["source"]!, (string)stored["receiver"]!["username"], (string)stored["tour"]!["tourId"], (int)stored["priority"]!, (int)stored["status"]!));
 
-            Assert.True(AndroidHost.TapNotification(first, 0));
-            await host.SettleAsync();
+            await host.Tap(first, "Mark as read");
             Assert.False(notifications.ContainsKey(first));
             Assert.IsType<MainViewModel>(host.ViewModel);
 
-            Assert.True(AndroidHost.TapNotification(second, 1));
+            await host.Tap(second, "Show");
             var chat = await host.Shown<UserMessageViewModel>();
             Assert.False(notifications.ContainsKey(second));
             Assert.Contains(chat.Messages, m => m.Message == "Unload at dock 2");
@@ -97,7 +96,7 @@ namespace Ixrono.Argus.Tests
             await using var host = await AppSession.SignedInAsync();
             await host.Run("OpenSettingsCommand");
             var settings = Assert.IsType<SettingsViewModel>(host.ViewModel);
-            settings.SelectedLanguage = settings.Languages.Single(l => l.Id == "nl");
+            await host.Set("SelectedLanguage", $"Languages[{settings.Languages.FindIndex(l => l.Id == "nl")}]");
             await host.Set("UseTextToSpeech", "true");
             await host.Back();
 

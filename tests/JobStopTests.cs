@@ -261,7 +261,7 @@ namespace Ixrono.Argus.Tests
 
             await host.Run("ConfirmDepartureCommand");
             var validation = await host.Shown<ActivityValidationViewModel>();
-            Assert.Equal("SealNumber is mandatory.", validation.ValidationErrors.Single().Error);
+            Assert.Equal("Seal number is mandatory.", validation.ValidationErrors.Single().Error);
             await host.Run("OkCommand");
 
             Assert.Same(stop, await host.Shown<ActivityDetailsViewModel>());

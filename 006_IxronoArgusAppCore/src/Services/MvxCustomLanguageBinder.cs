@@ -73,8 +73,8 @@ namespace Ixrono.Argus.App.Core.Services
             try
             {
                 // Falls back to "en" when no language is selected yet, which can happen while the
-                // text provider is still being built.
-                var languageCode = _textProviderBuilder.CurrentLanguage?.Id ?? "en";
+                // text provider is still being built, and for English, whose id is empty.
+                var languageCode = _textProviderBuilder.CurrentLanguage?.Id.EmptyAsNull() ?? "en";
                 return GetCustomTranslationsByLanguageCode(languageCode)?.FirstOrDefault(x => x.Key.IsEquals(entryKey))?.Value;
             }
             catch (Exception)

@@ -39,34 +39,21 @@ namespace Android
 
 namespace Android.Runtime
 {
-    public enum JniHandleOwnership { DoNotTransfer = 0, TransferLocalRef = 1, TransferGlobalRef = 2 }
+    public enum JniHandleOwnership { }
 
     public class RaiseThrowableEventArgs : EventArgs
     {
-        public RaiseThrowableEventArgs(System.Exception exception) => Exception = exception;
-
         public System.Exception Exception { get; }
-        public bool Handled { get; set; }
     }
 
     public static class AndroidEnvironment
     {
         public static event EventHandler<RaiseThrowableEventArgs> UnhandledExceptionRaiser;
-
-        internal static void Raise(System.Exception exception) => UnhandledExceptionRaiser?.Invoke(null, new RaiseThrowableEventArgs(exception));
     }
 
     [AttributeUsage(AttributeTargets.Parameter | AttributeTargets.ReturnValue)]
     public sealed class GeneratedEnumAttribute : Attribute
     {
-    }
-
-    [AttributeUsage(AttributeTargets.Class | AttributeTargets.Interface | AttributeTargets.Method | AttributeTargets.Property | AttributeTargets.Constructor | AttributeTargets.Field)]
-    public sealed class RegisterAttribute : Attribute
-    {
-        public RegisterAttribute(string name) => Name = name;
-
-        public string Name { get; }
     }
 }
 
@@ -79,7 +66,6 @@ namespace Android.App
         public bool MainLauncher { get; set; }
         public bool NoHistory { get; set; }
         public string Theme { get; set; }
-        public string Label { get; set; }
         public SoftInput WindowSoftInputMode { get; set; }
     }
 
@@ -91,9 +77,7 @@ namespace Android.App
     [AttributeUsage(AttributeTargets.Class, AllowMultiple = true)]
     public sealed class IntentFilterAttribute : Attribute
     {
-        public IntentFilterAttribute(string[] actions) => Actions = actions;
-
-        public string[] Actions { get; }
+        public IntentFilterAttribute(string[] actions) { }
     }
 
     /// <summary>The application: its context is the one the host holds.</summary>
@@ -103,7 +87,7 @@ namespace Android.App
     }
 
     /// <summary>
-    /// An activity: keeps its layout id and content view, hands out the views asked for by id (see
+    /// An activity: keeps its content view, hands out the views asked for by id (see
     /// <see cref="View.FindViewById{T}"/>), and tells the host when it finishes. The host runs its lifecycle.
     /// </summary>
     public class Activity : ContextThemeWrapper
@@ -114,16 +98,12 @@ namespace Android.App
 
         protected Activity(IntPtr javaReference, JniHandleOwnership transfer) : base(javaReference, transfer) { }
 
-        public Intent Intent { get; set; }
-        public int ContentViewId { get; private set; }
         public View ContentView { get; private set; }
         public bool IsFinishing { get; private set; }
         public Window Window { get; } = new Window();
         public IWindowManager WindowManager => WindowManagerImpl.Instance;
-        /// <summary>The last (enter, exit) animation pair asked for.</summary>
-        public (int Enter, int Exit) PendingTransition { get; private set; }
 
-        public virtual void SetContentView(int layoutResID) => ContentViewId = layoutResID;
+        public virtual void SetContentView(int layoutResID) { }
         public virtual void SetContentView(View view) => ContentView = view;
 
         public T FindViewById<T>(int id) where T : View => _views.Find<T>(this, ContentView, id);
@@ -144,7 +124,7 @@ namespace Android.App
         public virtual void OnBackPressed() => Finish();
         public virtual void OnRequestPermissionsResult(int requestCode, string[] permissions, Permission[] grantResults) { }
         public virtual void OnWindowFocusChanged(bool hasFocus) { }
-        public void OverridePendingTransition(int enterAnim, int exitAnim) => PendingTransition = (enterAnim, exitAnim);
+        public void OverridePendingTransition(int enterAnim, int exitAnim) { }
 
         protected virtual void OnCreate(Bundle savedInstanceState) { }
         protected virtual void OnStart() { }
@@ -162,34 +142,23 @@ namespace Android.App
     {
         public const string CategoryService = "service";
 
-        public string ChannelId { get; set; }
         public string ContentTitle { get; set; }
         public string ContentText { get; set; }
         public PendingIntent ContentIntent { get; set; }
         public IList<AndroidX.Core.App.NotificationCompat.Action> Actions { get; } = new List<AndroidX.Core.App.NotificationCompat.Action>();
-        public int SmallIcon { get; set; }
-        public Bitmap LargeIcon { get; set; }
         public bool AutoCancel { get; set; }
-        public bool Ongoing { get; set; }
-        public string Category { get; set; }
-        public int Priority { get; set; }
-        public Android.Net.Uri Sound { get; set; }
     }
 
-    public enum NotificationImportance { None = 0, Min = 1, Low = 2, Default = 3, High = 4, Max = 5 }
+    public enum NotificationImportance { High = 4 }
 
     public class NotificationChannel : Java.Lang.Object
     {
         public NotificationChannel(string id, string name, NotificationImportance importance)
         {
             Id = id;
-            Name = name;
-            Importance = importance;
         }
 
         public string Id { get; }
-        public string Name { get; }
-        public NotificationImportance Importance { get; }
         public string Description { get; set; }
     }
 
@@ -200,7 +169,6 @@ namespace Android.App
         private readonly Dictionary<string, NotificationChannel> _channels = new Dictionary<string, NotificationChannel>();
 
         public IReadOnlyDictionary<int, Notification> Notifications => _notifications;
-        public IReadOnlyDictionary<string, NotificationChannel> Channels => _channels;
 
         public void Notify(int id, Notification notification) => _notifications[id] = notification;
         public void Cancel(int id) => _notifications.Remove(id);
@@ -209,7 +177,7 @@ namespace Android.App
     }
 
     [Flags]
-    public enum PendingIntentFlags { OneShot = 0x40000000, NoCreate = 0x20000000, CancelCurrent = 0x10000000, UpdateCurrent = 0x08000000, Immutable = 0x04000000 }
+    public enum PendingIntentFlags { CancelCurrent = 0x10000000, UpdateCurrent = 0x08000000 }
 
     /// <summary>
     /// An intent to be sent later (by a notification): the same kind, request code and target give the same
@@ -219,17 +187,15 @@ namespace Android.App
     {
         internal static readonly Dictionary<string, PendingIntent> Registry = new Dictionary<string, PendingIntent>();
 
-        private PendingIntent(string kind, Context context, int requestCode, Intent intent)
+        private PendingIntent(string kind, Context context, Intent intent)
         {
             Kind = kind;
             Context = context;
-            RequestCode = requestCode;
             Intent = intent;
         }
 
         public string Kind { get; }
         public Context Context { get; }
-        public int RequestCode { get; }
         public Intent Intent { get; }
 
         public static PendingIntent GetActivity(Context context, int requestCode, Intent intent, PendingIntentFlags flags) => Get("activity", context, requestCode, intent, flags);
@@ -244,7 +210,7 @@ namespace Android.App
                     existing.Intent.ReplaceExtras(intent);
                 return existing;
             }
-            return Registry[key] = new PendingIntent(kind, context, requestCode, new Intent(intent));
+            return Registry[key] = new PendingIntent(kind, context, new Intent(intent));
         }
 
         /// <summary>Performs the operation: starts the activity or sends the broadcast.</summary>
@@ -257,9 +223,9 @@ namespace Android.App
         }
     }
 
-    public enum StartCommandFlags { None = 0, Redelivery = 1, Retry = 2 }
+    public enum StartCommandFlags { None = 0 }
 
-    public enum StartCommandResult { StickyCompatibility = 0, Sticky = 1, NotSticky = 2, RedeliverIntent = 3 }
+    public enum StartCommandResult { Sticky = 1 }
 
     /// <summary>A service the host creates on StartService and keeps running until it is stopped.</summary>
     public abstract class Service : ContextWrapper
@@ -309,7 +275,7 @@ namespace Android.App
             }
             service.LastStartId = ++_startId;
             service.OnStartCommand(intent, StartCommandFlags.None, service.LastStartId);
-            return new ComponentName(AndroidHost.PackageName, type.FullName);
+            return new ComponentName();
         }
 
         public static bool Stop(Type type)
@@ -326,7 +292,7 @@ namespace Android.App
 namespace Android.Content
 {
     [Flags]
-    public enum ActivityFlags { ClearTask = 0x00008000, ClearTop = 0x04000000, NewTask = 0x10000000, SingleTop = 0x20000000, NoHistory = 0x40000000 }
+    public enum ActivityFlags { ClearTask = 0x00008000, ClearTop = 0x04000000, NewTask = 0x10000000, SingleTop = 0x20000000 }
 
     public abstract class BroadcastReceiver : Java.Lang.Object
     {
@@ -342,14 +308,6 @@ namespace Android.Content
 
     public class ComponentName : Java.Lang.Object
     {
-        public ComponentName(string pkg, string cls)
-        {
-            PackageName = pkg;
-            ClassName = cls;
-        }
-
-        public string PackageName { get; }
-        public string ClassName { get; }
     }
 
     public class ContentResolver : Java.Lang.Object
@@ -380,7 +338,7 @@ namespace Android.Content
         public string PackageName => AndroidHost.PackageName;
         public Resources Resources => Resources.Instance;
 
-        public Drawable GetDrawable(int id) => new ResourceDrawable(id);
+        public Drawable GetDrawable(int id) => new ResourceDrawable();
 
         public Permission CheckSelfPermission(string permission) => AndroidHost.GrantedPermissions.Contains(permission) ? Permission.Granted : Permission.Denied;
 
@@ -412,8 +370,6 @@ namespace Android.Content
             AndroidHost.Receivers.RemoveAt(index);
         }
 
-        public void SendBroadcast(Intent intent) => AndroidHost.SendBroadcast(intent);
-
         public virtual void StartActivity(Intent intent) => AndroidHost.StartActivity(this, intent);
 
         public ComponentName StartService(Intent intent) => Android.App.ServiceHost.Start(intent);
@@ -428,7 +384,7 @@ namespace Android.Content
         protected ContextWrapper(IntPtr javaReference, JniHandleOwnership transfer) : base(javaReference, transfer) { }
     }
 
-    /// <summary>An intent: action, data, target class, flags, package and extras, kept as given.</summary>
+    /// <summary>An intent: action, data, target class, flags and extras, kept as given.</summary>
     public class Intent : Java.Lang.Object
     {
         public const string ActionDial = "android.intent.action.DIAL";
@@ -436,45 +392,34 @@ namespace Android.Content
 
         private readonly Dictionary<string, object> _extras = new Dictionary<string, object>();
 
-        public Intent() { }
-
         public Intent(string action) => Action = action;
 
         public Intent(string action, Android.Net.Uri uri) : this(action) => Data = uri;
 
         public Intent(Context packageContext, Type type)
         {
-            Context = packageContext;
             ComponentType = type;
-            Component = new ComponentName(AndroidHost.PackageName, type.FullName);
         }
 
         public Intent(Intent original)
         {
             Action = original.Action;
             Data = original.Data;
-            Context = original.Context;
             ComponentType = original.ComponentType;
-            Component = original.Component;
             Flags = original.Flags;
-            Package = original.Package;
             ReplaceExtras(original);
         }
 
         public string Action { get; set; }
         public Android.Net.Uri Data { get; private set; }
-        public Context Context { get; }
         /// <summary>The class the intent targets (activity, service or receiver), when explicit.</summary>
         public Type ComponentType { get; }
-        public ComponentName Component { get; }
         public ActivityFlags Flags { get; private set; }
-        public string Package { get; private set; }
-        public IReadOnlyDictionary<string, object> Extras => _extras;
 
         public Intent SetData(Android.Net.Uri data) { Data = data; return this; }
         public Intent SetFlags(ActivityFlags flags) { Flags = flags; return this; }
         public Intent AddFlags(ActivityFlags flags) { Flags |= flags; return this; }
-        public Intent SetPackage(string packageName) { Package = packageName; return this; }
+        public Intent SetPackage(string packageName) => this;
         public Intent PutExtra(string name, string value) { _extras[name] = value; return this; }
         public Intent PutExtra(string name, int value) { _extras[name] = value; return this; }
         /// <summary>Keeps any object (the host passes objects in place of parcels).</summary>
@@ -498,7 +443,6 @@ namespace Android.Content
 
         public IntentFilter(string action) => _actions.Add(action);
 
-        public void AddAction(string action) => _actions.Add(action);
         public bool HasAction(string action) => _actions.Contains(action);
     }
 }
@@ -506,16 +450,15 @@ namespace Android.Content
 namespace Android.Content.PM
 {
     [Flags]
-    public enum ConfigChanges { Locale = 0x4, Keyboard = 0x10, KeyboardHidden = 0x20, Orientation = 0x80, ScreenSize = 0x400, UiMode = 0x200, ScreenLayout = 0x100, SmallestScreenSize = 0x800 }
+    public enum ConfigChanges { Orientation = 0x80, ScreenSize = 0x400 }
 
     public enum Permission { Denied = -1, Granted = 0 }
 
     [Flags]
-    public enum PackageInfoFlags { Activities = 1 }
+    public enum PackageInfoFlags { }
 
     public class PackageInfo : Java.Lang.Object
     {
-        public string PackageName { get; set; }
         public string VersionName { get; set; }
         public int VersionCode { get; set; }
         public long LongVersionCode { get; set; }
@@ -535,7 +478,7 @@ namespace Android.Content.PM
         {
             if (packageName != AndroidHost.PackageName)
                 throw new NameNotFoundException(packageName);
-            return new PackageInfo { PackageName = packageName, VersionName = AndroidHost.VersionName, VersionCode = AndroidHost.VersionCode, LongVersionCode = AndroidHost.VersionCode };
+            return new PackageInfo { VersionName = AndroidHost.VersionName, VersionCode = AndroidHost.VersionCode, LongVersionCode = AndroidHost.VersionCode };
         }
     }
 }
@@ -559,7 +502,7 @@ namespace Android.Content.Res
         public DisplayMetrics DisplayMetrics => AndroidHost.DisplayMetrics;
 
         public Color GetColor(int id, Theme theme) => new Color(ColorOf(id));
-        public Typeface GetFont(int id) => new Typeface(id);
+        public Typeface GetFont(int id) => new Typeface();
         public Theme NewTheme() => new Theme();
 
         internal static int ColorOf(int id)
@@ -578,13 +521,11 @@ namespace Android.OS
         }
     }
 
-    public enum BuildVersionCodes { Lollipop = 21, LollipopMr1 = 22, M = 23, N = 24, NMr1 = 25, O = 26, OMr1 = 27, P = 28, Q = 29, R = 30, S = 31, SV2 = 32, Tiramisu = 33 }
+    public enum BuildVersionCodes { M = 23, P = 28, Q = 29 }
 
     public class Bundle : Java.Lang.Object
     {
-        private readonly Dictionary<string, object> _values = new Dictionary<string, object>();
-
-        public void Remove(string key) => _values.Remove(key);
+        public void Remove(string key) { }
     }
 
     public interface IBinder
@@ -599,9 +540,7 @@ namespace Android.OS
     /// <summary>Runs posted work after its delay (on a pool thread: there is no UI thread here).</summary>
     public class Handler : Java.Lang.Object
     {
-        public Handler(Looper looper) => Looper = looper;
-
-        public Looper Looper { get; }
+        public Handler(Looper looper) { }
 
         public bool PostDelayed(Java.Lang.IRunnable r, long delayMillis)
         {
@@ -676,8 +615,6 @@ namespace Android.Net
     /// <summary>The active network is there while the host is connected.</summary>
     public class ConnectivityManager : Java.Lang.Object
     {
-        public const string ConnectivityAction = "android.net.conn.CONNECTIVITY_CHANGE";
-
         public NetworkInfo ActiveNetworkInfo => AndroidHost.IsConnected ? new NetworkInfo { IsConnected = true } : null;
     }
 }
@@ -705,7 +642,7 @@ namespace Android.Gestures
 
 namespace Android.Locations
 {
-    public enum Availability { OutOfService = 0, TemporarilyUnavailable = 1, Available = 2 }
+    public enum Availability { }
 
     public interface ILocationListener
     {
@@ -741,8 +678,6 @@ namespace Android.Locations
         private readonly Dictionary<string, Location> _lastKnown = new Dictionary<string, Location>();
         private readonly List<(string Provider, ILocationListener Listener)> _listeners = new List<(string, ILocationListener)>();
 
-        public IEnumerable<ILocationListener> Listeners => _listeners.Select(l => l.Listener).Distinct();
-
         public bool IsProviderEnabled(string provider) => AndroidHost.EnabledProviders.Contains(provider);
 
         public Location GetLastKnownLocation(string provider) => _lastKnown.TryGetValue(provider, out var location) ? location : null;
@@ -773,21 +708,19 @@ namespace Android.Locations
 
 namespace Android.Media
 {
-    public enum Orientation { Undefined = 0, Normal = 1, Rotate180 = 3, Rotate90 = 6, Rotate270 = 8 }
+    public enum Orientation { Undefined = 0, Rotate180 = 3, Rotate90 = 6, Rotate270 = 8 }
 
     /// <summary>EXIF tags of an image file; no reader is rebuilt here, so each tag reads as its default.</summary>
     public class ExifInterface : Java.Lang.Object
     {
         public const string TagOrientation = "Orientation";
 
-        public ExifInterface(string filename) => Filename = filename;
-
-        public string Filename { get; }
+        public ExifInterface(string filename) { }
 
         public int GetAttributeInt(string tag, int defaultValue) => defaultValue;
     }
 
-    public enum RingtoneType { Ringtone = 1, Notification = 2, Alarm = 4, All = 7 }
+    public enum RingtoneType { Notification = 2, Alarm = 4 }
 
     public class RingtoneManager : Java.Lang.Object
     {
@@ -805,28 +738,19 @@ namespace Android.Graphics
 
         public Color(int argb) => _argb = argb;
 
-        public byte A => (byte)(_argb >> 24);
-        public byte R => (byte)(_argb >> 16);
-        public byte G => (byte)(_argb >> 8);
-        public byte B => (byte)_argb;
-
         public int ToArgb() => _argb;
-
-        public static implicit operator int(Color color) => color._argb;
 
         public override string ToString() => "#" + _argb.ToString("X8");
     }
 
     [Flags]
-    public enum PaintFlags { AntiAlias = 1, UnderlineText = 8, StrikeThruText = 16 }
+    public enum PaintFlags { UnderlineText = 8, StrikeThruText = 16 }
 
-    public enum TypefaceStyle { Normal = 0, Bold = 1, Italic = 2, BoldItalic = 3 }
+    public enum TypefaceStyle { Normal = 0 }
 
     public class Typeface : Java.Lang.Object
     {
-        internal Typeface(int resourceId) => ResourceId = resourceId;
-
-        public int ResourceId { get; }
+        internal Typeface() { }
     }
 
     public class Rect : Java.Lang.Object
@@ -851,15 +775,12 @@ namespace Android.Graphics
     /// <summary>A bitmap holding encoded image bytes (nothing is decoded or drawn here).</summary>
     public class Bitmap : Java.Lang.Object
     {
-        public Bitmap(byte[] data, int resourceId = 0)
+        public Bitmap(byte[] data)
         {
             Data = data ?? new byte[0];
-            ResourceId = resourceId;
         }
 
         public byte[] Data { get; private set; }
-        public int ResourceId { get; }
-        public bool IsRecycled { get; private set; }
 
         public class CompressFormat : Java.Lang.Object
         {
@@ -877,7 +798,6 @@ namespace Android.Graphics
         public void Recycle()
         {
             Data = new byte[0];
-            IsRecycled = true;
         }
     }
 
@@ -895,7 +815,7 @@ namespace Android.Graphics
         public static Bitmap DecodeFile(string pathName, Options opts)
             => opts?.InJustDecodeBounds == true || !File.Exists(pathName) ? null : new Bitmap(File.ReadAllBytes(pathName));
 
-        public static Bitmap DecodeResource(Resources res, int id) => new Bitmap(null, id);
+        public static Bitmap DecodeResource(Resources res, int id) => new Bitmap(null);
     }
 }
 
@@ -905,20 +825,17 @@ namespace Android.Graphics.Drawables
     {
     }
 
-    /// <summary>A drawable resource, known by its id.</summary>
+    /// <summary>A drawable resource.</summary>
     public class ResourceDrawable : Drawable
     {
-        public ResourceDrawable(int resourceId) => ResourceId = resourceId;
-
-        public int ResourceId { get; }
     }
 }
 
 namespace Android.Util
 {
-    public enum ComplexUnitType { Px = 0, Dip = 1, Sp = 2, Pt = 3, In = 4, Mm = 5 }
+    public enum ComplexUnitType { Sp = 2 }
 
-    public enum DisplayMetricsDensity { Low = 120, Medium = 160, Tv = 213, High = 240, Xhigh = 320, Xxhigh = 480, Xxxhigh = 640 }
+    public enum DisplayMetricsDensity { Xxhigh = 480 }
 
     public interface IAttributeSet
     {
@@ -945,18 +862,6 @@ namespace Android.Text
 {
     public class TextChangedEventArgs : EventArgs
     {
-        public TextChangedEventArgs(IEnumerable<char> text, int start, int before, int after)
-        {
-            Text = text;
-            Start = start;
-            BeforeCount = before;
-            AfterCount = after;
-        }
-
-        public IEnumerable<char> Text { get; }
-        public int Start { get; }
-        public int BeforeCount { get; }
-        public int AfterCount { get; }
     }
 }
 

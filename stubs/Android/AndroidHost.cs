@@ -12,7 +12,6 @@ using Android.Content;
 using Android.Content.PM;
 using Android.Locations;
 using Android.OS;
-using Android.Runtime;
 using Android.Util;
 
 namespace Android
@@ -67,9 +66,6 @@ namespace Android
         public static IList<string> ViewErrors { get; private set; }
         public static IDictionary<Type, Service> Services { get; private set; }
         internal static List<(Context Context, BroadcastReceiver Receiver, IntentFilter Filter)> Receivers { get; private set; }
-        public static IEnumerable<BroadcastReceiver> RegisteredReceivers => Receivers.Select(r => r.Receiver);
-        /// <summary>Activities launched by the host outside the presenter (e.g. the splash screen), not yet finished.</summary>
-        public static IReadOnlyList<Activity> LaunchedActivities => _launched;
 
         /// <summary>Set by the MvvmCross layer: takes an activity intent (returns false to leave it to the host).</summary>
         internal static Func<Intent, bool> ActivityStarter { get; set; }
@@ -155,13 +151,6 @@ namespace Android
                 ElapsedRealtimeNanos = SystemClock.ElapsedRealtimeNanos()
             });
 
-        /// <summary>The network goes up or down; the system broadcasts CONNECTIVITY_CHANGE.</summary>
-        public static void SetConnected(bool connected)
-        {
-            IsConnected = connected;
-            SendBroadcast(new Intent(Net.ConnectivityManager.ConnectivityAction));
-        }
-
         /// <summary>
         /// Delivers a broadcast: an explicit intent (a receiver class) to a new instance of that receiver, an
         /// implicit one to every registered receiver whose filter has its action.
@@ -212,14 +201,10 @@ namespace Android
         /// <summary>The back key: the top activity's OnBackPressed.</summary>
         public static void Back() => TopActivity?.OnBackPressed();
 
-        /// <summary>An exception nobody caught reaches AndroidEnvironment.UnhandledExceptionRaiser.</summary>
-        public static void RaiseUnhandledException(Exception exception) => AndroidEnvironment.Raise(exception);
-
         /// <summary>Creates the activity and runs OnCreate, OnStart, OnResume, as the system does for a launch.</summary>
-        public static Activity Launch(Type activityType, Intent intent = null)
+        public static Activity Launch(Type activityType)
         {
             var activity = (Activity)Activator.CreateInstance(activityType);
-            activity.Intent = intent ?? new Intent(Application, activityType);
             _launched.Add(activity);
             activity.PerformCreate(null);
             activity.PerformStart();
@@ -236,7 +221,7 @@ namespace Android
                 return;
             if (ActivityStarter?.Invoke(intent) == true)
                 return;
-            Launch(intent.ComponentType, intent);
+            Launch(intent.ComponentType);
         }
 
         /// <summary>Another activity came on top: activities declared NoHistory finish.</summary>

@@ -87,25 +87,22 @@ namespace Android.Views
         protected ContextThemeWrapper(IntPtr javaReference, JniHandleOwnership transfer) : base(javaReference, transfer) { }
     }
 
-    public enum FocusSearchDirection { Backward = 1, Forward = 2, Left = 17, Up = 33, Right = 66, Down = 130 }
+    public enum FocusSearchDirection { Down = 130 }
 
     [Flags]
-    public enum GravityFlags { NoGravity = 0, Left = 3, Top = 48, Right = 5, Bottom = 80, Center = 17, Start = 8388611, End = 8388613 }
+    public enum GravityFlags { Bottom = 80, Start = 8388611 }
 
     [Flags]
-    public enum SoftInput { AdjustUnspecified = 0, AdjustResize = 16, AdjustPan = 32, StateHidden = 2, StateVisible = 4 }
+    public enum SoftInput { AdjustResize = 16 }
 
     public enum ViewFocusability { NotFocusable = 0, Focusable = 1, FocusableAuto = 16 }
 
     public enum ViewStates { Visible = 0, Invisible = 4, Gone = 8 }
 
     [Flags]
-    public enum WindowManagerFlags { KeepScreenOn = 128, Fullscreen = 1024, Secure = 8192 }
+    public enum WindowManagerFlags { KeepScreenOn = 128 }
 
-    public enum MotionEventActions { Down = 0, Up = 1, Move = 2, Cancel = 3 }
-
-    [Flags]
-    public enum MetaKeyStates { None = 0 }
+    public enum MotionEventActions { Up = 1 }
 
     public class KeyEvent : Java.Lang.Object
     {
@@ -116,10 +113,6 @@ namespace Android.Views
         public MotionEventActions Action { get; private set; }
         public float RawX { get; private set; }
         public float RawY { get; private set; }
-
-        /// <summary>A touch at screen coordinates (x, y).</summary>
-        public static MotionEvent Obtain(long downTime, long eventTime, MotionEventActions action, float x, float y, MetaKeyStates metaState)
-            => new MotionEvent { Action = action, RawX = x, RawY = y };
     }
 
     public class Display : Java.Lang.Object
@@ -142,9 +135,8 @@ namespace Android.Views
     public class Window : Java.Lang.Object
     {
         public WindowManagerLayoutParams Attributes { get; set; } = new WindowManagerLayoutParams();
-        public WindowManagerFlags Flags { get; private set; }
 
-        public void AddFlags(WindowManagerFlags flags) => Flags |= flags;
+        public void AddFlags(WindowManagerFlags flags) { }
     }
 
     public class WindowManagerLayoutParams : ViewGroup.LayoutParams
@@ -163,10 +155,10 @@ namespace Android.Views
 
         public static LayoutInflater From(Context context) => new LayoutInflater(context);
 
-        public View Inflate(int resource, ViewGroup root) => root ?? new Widget.FrameLayout(Context) { LayoutId = resource };
+        public View Inflate(int resource, ViewGroup root) => root ?? new Widget.FrameLayout(Context);
     }
 
-    /// <summary>A view: keeps its state, raises Click/Touch when the host performs them.</summary>
+    /// <summary>A view: keeps its state, raises Click when the host performs it.</summary>
     public class View : Java.Lang.Object
     {
         private readonly ViewStore _views = new ViewStore();
@@ -188,13 +180,6 @@ namespace Android.Views
 
         public class TouchEventArgs : EventArgs
         {
-            public TouchEventArgs(bool handled, MotionEvent e)
-            {
-                Handled = handled;
-                Event = e;
-            }
-
-            public bool Handled { get; set; }
             public MotionEvent Event { get; }
         }
 
@@ -203,11 +188,8 @@ namespace Android.Views
 
         public Context Context { get; }
         public int Id { get; set; }
-        /// <summary>The layout resource a plain inflated view stands for.</summary>
-        public int LayoutId { get; set; }
         public ViewGroup Parent { get; internal set; }
         public float Alpha { get; set; } = 1f;
-        public float TranslationY { get; set; }
         public bool Clickable { get; set; }
         public bool Enabled { get; set; } = true;
         public bool IsFocused { get; private set; }
@@ -217,19 +199,9 @@ namespace Android.Views
         public int Top { get; private set; }
         public int Width { get; private set; }
         public int Height { get; private set; }
-        public int BackgroundResource { get; private set; }
         public ViewGroup.LayoutParams LayoutParameters { get; set; }
         /// <summary>A view has a window token only while attached to a window, which nothing is here.</summary>
         public IBinder WindowToken => null;
-
-        /// <summary>Places the view (in screen coordinates here), as a layout pass would.</summary>
-        public void Layout(int l, int t, int r, int b)
-        {
-            Left = l;
-            Top = t;
-            Width = r - l;
-            Height = b - t;
-        }
 
         public void GetLocationOnScreen(int[] location)
         {
@@ -242,16 +214,6 @@ namespace Android.Views
         {
             Click?.Invoke(this, EventArgs.Empty);
             return Click != null;
-        }
-
-        /// <summary>A touch reaches the view: Touch handlers take it, else OnTouchEvent.</summary>
-        public bool DispatchTouchEvent(MotionEvent e)
-        {
-            if (Touch == null)
-                return OnTouchEvent(e);
-            var args = new TouchEventArgs(true, e);
-            Touch(this, args);
-            return args.Handled;
         }
 
         public virtual bool OnTouchEvent(MotionEvent e)
@@ -277,22 +239,20 @@ namespace Android.Views
         /// <summary>No layout order exists here, so there is no next view to move focus to.</summary>
         public View FocusSearch(FocusSearchDirection direction) => null;
 
-        public void SetBackgroundResource(int resid) => BackgroundResource = resid;
+        public void SetBackgroundResource(int resid) { }
         public void SetFocusable(ViewFocusability focusable) => Focusable = focusable;
     }
 
-    /// <summary>Applies each property at once (nothing animates here); the duration is kept.</summary>
+    /// <summary>Applies each property at once (nothing animates here).</summary>
     public class ViewPropertyAnimator : Java.Lang.Object
     {
         private readonly View _view;
 
         internal ViewPropertyAnimator(View view) => _view = view;
 
-        public long Duration { get; private set; }
-
-        public ViewPropertyAnimator SetDuration(long duration) { Duration = duration; return this; }
+        public ViewPropertyAnimator SetDuration(long duration) => this;
         public ViewPropertyAnimator Alpha(float value) { _view.Alpha = value; return this; }
-        public ViewPropertyAnimator TranslationY(float value) { _view.TranslationY = value; return this; }
+        public ViewPropertyAnimator TranslationY(float value) => this;
     }
 
     public abstract class ViewGroup : View
@@ -355,9 +315,9 @@ namespace Android.Views
 namespace Android.Views.InputMethods
 {
     [Flags]
-    public enum HideSoftInputFlags { None = 0, ImplicitOnly = 1, NotAlways = 2 }
+    public enum HideSoftInputFlags { NotAlways = 2 }
 
-    public enum ImeAction { Unspecified = 0, None = 1, Go = 2, Search = 3, Send = 4, Next = 5, Done = 6, Previous = 7 }
+    public enum ImeAction { Go = 2, Send = 4, Done = 6 }
 
     /// <summary>The soft keyboard; it hides only for a window token, which no view here has.</summary>
     public class InputMethodManager : Java.Lang.Object
@@ -372,14 +332,13 @@ namespace Android.Widget
 {
     using Android.Views;
 
-    public enum LayoutRules { AlignParentBottom = 12, AlignParentTop = 10, CenterHorizontal = 14, CenterInParent = 13, CenterVertical = 15 }
+    public enum LayoutRules { CenterInParent = 13 }
 
     /// <summary>A text view: setting Text runs OnTextChanged and then the TextChanged handlers, as Android does.</summary>
     public class TextView : View
     {
         private string _text = "";
         private Drawable[] _compoundDrawables = new Drawable[4];
-        private IOnEditorActionListener _editorActionListener;
 
         public TextView(Context context) : base(context) { }
 
@@ -398,16 +357,7 @@ namespace Android.Widget
 
         public class EditorActionEventArgs : EventArgs
         {
-            public EditorActionEventArgs(bool handled, ImeAction actionId, KeyEvent e)
-            {
-                Handled = handled;
-                ActionId = actionId;
-                Event = e;
-            }
-
-            public bool Handled { get; set; }
             public ImeAction ActionId { get; }
-            public KeyEvent Event { get; }
         }
 
         public event EventHandler<EditorActionEventArgs> EditorAction;
@@ -421,7 +371,7 @@ namespace Android.Widget
                 var before = _text;
                 _text = value ?? "";
                 OnTextChanged(new Java.Lang.String(_text), 0, before.Length, _text.Length);
-                TextChanged?.Invoke(this, new TextChangedEventArgs(_text, 0, before.Length, _text.Length));
+                TextChanged?.Invoke(this, new TextChangedEventArgs());
             }
         }
 
@@ -429,29 +379,18 @@ namespace Android.Widget
         public PaintFlags PaintFlags { get; set; }
         public int CompoundPaddingLeft { get; set; }
         public int CompoundPaddingRight { get; set; }
-        public Color TextColor { get; private set; }
-        public (ComplexUnitType Unit, float Size) TextSize { get; private set; }
-        public Typeface Typeface { get; private set; }
 
         protected virtual void OnTextChanged(ICharSequence text, int start, int lengthBefore, int lengthAfter) { }
-
-        /// <summary>The user presses the keyboard's action key: the listener, else the EditorAction handlers.</summary>
-        public void OnEditorAction(ImeAction actionCode)
-        {
-            if (_editorActionListener?.OnEditorAction(this, actionCode, null) == true)
-                return;
-            EditorAction?.Invoke(this, new EditorActionEventArgs(true, actionCode, null));
-        }
 
         public Drawable[] GetCompoundDrawables() => (Drawable[])_compoundDrawables.Clone();
 
         public void SetCompoundDrawablesRelativeWithIntrinsicBounds(Drawable start, Drawable top, Drawable end, Drawable bottom)
             => _compoundDrawables = new[] { start, top, end, bottom };
 
-        public void SetOnEditorActionListener(IOnEditorActionListener l) => _editorActionListener = l;
-        public void SetTextColor(Color color) => TextColor = color;
-        public void SetTextSize(ComplexUnitType unit, float size) => TextSize = (unit, size);
-        public void SetTypeface(Typeface tf, TypefaceStyle style) => Typeface = tf;
+        public void SetOnEditorActionListener(IOnEditorActionListener l) { }
+        public void SetTextColor(Color color) { }
+        public void SetTextSize(ComplexUnitType unit, float size) { }
+        public void SetTypeface(Typeface tf, TypefaceStyle style) { }
     }
 
     public class EditText : TextView
@@ -466,35 +405,24 @@ namespace Android.Widget
 
         protected EditText(IntPtr javaReference, JniHandleOwnership transfer) : base(javaReference, transfer) { }
 
-        public int SelectionStart { get; private set; }
-
-        public void SetSelection(int index) => SelectionStart = index;
+        public void SetSelection(int index) { }
     }
 
     public class Button : TextView
     {
-        public Button(Context context) : base(context) { }
-
         public Button(Context context, IAttributeSet attrs) : base(context, attrs) { }
     }
 
     public class ImageView : View
     {
-        public ImageView(Context context) : base(context) { }
-
         public ImageView(Context context, IAttributeSet attrs) : base(context, attrs) { }
 
-        public Drawable Drawable { get; private set; }
-        public int ImageResource { get; private set; }
-
-        public void SetImageDrawable(Drawable drawable) => Drawable = drawable;
-        public void SetImageResource(int resId) => ImageResource = resId;
+        public void SetImageDrawable(Drawable drawable) { }
+        public void SetImageResource(int resId) { }
     }
 
     public class ImageButton : ImageView
     {
-        public ImageButton(Context context) : base(context) { }
-
         public ImageButton(Context context, IAttributeSet attrs) : base(context, attrs) { }
     }
 
@@ -519,13 +447,9 @@ namespace Android.Widget
 
         public new class LayoutParams : MarginLayoutParams
         {
-            private readonly List<LayoutRules> _rules = new List<LayoutRules>();
-
             public LayoutParams(int w, int h) : base(w, h) { }
 
-            public IReadOnlyList<LayoutRules> Rules => _rules;
-
-            public void AddRule(LayoutRules verb) => _rules.Add(verb);
+            public void AddRule(LayoutRules verb) { }
         }
     }
 
@@ -543,8 +467,6 @@ namespace Android.Widget
 
     public class AbsoluteLayout : ViewGroup
     {
-        public AbsoluteLayout(Context context) : base(context) { }
-
         public AbsoluteLayout(Context context, IAttributeSet attrs) : base(context, attrs) { }
     }
 }
@@ -553,8 +475,6 @@ namespace Android.Webkit
 {
     public class WebView : Android.Widget.AbsoluteLayout
     {
-        public WebView(Context context) : base(context) { }
-
         public WebView(Context context, IAttributeSet attrs) : base(context, attrs) { }
 
         public string Url { get; private set; }

@@ -40,8 +40,6 @@ namespace AndroidX.Core.App
     public class ComponentActivity : Activity
     {
         public ComponentActivity() { }
-
-        protected ComponentActivity(IntPtr javaReference, JniHandleOwnership transfer) : base(javaReference, transfer) { }
     }
 
     public class NotificationCompat : Java.Lang.Object
@@ -50,12 +48,10 @@ namespace AndroidX.Core.App
         {
             public Action(int icon, string title, PendingIntent intent)
             {
-                Icon = icon;
                 Title = title;
                 ActionIntent = intent;
             }
 
-            public int Icon { get; }
             public string Title { get; }
             public PendingIntent ActionIntent { get; }
         }
@@ -65,29 +61,27 @@ namespace AndroidX.Core.App
         {
             private readonly Notification _notification = new Notification();
 
-            public Builder(Context context, string channelId) => _notification.ChannelId = channelId;
+            public Builder(Context context, string channelId) { }
 
             public Builder AddAction(Action action) { _notification.Actions.Add(action); return this; }
             public Builder SetAutoCancel(bool autoCancel) { _notification.AutoCancel = autoCancel; return this; }
-            public Builder SetCategory(string category) { _notification.Category = category; return this; }
-            public Builder SetChannelId(string channelId) { _notification.ChannelId = channelId; return this; }
+            public Builder SetCategory(string category) => this;
+            public Builder SetChannelId(string channelId) => this;
             public Builder SetContentIntent(PendingIntent intent) { _notification.ContentIntent = intent; return this; }
             public Builder SetContentText(string text) { _notification.ContentText = text; return this; }
             public Builder SetContentTitle(string title) { _notification.ContentTitle = title; return this; }
-            public Builder SetLargeIcon(Bitmap icon) { _notification.LargeIcon = icon; return this; }
-            public Builder SetOngoing(bool ongoing) { _notification.Ongoing = ongoing; return this; }
-            public Builder SetPriority(int priority) { _notification.Priority = priority; return this; }
-            public Builder SetSmallIcon(int icon) { _notification.SmallIcon = icon; return this; }
-            public Builder SetSound(Android.Net.Uri sound) { _notification.Sound = sound; return this; }
+            public Builder SetLargeIcon(Bitmap icon) => this;
+            public Builder SetOngoing(bool ongoing) => this;
+            public Builder SetPriority(int priority) => this;
+            public Builder SetSmallIcon(int icon) => this;
+            public Builder SetSound(Android.Net.Uri sound) => this;
 
             public Notification Build()
             {
                 var built = new Notification
                 {
-                    ChannelId = _notification.ChannelId, ContentTitle = _notification.ContentTitle, ContentText = _notification.ContentText,
-                    ContentIntent = _notification.ContentIntent, SmallIcon = _notification.SmallIcon, LargeIcon = _notification.LargeIcon,
-                    AutoCancel = _notification.AutoCancel, Ongoing = _notification.Ongoing, Category = _notification.Category,
-                    Priority = _notification.Priority, Sound = _notification.Sound
+                    ContentTitle = _notification.ContentTitle, ContentText = _notification.ContentText,
+                    ContentIntent = _notification.ContentIntent, AutoCancel = _notification.AutoCancel
                 };
                 foreach (var action in _notification.Actions)
                     built.Actions.Add(action);
@@ -116,19 +110,15 @@ namespace AndroidX.Fragment.App
     {
         public FragmentActivity() { }
 
-        protected FragmentActivity(IntPtr javaReference, JniHandleOwnership transfer) : base(javaReference, transfer) { }
-
         public FragmentManager SupportFragmentManager { get; } = new HostFragmentManager();
     }
 
     /// <summary>Hands out a fragment per page from GetItem.</summary>
     public abstract class FragmentStatePagerAdapter : PagerAdapter
     {
-        protected FragmentStatePagerAdapter(FragmentManager fm) => FragmentManager = fm;
+        protected FragmentStatePagerAdapter(FragmentManager fm) { }
 
         protected FragmentStatePagerAdapter(IntPtr javaReference, JniHandleOwnership transfer) : base(javaReference, transfer) { }
-
-        public FragmentManager FragmentManager { get; }
 
         public abstract Fragment GetItem(int position);
     }
@@ -153,8 +143,6 @@ namespace AndroidX.ViewPager.Widget
     public class ViewPager : ViewGroup
     {
         private int _currentItem;
-
-        public ViewPager(Context context) : base(context) { }
 
         public ViewPager(Context context, IAttributeSet attrs) : base(context, attrs) { }
 
@@ -201,42 +189,29 @@ namespace AndroidX.AppCompat.App
 
     internal sealed class ToolbarActionBar : ActionBar
     {
-        public ToolbarActionBar(AndroidX.AppCompat.Widget.Toolbar toolbar) => Toolbar = toolbar;
-
-        public AndroidX.AppCompat.Widget.Toolbar Toolbar { get; }
-        public bool HomeAsUp { get; private set; }
-        public bool ShowTitle { get; private set; } = true;
-
-        public override void SetDisplayHomeAsUpEnabled(bool showHomeAsUp) => HomeAsUp = showHomeAsUp;
-        public override void SetDisplayShowTitleEnabled(bool showTitle) => ShowTitle = showTitle;
+        public override void SetDisplayHomeAsUpEnabled(bool showHomeAsUp) { }
+        public override void SetDisplayShowTitleEnabled(bool showTitle) { }
     }
 
     public class ActionBarDrawerToggle : Java.Lang.Object
     {
         public ActionBarDrawerToggle(Activity activity, AndroidX.DrawerLayout.Widget.DrawerLayout drawerLayout, AndroidX.AppCompat.Widget.Toolbar toolbar, int openDrawerContentDescRes, int closeDrawerContentDescRes)
         {
-            DrawerLayout = drawerLayout;
-            Toolbar = toolbar;
         }
 
-        public AndroidX.DrawerLayout.Widget.DrawerLayout DrawerLayout { get; }
-        public AndroidX.AppCompat.Widget.Toolbar Toolbar { get; }
         public bool DrawerIndicatorEnabled { get; set; } = true;
         public View.IOnClickListener ToolbarNavigationClickListener { get; set; }
-        public int HomeAsUpIndicator { get; private set; }
 
-        public void SetHomeAsUpIndicator(int resId) => HomeAsUpIndicator = resId;
+        public void SetHomeAsUpIndicator(int resId) { }
     }
 
     public class AppCompatActivity : FragmentActivity
     {
         public AppCompatActivity() { }
 
-        protected AppCompatActivity(IntPtr javaReference, JniHandleOwnership transfer) : base(javaReference, transfer) { }
-
         public ActionBar SupportActionBar { get; private set; }
 
-        public void SetSupportActionBar(AndroidX.AppCompat.Widget.Toolbar toolbar) => SupportActionBar = toolbar == null ? null : new ToolbarActionBar(toolbar);
+        public void SetSupportActionBar(AndroidX.AppCompat.Widget.Toolbar toolbar) => SupportActionBar = toolbar == null ? null : new ToolbarActionBar();
     }
 }
 
@@ -255,8 +230,6 @@ namespace AndroidX.AppCompat.Widget
 
     public class Toolbar : ViewGroup
     {
-        public Toolbar(Context context) : base(context) { }
-
         public Toolbar(Context context, IAttributeSet attrs) : base(context, attrs) { }
     }
 }
@@ -270,8 +243,6 @@ namespace AndroidX.DrawerLayout.Widget
 
         public DrawerLayout(Context context) : base(context) { }
 
-        public DrawerLayout(Context context, IAttributeSet attrs) : base(context, attrs) { }
-
         public void OpenDrawer(int gravity) => _open.Add(gravity);
         public void CloseDrawer(int gravity) => _open.Remove(gravity);
         public bool IsDrawerOpen(int drawerGravity) => _open.Contains(drawerGravity);
@@ -282,13 +253,9 @@ namespace AndroidX.RecyclerView.Widget
 {
     public class RecyclerView : ViewGroup
     {
-        public RecyclerView(Context context) : base(context) { }
-
         public RecyclerView(Context context, IAttributeSet attrs) : base(context, attrs) { }
 
-        public int ScrollPosition { get; private set; }
-
-        public void SmoothScrollToPosition(int position) => ScrollPosition = position;
+        public void SmoothScrollToPosition(int position) { }
 
         public abstract class Adapter : Java.Lang.Object
         {
@@ -297,9 +264,7 @@ namespace AndroidX.RecyclerView.Widget
 
         public abstract class ViewHolder : Java.Lang.Object
         {
-            protected ViewHolder(View itemView) => ItemView = itemView;
-
-            public View ItemView { get; }
+            protected ViewHolder(View itemView) { }
         }
     }
 }
@@ -311,20 +276,11 @@ namespace Google.Android.Material.Tabs
     {
         private readonly List<Tab> _tabs = new List<Tab>();
 
-        public TabLayout(global::Android.Content.Context context) : base(context) { }
-
         public TabLayout(global::Android.Content.Context context, IAttributeSet attrs) : base(context, attrs) { }
 
         public class Tab : Java.Lang.Object
         {
-            public string Text { get; internal set; }
-            public View CustomView { get; private set; }
-
-            public Tab SetCustomView(View view)
-            {
-                CustomView = view;
-                return this;
-            }
+            public Tab SetCustomView(View view) => this;
         }
 
         public Tab GetTabAt(int index) => index >= 0 && index < _tabs.Count ? _tabs[index] : null;
@@ -333,7 +289,7 @@ namespace Google.Android.Material.Tabs
         {
             _tabs.Clear();
             for (var i = 0; i < (viewPager?.Adapter?.Count ?? 0); i++)
-                _tabs.Add(new Tab { Text = viewPager.Adapter.GetPageTitleFormatted(i)?.ToString() });
+                _tabs.Add(new Tab());
         }
     }
 }

@@ -9,15 +9,11 @@ namespace Java.Lang
     {
         public Object() { }
 
-        protected Object(IntPtr javaReference, JniHandleOwnership transfer) => Handle = javaReference;
-
-        public IntPtr Handle { get; private set; }
-        public bool IsDisposed { get; private set; }
+        protected Object(IntPtr javaReference, JniHandleOwnership transfer) { }
 
         public void Dispose()
         {
             Dispose(true);
-            IsDisposed = true;
         }
 
         protected virtual void Dispose(bool disposing) { }
@@ -55,8 +51,6 @@ namespace Java.IO
 {
     public class File : Java.Lang.Object
     {
-        public File(string pathname) => Path = pathname;
-
         public string Path { get; }
     }
 }

@@ -1,6 +1,6 @@
 // Stands in for Android-side libraries that can't be had here: Microsoft.AppCenter (crash and analytics
-// reporting: records what it is given, sends nothing), Xamarin.Controls.SignaturePad (a pad the host draws on)
-// and Xamarin.Essentials.Platform (keeps the activity it is initialised with).
+// reporting: sends nothing), Xamarin.Controls.SignaturePad (a pad the host draws on) and
+// Xamarin.Essentials.Platform (its initialisation).
 using System;
 using System.Collections.Generic;
 using Android.App;
@@ -15,15 +15,8 @@ namespace Microsoft.AppCenter
 {
     public static class AppCenter
     {
-        public static bool Configured { get; private set; }
-        public static string AppSecret { get; private set; }
-        public static IReadOnlyList<Type> StartedServices { get; private set; } = new Type[0];
-
         public static void Start(string appSecret, params Type[] services)
         {
-            AppSecret = appSecret;
-            StartedServices = services;
-            Configured = true;
         }
     }
 }
@@ -39,15 +32,8 @@ namespace Microsoft.AppCenter.Crashes
 {
     public class Crashes
     {
-        private static readonly List<(Exception Exception, IDictionary<string, string> Properties)> _errors = new List<(Exception, IDictionary<string, string>)>();
-
-        /// <summary>The errors reported, with their properties, in order.</summary>
-        public static IReadOnlyList<(Exception Exception, IDictionary<string, string> Properties)> TrackedErrors => _errors;
-
         public static void TrackError(Exception exception, IDictionary<string, string> properties = null, params object[] attachments)
         {
-            lock (_errors)
-                _errors.Add((exception, properties));
         }
     }
 }
@@ -83,7 +69,6 @@ namespace Xamarin.Controls
         public TextView ClearLabel { get; }
         public TextView SignaturePrompt { get; }
         public View SignatureLine { get; }
-        public IReadOnlyList<IReadOnlyList<PointF>> Strokes => _strokes;
         public bool IsBlank => _strokes.Count == 0;
 
         public void DrawStroke(params PointF[] points)
@@ -123,8 +108,8 @@ namespace Xamarin.Essentials
 {
     public static class Platform
     {
-        public static Activity CurrentActivity { get; private set; }
-
-        public static void Init(Activity activity, Bundle bundle) => CurrentActivity = activity;
+        public static void Init(Activity activity, Bundle bundle)
+        {
+        }
     }
 }

@@ -29,8 +29,6 @@ namespace MvvmCross.Platforms.Android
 
     public interface IMvxAndroidGlobals
     {
-        string ExecutableNamespace { get; }
-        Assembly ExecutableAssembly { get; }
         Context ApplicationContext { get; }
     }
 
@@ -53,8 +51,6 @@ namespace MvvmCross.Platforms.Android.Core
     public abstract class MvxAndroidSetup : MvxSetup, IMvxAndroidGlobals
     {
         public virtual Context ApplicationContext => AndroidHost.Application;
-        public virtual string ExecutableNamespace => GetType().Namespace;
-        public virtual Assembly ExecutableAssembly => GetType().Assembly;
 
         protected virtual IEnumerable<Assembly> AndroidViewAssemblies => new[] { GetType().Assembly };
 
@@ -91,17 +87,14 @@ namespace MvvmCross.Platforms.Android.Core
     }
 
     /// <summary>
-    /// The one setup of the process: <see cref="EnsureInitialized"/> creates it (the registered setup type, else
-    /// the type named Setup deriving from MvxAndroidSetup in the app's assembly) and runs it once.
+    /// The one setup of the process: <see cref="EnsureInitialized"/> creates it (the type given, else the type
+    /// named Setup deriving from MvxAndroidSetup in the app's assembly) and runs it once.
     /// </summary>
     public static class MvxAndroidSetupSingleton
     {
         private static readonly object Lock = new object();
-        private static Type _registeredSetupType;
 
         public static MvxAndroidSetup Setup { get; private set; }
-
-        public static void RegisterSetupType<TSetup>() where TSetup : MvxAndroidSetup => _registeredSetupType = typeof(TSetup);
 
         public static MvxAndroidSetup EnsureInitialized(Type setupType = null, Assembly appAssembly = null)
         {
@@ -109,8 +102,8 @@ namespace MvvmCross.Platforms.Android.Core
             {
                 if (Setup != null)
                     return Setup;
-                setupType = setupType ?? _registeredSetupType ?? FindSetupType(appAssembly)
-                    ?? throw new InvalidOperationException("No Setup deriving from MvxAndroidSetup was found; register one with RegisterSetupType.");
+                setupType = setupType ?? FindSetupType(appAssembly)
+                    ?? throw new InvalidOperationException("No Setup deriving from MvxAndroidSetup was found.");
                 var setup = (MvxAndroidSetup)Activator.CreateInstance(setupType);
                 setup.Initialize();
                 return Setup = setup;
@@ -212,7 +205,7 @@ namespace MvvmCross.Platforms.Android.Presenters
             var viewModel = request is MvxViewModelInstanceRequest instance && instance.ViewModelInstance != null
                 ? instance.ViewModelInstance
                 : Mvx.IoCProvider.Resolve<IMvxViewModelLoader>().LoadViewModel(request, null);
-            Push(viewType, CreateIntentForRequest(request), viewModel);
+            Push(viewType, viewModel);
             return Task.FromResult(true);
         }
 
@@ -260,19 +253,15 @@ namespace MvvmCross.Platforms.Android.Presenters
                 foreach (var activity in above.Reverse())
                     Remove(activity, reveal: keep && activity == above[0]);
                 if (keep)
-                {
-                    CurrentActivity.Intent = intent;
                     return true;
-                }
             }
-            Push(viewType, intent, ViewsContainer.LoadViewModel(intent));
+            Push(viewType, ViewsContainer.LoadViewModel(intent));
             return true;
         }
 
-        protected void Push(Type viewType, Intent intent, IMvxViewModel viewModel)
+        protected void Push(Type viewType, IMvxViewModel viewModel)
         {
             var activity = (Activity)Activator.CreateInstance(viewType);
-            activity.Intent = intent;
             ((IMvxView)activity).ViewModel = viewModel;
             Activity previous;
             lock (_lock)
@@ -384,7 +373,6 @@ namespace MvvmCross.Platforms.Android.Views
             // As on a device, the request travels serialized: a view model instance doesn't go with it.
             intent.PutExtra(MvxAndroidViewPresenter.LaunchDataKey, (object)new MvxViewModelRequest(request.ViewModelType)
             {
-                ParameterValues = request.ParameterValues,
                 PresentationValues = request.PresentationValues
             });
             intent.AddFlags(ActivityFlags.NewTask);

@@ -1,7 +1,7 @@
 // Stands in for MvvmCross's binding layer, its Android views (recycler, fragments) and its Location and
-// Visibility plugins, which can't be had here without the Android host. Binding sets record their
-// descriptions (no view is bound here, as no layout is inflated); the target binding registry keeps the
-// factories and builds bindings from them.
+// Visibility plugins, which can't be had here without the Android host. Binding sets describe nothing (no
+// view is bound here, as no layout is inflated); the target binding registry keeps the factories and builds
+// bindings from them.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -16,7 +16,6 @@ using Android.Util;
 using Android.Views;
 using AndroidX.Fragment.App;
 using MvvmCross.Binding.BindingContext;
-using MvvmCross.Binding.Bindings.Target;
 using MvvmCross.Binding.Bindings.Target.Construction;
 using MvvmCross.Converters;
 using MvvmCross.Platforms.Android.Binding.BindingContext;
@@ -28,14 +27,13 @@ using MvvmCross.Views;
 
 namespace MvvmCross.Binding
 {
-    public enum MvxBindingMode { Default, TwoWay, OneWay, OneTime, OneWayToSource }
+    public enum MvxBindingMode { OneWay }
 }
 
 namespace MvvmCross.Binding.Extensions
 {
     public static class MvxEnumerableExtensions
     {
-        public static int Count(this IEnumerable enumerable) => enumerable?.Cast<object>().Count() ?? 0;
     }
 }
 
@@ -87,75 +85,28 @@ namespace MvvmCross.Binding.BindingContext
     {
         public static MvxFluentBindingDescriptionSet<TTarget, TSource> CreateBindingSet<TTarget, TSource>(this TTarget target)
             where TTarget : class, IMvxBindingContextOwner
-            => new MvxFluentBindingDescriptionSet<TTarget, TSource>(target);
+            => new MvxFluentBindingDescriptionSet<TTarget, TSource>();
 
         public static void DelayBind(this IMvxBindingContextOwner owner, Action action) => owner.BindingContext.DelayBind(action);
     }
 
-    /// <summary>One binding as described: target object and property, source path.</summary>
-    public class MvxBindingDescription
-    {
-        public object Target { get; set; }
-        public string TargetName { get; set; }
-        public string SourcePath { get; set; }
-    }
-
-    /// <summary>The bindings of a view, as described; Apply (or disposing the set) marks them applied.</summary>
+    /// <summary>The bindings of a view; none is made here.</summary>
     public class MvxFluentBindingDescriptionSet<TOwningTarget, TSource> : IDisposable
         where TOwningTarget : class, IMvxBindingContextOwner
     {
-        private readonly List<MvxBindingDescription> _descriptions = new List<MvxBindingDescription>();
-
-        public MvxFluentBindingDescriptionSet(TOwningTarget target) => Owner = target;
-
-        public TOwningTarget Owner { get; }
-        public IReadOnlyList<MvxBindingDescription> Descriptions => _descriptions;
-        public bool Applied { get; private set; }
-
         public MvxFluentBindingDescription<TChildTarget, TSource> Bind<TChildTarget>(TChildTarget childTarget)
-        {
-            var description = new MvxBindingDescription { Target = childTarget };
-            _descriptions.Add(description);
-            return new MvxFluentBindingDescription<TChildTarget, TSource>(childTarget, description);
-        }
+            => new MvxFluentBindingDescription<TChildTarget, TSource>();
 
-        public void Apply() => Applied = true;
+        public void Apply() { }
 
         public void Dispose() => Apply();
     }
 
     public class MvxFluentBindingDescription<TTarget, TSource>
     {
-        private readonly TTarget _target;
-        private readonly MvxBindingDescription _description;
+        public MvxFluentBindingDescription<TTarget, TSource> For(Expression<Func<TTarget, object>> targetPropertyPath) => this;
 
-        public MvxFluentBindingDescription(TTarget target, MvxBindingDescription description)
-        {
-            _target = target;
-            _description = description;
-        }
-
-        /// <summary>The target property, or the name a Bind...() method gives (e.g. BindClick() is "Click").</summary>
-        public MvxFluentBindingDescription<TTarget, TSource> For(Expression<Func<TTarget, object>> targetPropertyPath)
-        {
-            var body = targetPropertyPath.Body is UnaryExpression unary ? unary.Operand : targetPropertyPath.Body;
-            _description.TargetName = body is MethodCallExpression ? targetPropertyPath.Compile()(_target) as string : PathOf(body);
-            return this;
-        }
-
-        public MvxFluentBindingDescription<TTarget, TSource> To(Expression<Func<TSource, object>> sourcePropertyPath)
-        {
-            _description.SourcePath = PathOf(sourcePropertyPath.Body is UnaryExpression unary ? unary.Operand : sourcePropertyPath.Body);
-            return this;
-        }
-
-        private static string PathOf(Expression expression)
-        {
-            var names = new List<string>();
-            for (var member = expression as MemberExpression; member != null; member = member.Expression as MemberExpression)
-                names.Insert(0, member.Member.Name);
-            return string.Join(".", names);
-        }
+        public MvxFluentBindingDescription<TTarget, TSource> To(Expression<Func<TSource, object>> sourcePropertyPath) => this;
     }
 }
 
@@ -163,21 +114,10 @@ namespace MvvmCross.Binding.Bindings.Target
 {
     public interface IMvxTargetBinding : IDisposable
     {
-        Type TargetType { get; }
-        MvxBindingMode DefaultMode { get; }
         void SetValue(object value);
-        void SubscribeToEvents();
-        event EventHandler<MvxTargetChangedEventArgs> ValueChanged;
     }
 
-    public class MvxTargetChangedEventArgs : EventArgs
-    {
-        public MvxTargetChangedEventArgs(object value) => Value = value;
-
-        public object Value { get; }
-    }
-
-    /// <summary>A binding to one target object: sets its value; raises ValueChanged when the target changes it.</summary>
+    /// <summary>A binding to one target object: sets its value.</summary>
     public abstract class MvxTargetBinding : IMvxTargetBinding
     {
         protected MvxTargetBinding(object target) => Target = target;
@@ -186,13 +126,7 @@ namespace MvvmCross.Binding.Bindings.Target
         public abstract Type TargetType { get; }
         public virtual MvxBindingMode DefaultMode => MvxBindingMode.OneWay;
 
-        public event EventHandler<MvxTargetChangedEventArgs> ValueChanged;
-
         public abstract void SetValue(object value);
-
-        public virtual void SubscribeToEvents() { }
-
-        protected virtual void FireValueChanged(object newValue) => ValueChanged?.Invoke(this, new MvxTargetChangedEventArgs(newValue));
 
         public void Dispose()
         {
@@ -273,8 +207,6 @@ namespace MvvmCross.Binding.Bindings.Target.Construction
     {
         private readonly Dictionary<(Type, string), IMvxPluginTargetBindingFactory> _factories = new Dictionary<(Type, string), IMvxPluginTargetBindingFactory>();
 
-        public IEnumerable<MvxTypeAndNamePair> Registered => _factories.Keys.Select(k => new MvxTypeAndNamePair(k.Item1, k.Item2));
-
         public void RegisterFactory(IMvxPluginTargetBindingFactory factory)
         {
             foreach (var supported in factory.SupportedTypes)
@@ -298,28 +230,6 @@ namespace MvvmCross.Platforms.Android.Binding
     public static class MvxAndroidPropertyBindingExtensions
     {
         public static string BindClick(this View view) => "Click";
-    }
-}
-
-namespace MvvmCross.Platforms.Android.Binding.Target
-{
-    /// <summary>A converting target binding for an Android view.</summary>
-    public abstract class MvxAndroidTargetBinding : MvxConvertingTargetBinding
-    {
-        protected MvxAndroidTargetBinding(object target) : base(target) { }
-    }
-
-    public abstract class MvxAndroidTargetBinding<TTarget, TValue> : MvxConvertingTargetBinding where TTarget : class
-    {
-        protected MvxAndroidTargetBinding(TTarget target) : base(target) { }
-
-        protected new TTarget Target => (TTarget)base.Target;
-
-        public override Type TargetType => typeof(TValue);
-
-        protected override void SetValueImpl(object target, object value) => SetValueImpl((TTarget)target, value is TValue typed ? typed : default(TValue));
-
-        protected abstract void SetValueImpl(TTarget target, TValue value);
     }
 }
 
@@ -373,8 +283,6 @@ namespace MvvmCross.Platforms.Android.Binding.Views
     public class MvxListView : ViewGroup
     {
         public MvxListView(Context context, IAttributeSet attrs) : base(context, attrs) { }
-
-        public IEnumerable ItemsSource { get; set; }
     }
 }
 
@@ -382,8 +290,6 @@ namespace MvvmCross.Droid.Support.V7.RecyclerView
 {
     public interface IMvxRecyclerAdapter
     {
-        IEnumerable ItemsSource { get; set; }
-        int ItemTemplateId { get; set; }
     }
 
     /// <summary>Items and their template; view holders get a plain inflated item view with a binding context of their own.</summary>
@@ -417,12 +323,6 @@ namespace MvvmCross.Droid.Support.V7.RecyclerView
         public MvxRecyclerViewHolder(View itemView, IMvxAndroidBindingContext context) : base(itemView) => BindingContext = context;
 
         public IMvxBindingContext BindingContext { get; set; }
-
-        public object DataContext
-        {
-            get => BindingContext.DataContext;
-            set => BindingContext.DataContext = value;
-        }
     }
 }
 
@@ -524,15 +424,14 @@ namespace MvvmCross.Plugin.Location
 {
     public enum MvxLocationAccuracy { Fine, Coarse }
 
-    public enum MvxLocationTrackingMode { Foreground, Background }
+    public enum MvxLocationTrackingMode { Foreground }
 
-    public enum MvxLocationErrorCode { ServiceUnavailable, PermissionDenied, Network, Timeout }
+    public enum MvxLocationErrorCode { ServiceUnavailable }
 
     public class MvxCoordinates
     {
         public double Latitude { get; set; }
         public double Longitude { get; set; }
-        public double? Altitude { get; set; }
         public double? Accuracy { get; set; }
         public double? Heading { get; set; }
         public double? Speed { get; set; }

@@ -14,17 +14,12 @@ namespace Plugin.BLE.Abstractions.Contracts
     {
         Unknown,
         Unavailable,
-        Unauthorized,
-        TurningOn,
         On,
-        TurningOff,
         Off
     }
 
     public enum ScanMode
     {
-        Passive,
-        LowPower,
         Balanced,
         LowLatency
     }
@@ -32,17 +27,13 @@ namespace Plugin.BLE.Abstractions.Contracts
     public interface IBluetoothLE
     {
         BluetoothState State { get; }
-        IAdapter Adapter { get; }
         AdapterOptions AdapterOptions { get; }
     }
 
     public interface IAdapter
     {
         event EventHandler<DeviceEventArgs> DeviceDiscovered;
-        ScanMode ScanMode { get; set; }
-        bool IsScanning { get; }
         Task StartScanningForDevicesAsync(Guid[] serviceUuids = null, Func<IDevice, bool> deviceFilter = null, bool allowDuplicatesKey = false, CancellationToken cancellationToken = default);
-        Task StopScanningForDevicesAsync();
     }
 
     public interface IDevice
@@ -53,7 +44,7 @@ namespace Plugin.BLE.Abstractions.Contracts
         IList<AdvertisementRecord> AdvertisementRecords { get; }
     }
 
-    /// <summary>Options of the adapter; the adapter scans in the mode set here.</summary>
+    /// <summary>Options of the adapter.</summary>
     public class AdapterOptions
     {
         public ScanMode ScanMode { get; set; } = ScanMode.Balanced;
@@ -64,24 +55,11 @@ namespace Plugin.BLE.Abstractions
 {
     public enum AdvertisementRecordType
     {
-        Flags = 0x01,
-        UuidsIncomplete16Bit = 0x02,
-        UuidsComplete16Bit = 0x03,
-        ShortLocalName = 0x08,
-        CompleteLocalName = 0x09,
-        TxPowerLevel = 0x0A,
-        ServiceData = 0x16,
-        ManufacturerSpecificData = 0xFF
+        ServiceData = 0x16
     }
 
     public class AdvertisementRecord
     {
-        public AdvertisementRecord(AdvertisementRecordType type, byte[] data)
-        {
-            Type = type;
-            Data = data;
-        }
-
         public AdvertisementRecordType Type { get; }
         public byte[] Data { get; }
     }
@@ -124,13 +102,12 @@ namespace Plugin.BLE
     {
         public BluetoothLE()
         {
-            Adapter = new Adapter(AdapterOptions);
+            Adapter = new Adapter();
         }
 
         public BluetoothState State { get; set; } = BluetoothState.Unknown;
         public AdapterOptions AdapterOptions { get; } = new AdapterOptions();
         public Adapter Adapter { get; }
-        IAdapter IBluetoothLE.Adapter => Adapter;
     }
 
     /// <summary>
@@ -139,26 +116,9 @@ namespace Plugin.BLE
     /// </summary>
     public class Adapter : IAdapter
     {
-        private readonly AdapterOptions _options;
         private readonly List<IDevice> _devicesInRange = new List<IDevice>();
 
-        public Adapter(AdapterOptions options)
-        {
-            _options = options;
-        }
-
         public event EventHandler<DeviceEventArgs> DeviceDiscovered;
-
-        public ScanMode ScanMode
-        {
-            get => _options.ScanMode;
-            set => _options.ScanMode = value;
-        }
-
-        public bool IsScanning { get; private set; }
-
-        /// <summary>How many scans have been started.</summary>
-        public int ScanCount { get; private set; }
 
         public IReadOnlyList<IDevice> DevicesInRange
         {
@@ -173,37 +133,17 @@ namespace Plugin.BLE
             lock (_devicesInRange) _devicesInRange.Add(device);
         }
 
-        public void ClearDevicesInRange()
-        {
-            lock (_devicesInRange) _devicesInRange.Clear();
-        }
-
         /// <summary>Reports the device as discovered now.</summary>
         public void Discover(IDevice device) => DeviceDiscovered?.Invoke(this, new DeviceEventArgs(device));
 
         public Task StartScanningForDevicesAsync(Guid[] serviceUuids = null, Func<IDevice, bool> deviceFilter = null, bool allowDuplicatesKey = false, CancellationToken cancellationToken = default)
         {
-            ScanCount++;
-            IsScanning = true;
-            try
+            foreach (var device in DevicesInRange)
             {
-                foreach (var device in DevicesInRange)
-                {
-                    if (cancellationToken.IsCancellationRequested) break;
-                    if (deviceFilter == null || deviceFilter(device))
-                        Discover(device);
-                }
+                if (cancellationToken.IsCancellationRequested) break;
+                if (deviceFilter == null || deviceFilter(device))
+                    Discover(device);
             }
-            finally
-            {
-                IsScanning = false;
-            }
-            return Task.CompletedTask;
-        }
-
-        public Task StopScanningForDevicesAsync()
-        {
-            IsScanning = false;
             return Task.CompletedTask;
         }
     }

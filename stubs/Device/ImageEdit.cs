@@ -7,13 +7,9 @@ namespace Plugin.ImageEdit.Abstractions
 {
     public interface IEditableImage : IDisposable
     {
-        int Width { get; }
-        int Height { get; }
         IEditableImage Resize(int maxLength);
-        IEditableImage Resize(int width, int height);
         IEditableImage Rotate(float degree);
         byte[] ToJpeg(int quality = 90);
-        byte[] ToPng();
     }
 
     public interface IImageEdit
@@ -91,8 +87,6 @@ namespace Plugin.ImageEdit
         }
 
         public byte[] ToJpeg(int quality = 90) => Encode(SKEncodedImageFormat.Jpeg, quality);
-
-        public byte[] ToPng() => Encode(SKEncodedImageFormat.Png, 100);
 
         public void Dispose() => _bitmap?.Dispose();
 

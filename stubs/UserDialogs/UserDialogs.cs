@@ -14,11 +14,6 @@ namespace Acr.UserDialogs
 
     public interface IProgressDialog : IDisposable
     {
-        string Title { get; set; }
-        int PercentComplete { get; set; }
-        bool IsShowing { get; }
-        void Show();
-        void Hide();
     }
 
     public class AlertConfig
@@ -42,10 +37,7 @@ namespace Acr.UserDialogs
 
     public enum MaskType
     {
-        None,
-        Clear,
-        Black,
-        Gradient
+        None
     }
 
     public class ProgressDialogConfig
@@ -59,9 +51,6 @@ namespace Acr.UserDialogs
     {
         private static IUserDialogs _instance;
 
-        /// <summary>The current top view, as the host's factory gives it; dialogs are shown over it.</summary>
-        public static Func<object> TopViewFactory { get; private set; }
-
         /// <summary>The dialog service; a <see cref="RecordingUserDialogs"/> unless the host sets another.</summary>
         public static IUserDialogs Instance
         {
@@ -71,7 +60,6 @@ namespace Acr.UserDialogs
 
         public static void Init(Func<object> topViewFactory)
         {
-            TopViewFactory = topViewFactory;
         }
     }
 
@@ -98,15 +86,7 @@ namespace Acr.UserDialogs
         }
 
         public IReadOnlyList<AlertConfig> Alerts => Of<AlertConfig>();
-        public IReadOnlyList<ConfirmConfig> Confirms => Of<ConfirmConfig>();
         public IReadOnlyList<ProgressDialog> Progresses => Of<ProgressDialog>();
-
-        public event EventHandler<object> DialogShown;
-
-        public void Clear()
-        {
-            lock (_lock) _shown.Clear();
-        }
 
         public IDisposable Alert(AlertConfig config)
         {
@@ -133,7 +113,6 @@ namespace Acr.UserDialogs
         private void Record(object dialog)
         {
             lock (_lock) _shown.Add(dialog);
-            DialogShown?.Invoke(this, dialog);
         }
 
         private IReadOnlyList<T> Of<T>()
@@ -152,11 +131,9 @@ namespace Acr.UserDialogs
     {
         public ProgressDialog(ProgressDialogConfig config)
         {
-            Config = config;
             Title = config?.Title;
         }
 
-        public ProgressDialogConfig Config { get; }
         public string Title { get; set; }
         public int PercentComplete { get; set; }
         public bool IsShowing { get; private set; }

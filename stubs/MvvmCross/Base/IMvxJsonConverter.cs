@@ -1,5 +1,4 @@
 // Stands in for MvvmCross's JSON converter (MvvmCross.Base, MvvmCross.Plugin.Json), which is not served here: Newtonsoft.Json.
-using System;
 using Newtonsoft.Json;
 
 namespace MvvmCross.Base
@@ -7,7 +6,6 @@ namespace MvvmCross.Base
     public interface IMvxJsonConverter
     {
         T DeserializeObject<T>(string inputText);
-        object DeserializeObject(Type type, string inputText);
         string SerializeObject(object toSerialise);
     }
 }
@@ -23,8 +21,6 @@ namespace MvvmCross.Plugin.Json
         };
 
         public T DeserializeObject<T>(string inputText) => JsonConvert.DeserializeObject<T>(inputText, Settings);
-
-        public object DeserializeObject(Type type, string inputText) => JsonConvert.DeserializeObject(inputText, type, Settings);
 
         public string SerializeObject(object toSerialise) => JsonConvert.SerializeObject(toSerialise, Formatting.None, Settings);
     }

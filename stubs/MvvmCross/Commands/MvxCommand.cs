@@ -8,29 +8,21 @@ namespace MvvmCross.Commands
 {
     public interface IMvxCommand : ICommand
     {
-        void RaiseCanExecuteChanged();
         void Execute();
-        bool CanExecute();
     }
 
     public interface IMvxCommand<T> : IMvxCommand
     {
         void Execute(T parameter);
-        bool CanExecute(T parameter);
     }
 
     public interface IMvxAsyncCommand : IMvxCommand
     {
         Task ExecuteAsync(object parameter = null);
-        void Cancel();
-        bool IsRunning { get; }
     }
 
     public interface IMvxAsyncCommand<T> : IMvxCommand<T>
     {
-        Task ExecuteAsync(T parameter);
-        void Cancel();
-        bool IsRunning { get; }
     }
 
     /// <summary>Common part: CanExecute from the given function and the CanExecuteChanged event.</summary>
@@ -76,7 +68,6 @@ namespace MvvmCross.Commands
         }
 
         public bool CanExecute(T parameter) => _canExecute == null || _canExecute(parameter);
-        public bool CanExecute() => CanExecute(default(T));
         public bool CanExecute(object parameter) => CanExecute(Cast(parameter));
 
         public void Execute(T parameter)
@@ -107,8 +98,6 @@ namespace MvvmCross.Commands
         }
 
         public bool IsRunning => _concurrentExecutions > 0;
-
-        public void Cancel() => _cancellationTokenSource?.Cancel();
 
         protected abstract bool CanExecuteImpl(object parameter);
         protected abstract Task ExecuteAsyncImpl(object parameter, CancellationToken cancellationToken);
@@ -166,7 +155,6 @@ namespace MvvmCross.Commands
         protected override bool CanExecuteImpl(object parameter) => _canExecute == null || _canExecute();
         protected override Task ExecuteAsyncImpl(object parameter, CancellationToken cancellationToken) => _execute(cancellationToken);
 
-        public bool CanExecute() => CanExecute(null);
         public void Execute() => Execute(null);
         public Task ExecuteAsync(object parameter = null) => ExecuteAsync(parameter, false);
     }
@@ -191,10 +179,7 @@ namespace MvvmCross.Commands
         protected override bool CanExecuteImpl(object parameter) => _canExecute == null || _canExecute(MvxCommand<T>.Cast(parameter));
         protected override Task ExecuteAsyncImpl(object parameter, CancellationToken cancellationToken) => _execute(MvxCommand<T>.Cast(parameter), cancellationToken);
 
-        public bool CanExecute() => CanExecute(null);
-        public bool CanExecute(T parameter) => CanExecute((object)parameter);
         public void Execute() => Execute(null);
         public void Execute(T parameter) => Execute((object)parameter);
-        public Task ExecuteAsync(T parameter) => ExecuteAsync(parameter, false);
     }
 }

@@ -3,7 +3,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
-using System.Threading.Tasks;
 using MvvmCross.Converters;
 using MvvmCross.IoC;
 using MvvmCross.Logging;
@@ -62,8 +61,6 @@ namespace MvvmCross.Core
 
         /// <summary>Resolves the app start the app registered and starts it.</summary>
         public virtual void StartApp(object hint = null) => Mvx.IoCProvider.Resolve<IMvxAppStart>().Start(hint);
-
-        public virtual Task StartAppAsync(object hint = null) => Mvx.IoCProvider.Resolve<IMvxAppStart>().StartAsync(hint);
 
         protected virtual IMvxIocOptions CreateIocOptions() => new MvxIocOptions();
 

@@ -9,19 +9,11 @@ namespace MvvmCross.IoC
     public interface IMvxIoCProvider
     {
         bool CanResolve<T>() where T : class;
-        bool CanResolve(Type type);
         T Resolve<T>() where T : class;
-        object Resolve(Type type);
         bool TryResolve<T>(out T resolved) where T : class;
         void RegisterSingleton<TInterface>(TInterface theObject) where TInterface : class;
         void RegisterSingleton<TInterface>(Func<TInterface> theConstructor) where TInterface : class;
-        void RegisterSingleton(Type tInterface, object theObject);
-        void RegisterType<TInterface, TToConstruct>() where TInterface : class where TToConstruct : class, TInterface;
-        void RegisterType<TInterface>(Func<TInterface> constructor) where TInterface : class;
-        void RegisterType(Type tInterface, Type tConstruct);
         void LazyConstructAndRegisterSingleton<TInterface, TType>() where TInterface : class where TType : class, TInterface;
-        void ConstructAndRegisterSingleton<TInterface, TType>() where TInterface : class where TType : class, TInterface;
-        T IoCConstruct<T>() where T : class;
         object IoCConstruct(Type type);
     }
 
@@ -31,8 +23,8 @@ namespace MvvmCross.IoC
     }
 
     /// <summary>
-    /// A small container: singletons by instance or lazy factory, types built on each resolve, and construction
-    /// through the greediest constructor whose parameters it can resolve.
+    /// A small container: singletons by instance or lazy factory, and construction through the greediest
+    /// constructor whose parameters it can resolve.
     /// </summary>
     public class MvxIoCProvider : IMvxIoCProvider
     {
@@ -40,20 +32,13 @@ namespace MvvmCross.IoC
         private readonly object _lock = new object();
         private readonly Dictionary<Type, Func<object>> _resolvers = new Dictionary<Type, Func<object>>();
 
-        public MvxIoCProvider(IMvxIocOptions options = null)
-        {
-            Options = options ?? new MvxIocOptions();
-        }
-
-        public IMvxIocOptions Options { get; }
-
         /// <summary>The current container; one is created on first use if no setup has run.</summary>
         public static IMvxIoCProvider Instance => _instance ?? Initialize();
 
-        /// <summary>Replaces the current container with a fresh, empty one.</summary>
+        /// <summary>Replaces the current container with a fresh, empty one (the options are not read here).</summary>
         public static IMvxIoCProvider Initialize(IMvxIocOptions options = null)
         {
-            _instance = new MvxIoCProvider(options);
+            _instance = new MvxIoCProvider();
             return _instance;
         }
 
@@ -96,21 +81,8 @@ namespace MvvmCross.IoC
 
         public void RegisterSingleton(Type tInterface, object theObject) => Set(tInterface, () => theObject);
 
-        public void RegisterType<TInterface, TToConstruct>() where TInterface : class where TToConstruct : class, TInterface
-            => RegisterType(typeof(TInterface), typeof(TToConstruct));
-
-        public void RegisterType<TInterface>(Func<TInterface> constructor) where TInterface : class
-            => Set(typeof(TInterface), () => constructor());
-
-        public void RegisterType(Type tInterface, Type tConstruct) => Set(tInterface, () => IoCConstruct(tConstruct));
-
         public void LazyConstructAndRegisterSingleton<TInterface, TType>() where TInterface : class where TType : class, TInterface
             => SetLazy(typeof(TInterface), () => IoCConstruct(typeof(TType)));
-
-        public void ConstructAndRegisterSingleton<TInterface, TType>() where TInterface : class where TType : class, TInterface
-            => RegisterSingleton(typeof(TInterface), IoCConstruct(typeof(TType)));
-
-        public T IoCConstruct<T>() where T : class => (T)IoCConstruct(typeof(T));
 
         /// <summary>
         /// Builds the type through its constructor with the most parameters that can all be resolved (or have
@@ -182,7 +154,6 @@ namespace MvvmCross.IoC
 
     public interface IMvxIocOptions
     {
-        IMvxPropertyInjectorOptions PropertyInjectorOptions { get; }
     }
 
     public class MvxIocOptions : IMvxIocOptions
@@ -190,22 +161,13 @@ namespace MvvmCross.IoC
         public IMvxPropertyInjectorOptions PropertyInjectorOptions { get; set; } = new MvxPropertyInjectorOptions();
     }
 
-    public enum MvxPropertyInjection
-    {
-        None,
-        OnlyMarkedProperties
-    }
-
     public interface IMvxPropertyInjectorOptions
     {
-        MvxPropertyInjection InjectIntoProperties { get; }
     }
 
     public class MvxPropertyInjectorOptions : IMvxPropertyInjectorOptions
     {
-        public MvxPropertyInjection InjectIntoProperties { get; set; }
-
-        /// <summary>Inject only into properties marked for it.</summary>
-        public static IMvxPropertyInjectorOptions MvxInject { get; } = new MvxPropertyInjectorOptions { InjectIntoProperties = MvxPropertyInjection.OnlyMarkedProperties };
+        /// <summary>Inject only into properties marked for it (this container injects into no property).</summary>
+        public static IMvxPropertyInjectorOptions MvxInject { get; } = new MvxPropertyInjectorOptions();
     }
 }

@@ -8,13 +8,11 @@ namespace MvvmCross.Localization
     {
         string GetText(string namespaceKey, string typeKey, string name);
         string GetText(string namespaceKey, string typeKey, string name, params object[] formatArgs);
-        bool TryGetText(out string textValue, string namespaceKey, string typeKey, string name);
     }
 
     public interface IMvxLanguageBinder
     {
         string GetText(string entryKey);
-        string GetText(string entryKey, params object[] args);
     }
 
     /// <summary>Looks texts up in the IoC text provider under its namespace and type keys.</summary>

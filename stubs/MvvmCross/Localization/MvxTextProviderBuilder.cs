@@ -34,8 +34,6 @@ namespace MvvmCross.Plugin.JsonLocalization
 {
     public interface IMvxTextProviderBuilder
     {
-        IMvxTextProvider TextProvider { get; }
-        void LoadResources(string whichLocalisationFolder);
     }
 
     /// <summary>Texts by namespace, type and name; a missing text gives "namespace.type.name".</summary>

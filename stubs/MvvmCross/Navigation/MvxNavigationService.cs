@@ -93,9 +93,7 @@ namespace MvvmCross.Navigation
         private async Task Show(IMvxViewModel viewModel, IMvxBundle presentationBundle)
         {
             MvxViewModelLoader.CallInit(viewModel);
-            var initialize = viewModel.Initialize();
-            viewModel.InitializeTask = MvxNotifyTask.Create(() => initialize);
-            await initialize.ConfigureAwait(false);
+            await viewModel.Initialize().ConfigureAwait(false);
             var request = new MvxViewModelInstanceRequest(viewModel)
             {
                 PresentationValues = presentationBundle?.Data

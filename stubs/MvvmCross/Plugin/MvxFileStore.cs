@@ -7,14 +7,10 @@ namespace MvvmCross.Plugin.File
     public interface IMvxFileStore
     {
         bool TryReadTextFile(string path, out string contents);
-        bool TryReadBinaryFile(string path, out byte[] contents);
         void WriteFile(string path, string contents);
-        void WriteFile(string path, byte[] contents);
         bool Exists(string path);
-        bool FolderExists(string folderPath);
         void EnsureFolderExists(string folderPath);
         void DeleteFile(string path);
-        string NativePath(string path);
     }
 
     /// <summary>
@@ -50,16 +46,6 @@ namespace MvvmCross.Plugin.File
             return true;
         }
 
-        public bool TryReadBinaryFile(string path, out byte[] contents)
-        {
-            contents = null;
-            var fullPath = NativePath(path);
-            if (!System.IO.File.Exists(fullPath))
-                return false;
-            contents = System.IO.File.ReadAllBytes(fullPath);
-            return true;
-        }
-
         public void WriteFile(string path, string contents)
         {
             var fullPath = NativePath(path);
@@ -67,16 +53,7 @@ namespace MvvmCross.Plugin.File
             System.IO.File.WriteAllText(fullPath, contents ?? string.Empty);
         }
 
-        public void WriteFile(string path, byte[] contents)
-        {
-            var fullPath = NativePath(path);
-            Directory.CreateDirectory(Path.GetDirectoryName(fullPath));
-            System.IO.File.WriteAllBytes(fullPath, contents ?? Array.Empty<byte>());
-        }
-
         public bool Exists(string path) => System.IO.File.Exists(NativePath(path));
-
-        public bool FolderExists(string folderPath) => Directory.Exists(NativePath(folderPath));
 
         public void EnsureFolderExists(string folderPath) => Directory.CreateDirectory(NativePath(folderPath));
 

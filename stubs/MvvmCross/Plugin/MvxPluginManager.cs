@@ -17,8 +17,6 @@ namespace MvvmCross.Plugin
 
     public interface IMvxPluginManager
     {
-        IEnumerable<Type> LoadedPlugins { get; }
-        bool IsPluginLoaded(Type type);
         void EnsurePluginLoaded(Type type);
     }
 
@@ -26,10 +24,6 @@ namespace MvvmCross.Plugin
     public class MvxPluginManager : IMvxPluginManager
     {
         private readonly List<Type> _loaded = new List<Type>();
-
-        public IEnumerable<Type> LoadedPlugins => _loaded.ToArray();
-
-        public bool IsPluginLoaded(Type type) => _loaded.Contains(type);
 
         public void EnsurePluginLoaded(Type type)
         {

@@ -11,7 +11,6 @@ namespace MvvmCross.Presenters
         Task<bool> Show(MvxViewModelRequest request);
         Task<bool> ChangePresentation(MvxPresentationHint hint);
         Task<bool> Close(IMvxViewModel viewModel);
-        void AddPresentationHintHandler<THint>(Func<THint, Task<bool>> action) where THint : MvxPresentationHint;
     }
 
     /// <summary>

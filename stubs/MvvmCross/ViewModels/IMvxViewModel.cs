@@ -13,10 +13,8 @@ namespace MvvmCross.ViewModels
         void ViewDestroy(bool viewFinishing = true);
         void ReloadState(IMvxBundle state);
         void Start();
-        void SaveState(IMvxBundle state);
         void Prepare();
         Task Initialize();
-        MvxNotifyTask InitializeTask { get; set; }
     }
 
     public interface IMvxViewModel<in TParameter> : IMvxViewModel

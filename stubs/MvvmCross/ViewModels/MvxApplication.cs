@@ -20,16 +20,10 @@ namespace MvvmCross.ViewModels
         {
             Mvx.IoCProvider.LazyConstructAndRegisterSingleton<IMvxAppStart, TMvxAppStart>();
         }
-
-        protected void RegisterAppStart<TViewModel>() where TViewModel : IMvxViewModel
-        {
-            Mvx.IoCProvider.RegisterSingleton<IMvxAppStart>(() => new MvxAppStart<TViewModel>(this, Mvx.IoCProvider.Resolve<IMvxNavigationService>()));
-        }
     }
 
     public interface IMvxAppStart
     {
-        Task StartAsync(object hint = null);
         void Start(object hint = null);
         bool IsStarted { get; }
     }
@@ -41,11 +35,9 @@ namespace MvvmCross.ViewModels
 
         protected MvxAppStart(IMvxApplication application, IMvxNavigationService navigationService)
         {
-            Application = application;
             NavigationService = navigationService;
         }
 
-        protected IMvxApplication Application { get; }
         protected IMvxNavigationService NavigationService { get; }
 
         public bool IsStarted => _isStarted != 0;
@@ -63,15 +55,5 @@ namespace MvvmCross.ViewModels
         }
 
         protected abstract Task NavigateToFirstViewModel(object hint = null);
-    }
-
-    public class MvxAppStart<TViewModel> : MvxAppStart where TViewModel : IMvxViewModel
-    {
-        public MvxAppStart(IMvxApplication application, IMvxNavigationService navigationService)
-            : base(application, navigationService)
-        {
-        }
-
-        protected override Task NavigateToFirstViewModel(object hint = null) => NavigationService.Navigate<TViewModel>();
     }
 }

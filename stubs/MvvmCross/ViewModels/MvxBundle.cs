@@ -10,11 +10,6 @@ namespace MvvmCross.ViewModels
 
     public class MvxBundle : IMvxBundle
     {
-        public MvxBundle()
-            : this(new Dictionary<string, string>())
-        {
-        }
-
         public MvxBundle(IDictionary<string, string> data)
         {
             Data = data ?? new Dictionary<string, string>();
@@ -25,16 +20,8 @@ namespace MvvmCross.ViewModels
 
     public class MvxPresentationHint
     {
-        public MvxPresentationHint()
-            : this(new MvxBundle())
-        {
-        }
-
         public MvxPresentationHint(MvxBundle body)
         {
-            Body = body ?? new MvxBundle();
         }
-
-        public MvxBundle Body { get; }
     }
 }

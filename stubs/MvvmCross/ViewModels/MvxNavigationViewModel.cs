@@ -9,12 +9,10 @@ namespace MvvmCross.ViewModels
     {
         protected MvxNavigationViewModel(IMvxLogProvider logProvider, IMvxNavigationService navigationService)
         {
-            LogProvider = logProvider;
             NavigationService = navigationService;
         }
 
         protected virtual IMvxNavigationService NavigationService { get; }
-        protected virtual IMvxLogProvider LogProvider { get; }
     }
 
     /// <summary>

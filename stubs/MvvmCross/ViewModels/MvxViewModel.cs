@@ -17,7 +17,6 @@ namespace MvvmCross.ViewModels
         public virtual void ViewDestroy(bool viewFinishing = true) { }
 
         public void ReloadState(IMvxBundle state) => ReloadFromBundle(state);
-        public void SaveState(IMvxBundle state) => SaveStateToBundle(state);
 
         protected virtual void ReloadFromBundle(IMvxBundle state) { }
         protected virtual void SaveStateToBundle(IMvxBundle bundle) { }
@@ -25,7 +24,5 @@ namespace MvvmCross.ViewModels
         public virtual void Start() { }
         public virtual void Prepare() { }
         public virtual Task Initialize() => Task.CompletedTask;
-
-        public MvxNotifyTask InitializeTask { get; set; }
     }
 }

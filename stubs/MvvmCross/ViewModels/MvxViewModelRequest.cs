@@ -9,19 +9,12 @@ namespace MvvmCross.ViewModels
     /// <summary>What the presenter is asked to show: the view model type and the presentation values.</summary>
     public class MvxViewModelRequest
     {
-        public MvxViewModelRequest()
-        {
-        }
-
-        public MvxViewModelRequest(Type viewModelType, IMvxBundle parameterBundle = null, IMvxBundle presentationBundle = null)
+        public MvxViewModelRequest(Type viewModelType)
         {
             ViewModelType = viewModelType;
-            ParameterValues = parameterBundle?.Data;
-            PresentationValues = presentationBundle?.Data;
         }
 
         public Type ViewModelType { get; set; }
-        public IDictionary<string, string> ParameterValues { get; set; }
         public IDictionary<string, string> PresentationValues { get; set; }
 
         public static MvxViewModelRequest GetDefaultRequest(Type viewModelType) => new MvxViewModelRequest(viewModelType);
@@ -46,7 +39,7 @@ namespace MvvmCross.ViewModels
 
     /// <summary>
     /// Builds a view model through IoC for a view started without one: saved state is reloaded, then Start,
-    /// Prepare, its Init (see <see cref="CallInit"/>) and Initialize run (Initialize's task is kept in InitializeTask).
+    /// Prepare, its Init (see <see cref="CallInit"/>) and Initialize run (a failing Initialize does not fail the load).
     /// </summary>
     public class MvxViewModelLoader : IMvxViewModelLoader
     {
@@ -61,7 +54,14 @@ namespace MvvmCross.ViewModels
             viewModel.Start();
             viewModel.Prepare();
             CallInit(viewModel);
-            viewModel.InitializeTask = MvxNotifyTask.Create(viewModel.Initialize);
+            try
+            {
+                viewModel.Initialize();
+            }
+            catch (Exception)
+            {
+                // As in MvvmCross, which watches Initialize's task instead of waiting for it.
+            }
             return viewModel;
         }
 

@@ -5,7 +5,6 @@ namespace MvvmCross.Views
 {
     public interface IMvxView
     {
-        object DataContext { get; set; }
         IMvxViewModel ViewModel { get; set; }
     }
 }

@@ -26,7 +26,8 @@ namespace Android.Views
     {
         private readonly Dictionary<int, View> _made = new Dictionary<int, View>();
 
-        public View Find(View root, int id) => FindIn(root, id) ?? (_made.TryGetValue(id, out var view) ? view : null);
+        public View Find(View root, int id)
+            => (root == null ? null : Descendants(root).FirstOrDefault(v => v.Id == id)) ?? (_made.TryGetValue(id, out var view) ? view : null);
 
         public T Find<T>(Context context, View root, int id) where T : View
         {
@@ -45,15 +46,6 @@ namespace Android.Views
         public IEnumerable<View> All(View root) => new[] { root }.Concat(_made.Values.ToList()).Where(v => v != null).SelectMany(Descendants).Distinct();
 
         private static IEnumerable<View> Descendants(View view) => new[] { view }.Concat((view as ViewGroup)?.Children.ToList().SelectMany(Descendants) ?? Enumerable.Empty<View>());
-
-        private static View FindIn(View view, int id)
-        {
-            if (view == null)
-                return null;
-            if (view.Id == id)
-                return view;
-            return (view as ViewGroup)?.Children.Select(child => FindIn(child, id)).FirstOrDefault(found => found != null);
-        }
 
         private static View Make(Type type, Context context)
         {

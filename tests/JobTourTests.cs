@@ -72,6 +72,11 @@ namespace Ixrono.Argus.Tests
         public async Task TheTourDetailsListTheStopsAndTheMapShowsTheNextStopAndTheDrivenTrack()
         {
             await using var host = await AppSession.SignedInAsync();
+            // With T-1001 accepted too, two tours run: each fix is still one point of the driven track.
+            await host.Run("OpenToursViewModel.Source[1].AcceptCommand");
+            await host.Run("YesCommand");
+            await host.Shown<TourDetailsViewModel>();
+            await host.Back();
             await host.Run("AcceptedToursViewModel.Source[1].ShowDetailsCommand");
 
             var details = await host.Shown<TourDetailsViewModel>();

@@ -25,11 +25,6 @@ namespace Ixrono.Argus.App.Droid.Views
 		protected override void OnCreate(Bundle bundle)
 		{
 			base.OnCreate(bundle);
-			if (ViewModel == null)
-			{
-				return;
-			}
-
 			Draw();
 			ViewModel.PropertyChanged += (sender, e) =>
 			{

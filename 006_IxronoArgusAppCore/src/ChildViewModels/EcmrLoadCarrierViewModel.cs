@@ -79,6 +79,7 @@ namespace Ixrono.Argus.App.Core.ChildViewModels
         public string ReceiverLabel => "Receiver".Translate();
         public string SenderLabel => "Sender".Translate();
         public string PlannedQuantityLabel => "PlannedQuantity".Translate();
+        public string ScanLabel => "Scan".Translate();
         public bool ScanMandatory { get; set; }
         public bool ScanEnabled { get; set; }
         public IMvxCommand ScanCommand { get; private set; }

@@ -412,8 +412,9 @@ namespace Ixrono.Argus.App.Core.Services
 
                     _logRestService.LogInfo("Add new update for tour: " + tour.TourId);
                     AddUpdateAsync("tourUpdates", tourLocUpdate);
-                    AddUpdateAsync("tourSessionUpdates", tourLocUpdate);
                 }
+
+                AddUpdateAsync("tourSessionUpdates", new TourUpdate { Location = location, Timestamp = DateTime.Now });
 
                 // Send updates
                 await ProcessUpdatesQueueAsync<TourUpdate>("tourUpdates");

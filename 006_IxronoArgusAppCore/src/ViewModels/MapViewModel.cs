@@ -29,9 +29,10 @@ namespace Ixrono.Argus.App.Core.ViewModels
 
         public void Init()
         {
-            NextActivityLocation = TemporaryCacheService.RetrieveFromCache<Location>("NextActivityLocation");
+            var temporaryCacheService = Mvx.IoCProvider.Resolve<ITemporaryCacheService>();
+            NextActivityLocation = temporaryCacheService.RetrieveFromCache<Location>("NextActivityLocation");
             // A missing cached list keeps the current FutureLocations value.
-            FutureLocations = TemporaryCacheService.RetrieveFromCache<List<Location>>("FutureLocations") ?? FutureLocations;
+            FutureLocations = temporaryCacheService.RetrieveFromCache<List<Location>>("FutureLocations") ?? FutureLocations;
         }
 
         public override void OnResume()

@@ -27,7 +27,7 @@ namespace MvvmCross.Navigation
     }
 
     /// <summary>
-    /// Builds the view model through IoC, runs Prepare, Prepare(parameter), its Init (by convention) and Initialize, then hands it
+    /// Builds the view model through IoC, runs its Init (by convention), Start, Prepare, Prepare(parameter) and Initialize, then hands it
     /// to the view presenter from IoC. Navigations with a result complete when the view model is closed.
     /// </summary>
     public class MvxNavigationService : IMvxNavigationService
@@ -88,11 +88,15 @@ namespace MvvmCross.Navigation
             => ViewPresenter.ChangePresentation(hint);
 
         protected virtual IMvxViewModel Construct(Type viewModelType)
-            => (IMvxViewModel)Mvx.IoCProvider.IoCConstruct(viewModelType);
+        {
+            var viewModel = (IMvxViewModel)Mvx.IoCProvider.IoCConstruct(viewModelType);
+            MvxViewModelLoader.CallInit(viewModel);
+            viewModel.Start();
+            return viewModel;
+        }
 
         private async Task Show(IMvxViewModel viewModel, IMvxBundle presentationBundle)
         {
-            MvxViewModelLoader.CallInit(viewModel);
             await viewModel.Initialize().ConfigureAwait(false);
             var request = new MvxViewModelInstanceRequest(viewModel)
             {

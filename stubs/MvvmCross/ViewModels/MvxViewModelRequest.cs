@@ -38,8 +38,8 @@ namespace MvvmCross.ViewModels
     }
 
     /// <summary>
-    /// Builds a view model through IoC for a view started without one: saved state is reloaded, then Start,
-    /// Prepare, its Init (see <see cref="CallInit"/>) and Initialize run (a failing Initialize does not fail the load).
+    /// Builds a view model through IoC for a view started without one: its Init (see <see cref="CallInit"/>) runs,
+    /// saved state is reloaded, then Start, Prepare and Initialize run (a failing Initialize does not fail the load).
     /// </summary>
     public class MvxViewModelLoader : IMvxViewModelLoader
     {
@@ -49,11 +49,11 @@ namespace MvvmCross.ViewModels
                 return instanceRequest.ViewModelInstance;
 
             var viewModel = (IMvxViewModel)Mvx.IoCProvider.IoCConstruct(request.ViewModelType);
+            CallInit(viewModel);
             if (savedState != null)
                 viewModel.ReloadState(savedState);
             viewModel.Start();
             viewModel.Prepare();
-            CallInit(viewModel);
             try
             {
                 viewModel.Initialize();
@@ -66,8 +66,8 @@ namespace MvvmCross.ViewModels
         }
 
         /// <summary>
-        /// MvvmCross's convention: a view model's public parameterless Init runs as it is loaded; here after Prepare,
-        /// where the app's view models resolve the services their Init reads.
+        /// MvvmCross's convention: a view model's public parameterless Init runs first as it is loaded, before
+        /// Start and Prepare.
         /// </summary>
         internal static void CallInit(IMvxViewModel viewModel)
             => viewModel.GetType().GetMethod("Init", BindingFlags.Public | BindingFlags.Instance, null, Type.EmptyTypes, null)?.Invoke(viewModel, null);

@@ -62,7 +62,7 @@ namespace Ixrono.Argus.Example
             host.ServerUrl = serverUrl.TrimEnd('/');
             AndroidHost.Reset();
             var app = Path.Combine(AppContext.BaseDirectory, "App");
-            AndroidHost.Install(Path.Combine(app, "AndroidManifest.xml"), Path.Combine(app, "values"), typeof(Resource.Color));
+            AndroidHost.Install(Path.Combine(app, "AndroidManifest.xml"), app, typeof(Resource));
             CrossBluetoothLE.Current = new BluetoothLE();
             MvxAndroidSetupSingleton.Reset();
             UserDialogs.Instance = new RecordingUserDialogs();
@@ -171,6 +171,29 @@ namespace Ixrono.Argus.Example
                 screen.Finish();
         }
 
+        /// <summary>Presses the view with that Resource.Id name on the screen shown.</summary>
+        public async Task Click(string id)
+        {
+            ViewOnScreen<Android.Views.View>(id).PerformClick();
+            await SettleAsync();
+        }
+
+        /// <summary>Types the text into the field with that Resource.Id name and presses the keyboard's Done.</summary>
+        public async Task Type(string id, string text)
+        {
+            var field = ViewOnScreen<Android.Widget.TextView>(id);
+            field.Text = text;
+            field.OnEditorAction(Android.Views.InputMethods.ImeAction.Done);
+            await SettleAsync();
+        }
+
+        private T ViewOnScreen<T>(string id) where T : Android.Views.View
+        {
+            var field = typeof(Resource.Id).GetField(id) ?? throw new InvalidOperationException("no id " + id);
+            return Presenter.CurrentActivity?.FindViewById((int)field.GetValue(null)) as T
+                   ?? throw new InvalidOperationException($"no {typeof(T).Name} {id} on this screen");
+        }
+
         /// <summary>A finger draws a stroke on the signature pad of the screen.</summary>
         public async Task Draw()
         {
@@ -203,30 +226,29 @@ namespace Ixrono.Argus.Example
             await SettleAsync();
         }
 
-        /// <summary>Puts a beacon in Bluetooth range; its address comes from its name.</summary>
-        public async Task Beacon(string name, int rssi)
+        /// <summary>Puts a beacon in Bluetooth range; its address comes from its name; with hex, it advertises that as service data.</summary>
+        public async Task Beacon(string name, int rssi, string serviceDataHex = null)
         {
             using var md5 = System.Security.Cryptography.MD5.Create();
             var address = System.Convert.ToHexString(md5.ComputeHash(Encoding.UTF8.GetBytes(name)), 0, 6);
-            CrossBluetoothLE.Current.Adapter.AddDeviceInRange(new Device(Guid.Parse("00000000-0000-0000-0000-" + address), name, rssi));
+            var records = serviceDataHex == null ? new AdvertisementRecord[0]
+                : new[] { new AdvertisementRecord(AdvertisementRecordType.ServiceData, System.Convert.FromHexString(serviceDataHex)) };
+            CrossBluetoothLE.Current.Adapter.AddDeviceInRange(new Device(Guid.Parse("00000000-0000-0000-0000-" + address), name, rssi, records));
             await SettleAsync();
         }
 
         /// <summary>Has the server push a control-tower pop-up to the signed-in user.</summary>
-        public async Task Hub(string text)
-        {
-            var user = Mvx.IoCProvider.Resolve<IAuthenticationService>().User?.Username;
-            using var http = new HttpClient();
-            await http.PostAsync($"{Environment}/_push?user={Uri.EscapeDataString(user ?? "")}", new StringContent(text, Encoding.UTF8, "text/plain"));
-            await SettleAsync();
-        }
+        public Task Hub(string text) => PostAsUser("_push", "", text);
 
         /// <summary>Has the control tower send the signed-in user a message on the user's running tour: the server stores it and pushes it.</summary>
-        public async Task Message(string priority, string text)
+        public Task Message(string priority, string text) => PostAsUser("_message", "&priority=" + Uri.EscapeDataString(priority), text);
+
+        /// <summary>Posts the text to a control route of the server for the signed-in user.</summary>
+        private async Task PostAsUser(string route, string query, string text)
         {
             var user = Mvx.IoCProvider.Resolve<IAuthenticationService>().User?.Username;
             using var http = new HttpClient();
-            (await http.PostAsync($"{Environment}/_message?user={Uri.EscapeDataString(user ?? "")}&priority={Uri.EscapeDataString(priority)}",
+            (await http.PostAsync($"{Environment}/{route}?user={Uri.EscapeDataString(user ?? "")}{query}",
                 new StringContent(text, Encoding.UTF8, "text/plain"))).EnsureSuccessStatusCode();
             await SettleAsync();
         }

@@ -30,6 +30,14 @@ namespace Ixrono.Argus.Tests
             return host;
         }
 
+        /// <summary>Opens the settings and picks Dutch there.</summary>
+        public static async Task OpenSettingsInDutch(this AppHost host)
+        {
+            await host.Run("OpenSettingsCommand");
+            var settings = Assert.IsType<SettingsViewModel>(host.ViewModel);
+            await host.Set("SelectedLanguage", $"Languages[{settings.Languages.FindIndex(l => l.Id == "nl")}]");
+        }
+
         /// <summary>Waits until the top view model is a T.</summary>
         public static async Task<T> Shown<T>(this AppHost host, double seconds = 10) where T : class
         {

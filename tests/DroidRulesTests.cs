@@ -30,7 +30,6 @@ namespace Ixrono.Argus.Tests
         public async Task CameraIsGrantedOnlyWithVibrateTooAndAnUnknownCodeGivesNothing()
         {
             await using var host = await AppHost.StartAsync();
-            var presenter = host.Presenter;
             await host.Shown<EulaViewModel>();
             var appInfo = Mvx.IoCProvider.Resolve<IAppInfoPlugin>();
 
@@ -45,7 +44,6 @@ namespace Ixrono.Argus.Tests
         public async Task DeviceIdIsTheAndroidIdInUpperCasePairsAndGpsNeedsBackgroundLocationAndAProvider()
         {
             await using var host = await AppHost.StartAsync();
-            var presenter = host.Presenter;
             await host.Shown<EulaViewModel>();
             AndroidHost.AndroidId = "a1b2c3d4e5f60718";
             // A fresh plugin, as Setup makes one: the app's own may have read and kept the id already.
@@ -67,7 +65,6 @@ namespace Ixrono.Argus.Tests
         public async Task ClickExRunsTheBoundCommandOncePerDoubleTap()
         {
             await using var host = await AppHost.StartAsync();
-            var presenter = host.Presenter;
             await host.Shown<EulaViewModel>();
             var registry = Mvx.IoCProvider.Resolve<IMvxTargetBindingFactoryRegistry>();
             var context = AndroidHost.Application;
@@ -83,11 +80,8 @@ namespace Ixrono.Argus.Tests
         }
 
         [Fact]
-        public async Task ValueConvertersKeepTheirRules()
+        public void ValueConvertersKeepTheirRules()
         {
-            await using var host = await AppHost.StartAsync();
-            var presenter = host.Presenter;
-            await host.Shown<EulaViewModel>();
             object Convert(IMvxValueConverter converter, object value, object parameter = null)
                 => converter.Convert(value, typeof(object), parameter, CultureInfo.InvariantCulture);
 

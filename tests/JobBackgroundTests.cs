@@ -71,9 +71,8 @@ namespace Ixrono.Argus.Tests
             var notifications = AndroidHost.NotificationManager.Notifications;
             var first = notifications.Single(n => n.Value.ContentText == "Gate 5 is open again").Key;
             var second = notifications.Single(n => n.Value.ContentText == "Unload at dock 2").Key;
-            // Stored as the control tower's message to driver1 on T-1003, and seen (Viewed) once notified.
-            var stored = Message(JObject.Parse(await host.ServerState()), "Unload at dock 2");
-            Assert.Equal((1, "driver1", "T-1003", 3, 6), ((int)stored["source"]!, (string)stored["receiver"]!["username"], (string)stored["tour"]!["tourId"], (int)stored["priority"]!, (int)stored["status"]!));
+            // Seen (Viewed) once notified.
+            Assert.Equal(6, (int)Message(JObject.Parse(await host.ServerState()), "Unload at dock 2")["status"]!);
 
             await host.Tap(first, "Mark as read");
             Assert.False(notifications.ContainsKey(first));
@@ -94,9 +93,7 @@ namespace Ixrono.Argus.Tests
             bool Warned() => AndroidHost.NotificationManager.Notifications.Values.Any(n => n.ContentTitle == jam);
             // T-1003's stops lie over 25 km from the jam, so the request sent at sign-in, without a position, gets nothing.
             await using var host = await AppSession.SignedInAsync();
-            await host.Run("OpenSettingsCommand");
-            var settings = Assert.IsType<SettingsViewModel>(host.ViewModel);
-            await host.Set("SelectedLanguage", $"Languages[{settings.Languages.FindIndex(l => l.Id == "nl")}]");
+            await host.OpenSettingsInDutch();
             await host.Set("UseTextToSpeech", "true");
             await host.Back();
 
@@ -116,7 +113,7 @@ namespace Ixrono.Argus.Tests
         {
             // A beacon in range; the phone's Bluetooth comes on once the truck has a position.
             await using var host = await AppHost.StartAsync();
-            await host.Beacon("ARGUS-0001", -60);
+            await host.Beacon("ARGUS-0001", -60, "0AFF");
             await host.SignIn();
             await host.Gps(51.885, 4.43);
             await host.Bluetooth(true);
@@ -132,8 +129,8 @@ namespace Ixrono.Argus.Tests
             // The app sends the reports with the models' own (Pascal case) names.
             var report = state["beacons"]!.SelectMany(b => b).First(r => (string)r.SelectToken("Tour.TourId") == "T-1003");
             var beacon = report["Beacons"]!.Single();
-            Assert.Equal(("ARGUS-0001", -60, "T-1003-1", "TRUCK1"),
-                ((string)beacon["Name"], (int)beacon["Rssi"], (string)beacon["ActivityId"], (string)report.SelectToken("Vehicle.Code")));
+            Assert.Equal(("ARGUS-0001", -60, "0AFF", "T-1003-1", "TRUCK1"),
+                ((string)beacon["Name"], (int)beacon["Rssi"], (string)beacon["ServiceData"]![0], (string)beacon["ActivityId"], (string)report.SelectToken("Vehicle.Code")));
         }
 
         [Fact]

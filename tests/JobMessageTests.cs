@@ -82,9 +82,7 @@ namespace Ixrono.Argus.Tests
         public async Task SettingsAreStoredAndFollowMeSendsTheDriversPosition()
         {
             await using var host = await AppSession.SignedInAsync();
-            await host.Run("OpenSettingsCommand");
-            var settings = Assert.IsType<SettingsViewModel>(host.ViewModel);
-            await host.Set("SelectedLanguage", $"Languages[{settings.Languages.FindIndex(l => l.Id == "nl")}]");
+            await host.OpenSettingsInDutch();
             await host.Set("AutoAcceptScannedTour", "true");
             await host.Set("UseTextToSpeech", "true");
 

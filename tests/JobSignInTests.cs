@@ -37,16 +37,15 @@ namespace Ixrono.Argus.Tests
             await host.Set("SelectedLanguage", "Languages[1]");
 
             Assert.Equal("nl", Storage.RetrieveObject<Language>()?.Id);
-            // The view follows the view model's language through its binding, which the stand-in doesn't run.
+            // The view follows the view model's language through its binding.
             var view = Assert.IsType<EulaView>(host.Presenter.CurrentActivity);
-            view.SelectedLanguage = eula.SelectedLanguage;
             var url = view.FindViewById<WebView>(Resource.Id.EulaViewContent).Url;
             Assert.Equal("file:///android_asset/Licenses/EULA_nl.html", url);
             Assert.True(File.Exists(Path.Combine(AppContext.BaseDirectory, "Assets", "Licenses", "EULA_nl.html")));
 
-            // What EulaView's accept button does; the answer reaches EulaView.OnRequestPermissionsResult.
+            // EulaView's accept button asks for location; the answer reaches EulaView.OnRequestPermissionsResult.
             var appInfo = Mvx.IoCProvider.Resolve<IAppInfoPlugin>();
-            appInfo.RequestPermission(Permission.Location);
+            await host.Click("EulaViewAccept");
             var request = Assert.Single(AndroidHost.PermissionRequests);
             Assert.Equal(new[] { Manifest.Permission.AccessFineLocation }, request.Permissions);
             Assert.Equal(11, request.RequestCode);
@@ -54,7 +53,7 @@ namespace Ixrono.Argus.Tests
             Assert.Equal("AccessDeniedLocation".Translate(), Assert.Single(host.Dialogs.Alerts).Message);
             Assert.IsType<EulaView>(host.Presenter.CurrentActivity);
 
-            appInfo.RequestPermission(Permission.Location);
+            await host.Click("EulaViewAccept");
             AndroidHost.AnswerPermissionRequest(true);
             await host.Shown<LoginViewModel>();
             Assert.True(appInfo.HasPermission(Permission.Location));

@@ -171,10 +171,7 @@ namespace Ixrono.Argus.Tests
             await host.Answer(true);
             await host.Scan("LBL-1");
             foreach (var label in new[] { "LBL-2", "LBL-3" })
-            {
-                await host.Set("ScanValue", label);
-                await host.Run("AddLabelCommand");
-            }
+                await host.Type("scanLabelValueEditText", label);
             await host.Run("ShowListCommand");
             await host.Shown<CargoLabelScanListViewModel>();
             await host.Run("ScannedCodes[1].DeleteCommand");

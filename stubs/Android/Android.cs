@@ -1,6 +1,6 @@
 // Stands in for the Android host's SDK (Android.App, Android.Content, Android.OS and the other non-view
-// namespaces), which can't be had here: plain members that keep what they are given and read the device state
-// from Android.AndroidHost.
+// namespaces), which can't be had here: plain members that keep what the app reads back and read the device
+// state from Android.AndroidHost.
 using System;
 using System.Collections.Generic;
 using System.Diagnostics;
@@ -92,7 +92,7 @@ namespace Android.App
     /// </summary>
     public class Activity : ContextThemeWrapper
     {
-        private readonly ViewStore _views = new ViewStore();
+        internal readonly ViewStore Views = new ViewStore();
 
         public Activity() { }
 
@@ -103,13 +103,13 @@ namespace Android.App
         public Window Window { get; } = new Window();
         public IWindowManager WindowManager => WindowManagerImpl.Instance;
 
-        public virtual void SetContentView(int layoutResID) { }
+        public virtual void SetContentView(int layoutResID) => Views.Declare(layoutResID);
         public virtual void SetContentView(View view) => ContentView = view;
 
-        public T FindViewById<T>(int id) where T : View => _views.Find<T>(this, ContentView, id);
-        public View FindViewById(int id) => _views.Find(ContentView, id);
+        public T FindViewById<T>(int id) where T : View => Views.Find<T>(this, ContentView, id);
+        public View FindViewById(int id) => Views.Find(this, ContentView, id);
         /// <summary>The activity's views of a type (the host's finger and camera find what they act on).</summary>
-        public IEnumerable<T> FindViews<T>() where T : View => _views.All(ContentView).OfType<T>();
+        public IEnumerable<T> FindViews<T>() where T : View => Views.All(ContentView).OfType<T>();
 
         public virtual void Finish()
         {

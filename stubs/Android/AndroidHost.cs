@@ -110,6 +110,7 @@ namespace Android
             ActivityFinished = null;
             TopActivityProvider = null;
             PendingIntent.Registry.Clear();
+            _layouts.Clear();
         }
 
         /// <summary>The permissions of protection level "normal" among those the app may declare: Android grants them at install.</summary>
@@ -120,22 +121,48 @@ namespace Android
         };
 
         /// <summary>
-        /// Installs the app from its manifest and value resources, as the system does from its package: the normal
-        /// permissions the manifest declares are granted (dangerous ones are asked for at run time), and each colour
-        /// of the values files gets the id its Resource.Color class gives that name.
+        /// Installs the app from its manifest and resources (a folder with values/ and layout/), as the system does
+        /// from its package: the normal permissions the manifest declares are granted (dangerous ones are asked for at
+        /// run time), each colour of the values files gets the id its Resource.Color class gives that name, and each
+        /// layout's views with an id are known by the class they declare (see <see cref="LayoutViews"/>).
         /// </summary>
-        public static void Install(string manifestPath, string valuesFolder, Type colorIds)
+        public static void Install(string manifestPath, string resourcesFolder, Type resource)
         {
             XNamespace android = "http://schemas.android.com/apk/res/android";
             GrantedPermissions.UnionWith(XDocument.Load(manifestPath).Descendants("uses-permission")
                 .Select(p => (string)p.Attribute(android + "name")).Intersect(NormalPermissions));
-            foreach (var color in Directory.GetFiles(valuesFolder, "*.xml").SelectMany(f => XDocument.Load(f).Descendants("color")))
+            foreach (var color in Directory.GetFiles(Path.Combine(resourcesFolder, "values"), "*.xml").SelectMany(f => XDocument.Load(f).Descendants("color")))
             {
-                var id = colorIds.GetField((string)color.Attribute("name"));
+                var id = resource.GetNestedType("Color").GetField((string)color.Attribute("name"));
                 var hex = color.Value.Trim().TrimStart('#');
                 if (id != null)
                     Colors[(int)id.GetValue(null)] = unchecked((int)(uint.Parse(hex, NumberStyles.HexNumber) | (hex.Length == 6 ? 0xFF000000 : 0)));
             }
+            var ids = resource.GetNestedType("Id");
+            foreach (var layout in resource.GetNestedType("Layout").GetFields())
+            {
+                var file = Path.Combine(resourcesFolder, "layout", layout.Name + ".xml");
+                if (!File.Exists(file))
+                    continue;
+                _layouts[(int)layout.GetValue(null)] = XDocument.Load(file).Descendants()
+                    .Select(v => (Id: ids.GetField(((string)v.Attribute(android + "id"))?.Replace("@+id/", "") ?? ""), Type: ViewClass(v.Name.LocalName, resource.Assembly)))
+                    .Where(v => v.Id != null && v.Type != null)
+                    .GroupBy(v => (int)v.Id.GetValue(null)).ToDictionary(g => g.Key, g => g.First().Type);
+            }
+        }
+
+        private static readonly Dictionary<int, Dictionary<int, Type>> _layouts = new Dictionary<int, Dictionary<int, Type>>();
+
+        /// <summary>The views with an id that a layout declares, by id, with the class each names.</summary>
+        internal static IReadOnlyDictionary<int, Type> LayoutViews(int layoutId)
+            => _layouts.TryGetValue(layoutId, out var views) ? views : new Dictionary<int, Type>();
+
+        /// <summary>A layout element's class, as the inflater finds it: a plain name in android.widget, android.view or android.webkit.</summary>
+        private static Type ViewClass(string name, Assembly app)
+        {
+            var names = name.Contains('.') ? new[] { name } : new[] { "Android.Widget.", "Android.Views.", "Android.Webkit." }.Select(p => p + name);
+            return new[] { typeof(Android.Views.View).Assembly, app }.SelectMany(a => a.GetTypes())
+                .FirstOrDefault(t => names.Any(n => string.Equals(t.FullName, n, StringComparison.OrdinalIgnoreCase)));
         }
 
         /// <summary>A GPS (or network) fix: kept as last known and handed to the listeners registered for it.</summary>

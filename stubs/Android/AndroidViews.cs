@@ -1,6 +1,5 @@
 // Stands in for the Android host's view toolkit (Android.Views, Android.Widget, Android.Webkit), which can't be
-// had here: views keep their properties and raise their events when the host raises them; nothing is drawn,
-// measured or inflated.
+// had here: views keep what the app reads back; nothing is drawn, measured or inflated.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -19,21 +18,33 @@ namespace Android.Views
 {
     /// <summary>
     /// The views an activity or view hands out by id. Nothing is inflated, so a view asked for by id is the one
-    /// added with that id, else one of the requested type made on first request (with the asking context) and
-    /// kept for that id; an abstract type or one without a (Context[, IAttributeSet]) constructor gives null.
+    /// added with that id, else one made on first request (with the asking context) and kept for that id: of the
+    /// requested type, or asked for without a type, of the class a layout inflated here declares for that id. An
+    /// abstract type or one without a (Context[, IAttributeSet]) constructor gives null.
     /// </summary>
     internal sealed class ViewStore
     {
         private readonly Dictionary<int, View> _made = new Dictionary<int, View>();
+        private readonly Dictionary<int, Type> _declared = new Dictionary<int, Type>();
 
-        public View Find(View root, int id)
-            => (root == null ? null : Descendants(root).FirstOrDefault(v => v.Id == id)) ?? (_made.TryGetValue(id, out var view) ? view : null);
+        /// <summary>A layout is inflated here: the views it declares by id become views of this store.</summary>
+        public void Declare(int layoutId)
+        {
+            foreach (var view in AndroidHost.LayoutViews(layoutId))
+                _declared[view.Key] = view.Value;
+        }
+
+        public View Find(Context context, View root, int id)
+            => Found(root, id) ?? (_declared.TryGetValue(id, out var type) ? Keep(Make(type, context), id) : null);
 
         public T Find<T>(Context context, View root, int id) where T : View
+            => Found(root, id) as T ?? (T)Keep(Make(typeof(T), context) as T, id);
+
+        private View Found(View root, int id)
+            => (root == null ? null : Descendants(root).FirstOrDefault(v => v.Id == id)) ?? (_made.TryGetValue(id, out var view) ? view : null);
+
+        private View Keep(View made, int id)
         {
-            if (Find(root, id) is T found)
-                return found;
-            var made = Make(typeof(T), context) as T;
             if (made != null)
             {
                 made.Id = id;
@@ -49,7 +60,7 @@ namespace Android.Views
 
         private static View Make(Type type, Context context)
         {
-            if (type.IsAbstract)
+            if (type == null || type.IsAbstract)
                 return null;
             var withAttributes = type.GetConstructor(new[] { typeof(Context), typeof(IAttributeSet) });
             if (withAttributes != null)
@@ -138,7 +149,10 @@ namespace Android.Views
         public GravityFlags Gravity { get; set; }
     }
 
-    /// <summary>Hands back a plain layout for a layout resource: its views come from FindViewById.</summary>
+    /// <summary>
+    /// Hands back a plain layout for a layout resource (the root given, else a new one): its views come from
+    /// FindViewById, on it and on the inflating activity.
+    /// </summary>
     public class LayoutInflater : Java.Lang.Object
     {
         private LayoutInflater(Context context) => Context = context;
@@ -147,13 +161,19 @@ namespace Android.Views
 
         public static LayoutInflater From(Context context) => new LayoutInflater(context);
 
-        public View Inflate(int resource, ViewGroup root) => root ?? new Widget.FrameLayout(Context);
+        public View Inflate(int resource, ViewGroup root)
+        {
+            var view = root ?? new Widget.FrameLayout(Context);
+            view.Views.Declare(resource);
+            (Context as Android.App.Activity)?.Views.Declare(resource);
+            return view;
+        }
     }
 
     /// <summary>A view: keeps its state, raises Click when the host performs it.</summary>
     public class View : Java.Lang.Object
     {
-        private readonly ViewStore _views = new ViewStore();
+        internal readonly ViewStore Views = new ViewStore();
 
         public View(Context context) => Context = context;
 
@@ -217,8 +237,8 @@ namespace Android.Views
 
         public ViewPropertyAnimator Animate() => new ViewPropertyAnimator(this);
 
-        public View FindViewById(int id) => _views.Find(this, id);
-        public T FindViewById<T>(int id) where T : View => _views.Find<T>(Context, this, id);
+        public View FindViewById(int id) => Views.Find(Context, this, id);
+        public T FindViewById<T>(int id) where T : View => Views.Find<T>(Context, this, id);
 
         public bool RequestFocus()
         {
@@ -349,8 +369,12 @@ namespace Android.Widget
 
         public class EditorActionEventArgs : EventArgs
         {
+            public EditorActionEventArgs(bool handled, ImeAction actionId, KeyEvent @event) => ActionId = actionId;
+
             public ImeAction ActionId { get; }
         }
+
+        private IOnEditorActionListener _editorActionListener;
 
         public event EventHandler<EditorActionEventArgs> EditorAction;
         public event EventHandler<TextChangedEventArgs> TextChanged;
@@ -379,7 +403,16 @@ namespace Android.Widget
         public void SetCompoundDrawablesRelativeWithIntrinsicBounds(Drawable start, Drawable top, Drawable end, Drawable bottom)
             => _compoundDrawables = new[] { start, top, end, bottom };
 
-        public void SetOnEditorActionListener(IOnEditorActionListener l) { }
+        /// <summary>The keyboard's action key (Done, Go, Send) is pressed: the listener set gets it, else the EditorAction handlers.</summary>
+        public void OnEditorAction(ImeAction actionCode)
+        {
+            if (_editorActionListener != null)
+                _editorActionListener.OnEditorAction(this, actionCode, null);
+            else
+                EditorAction?.Invoke(this, new EditorActionEventArgs(false, actionCode, null));
+        }
+
+        public void SetOnEditorActionListener(IOnEditorActionListener l) => _editorActionListener = l;
         public void SetTextColor(Color color) { }
         public void SetTextSize(ComplexUnitType unit, float size) { }
         public void SetTypeface(Typeface tf, TypefaceStyle style) { }

@@ -1,5 +1,5 @@
 // Stands in for AndroidX and Google Material on the Android host, which can't be had here: plain members that
-// keep what they are given; permission checks and requests go to Android.AndroidHost.
+// keep what the app reads back; permission checks and requests go to Android.AndroidHost.
 using System;
 using System.Collections.Generic;
 using Android;

@@ -1,13 +1,15 @@
 // Stands in for MvvmCross's binding layer, its Android views (recycler, fragments) and its Location and
-// Visibility plugins, which can't be had here without the Android host. Binding sets describe nothing (no
-// view is bound here, as no layout is inflated); the target binding registry keeps the factories and builds
-// bindings from them.
+// Visibility plugins, which can't be had here without the Android host. The views' own binding sets bind
+// properties (the layouts' bindings don't run, as no layout is inflated); the target binding registry keeps
+// the factories and builds bindings from them.
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.ComponentModel;
 using System.Globalization;
 using System.Linq;
 using System.Linq.Expressions;
+using System.Reflection;
 using Android;
 using Android.Content;
 using Android.Locations;
@@ -85,28 +87,98 @@ namespace MvvmCross.Binding.BindingContext
     {
         public static MvxFluentBindingDescriptionSet<TTarget, TSource> CreateBindingSet<TTarget, TSource>(this TTarget target)
             where TTarget : class, IMvxBindingContextOwner
-            => new MvxFluentBindingDescriptionSet<TTarget, TSource>();
+            => new MvxFluentBindingDescriptionSet<TTarget, TSource>(target);
 
         public static void DelayBind(this IMvxBindingContextOwner owner, Action action) => owner.BindingContext.DelayBind(action);
     }
 
-    /// <summary>The bindings of a view; none is made here.</summary>
+    /// <summary>The bindings of a view, made on Apply against the owner's data context (once it has one).</summary>
     public class MvxFluentBindingDescriptionSet<TOwningTarget, TSource> : IDisposable
         where TOwningTarget : class, IMvxBindingContextOwner
     {
-        public MvxFluentBindingDescription<TChildTarget, TSource> Bind<TChildTarget>(TChildTarget childTarget)
-            => new MvxFluentBindingDescription<TChildTarget, TSource>();
+        private readonly TOwningTarget _owner;
+        private readonly List<MvxFluentBindingDescription> _descriptions = new List<MvxFluentBindingDescription>();
 
-        public void Apply() { }
+        public MvxFluentBindingDescriptionSet(TOwningTarget owner) => _owner = owner;
+
+        public MvxFluentBindingDescription<TChildTarget, TSource> Bind<TChildTarget>(TChildTarget childTarget)
+        {
+            var description = new MvxFluentBindingDescription<TChildTarget, TSource>(childTarget);
+            _descriptions.Add(description);
+            return description;
+        }
+
+        public void Apply()
+        {
+            var descriptions = _descriptions.ToList();
+            _descriptions.Clear();
+            _owner.DelayBind(() => descriptions.ForEach(d => d.Bind(_owner.BindingContext.DataContext)));
+        }
 
         public void Dispose() => Apply();
     }
 
-    public class MvxFluentBindingDescription<TTarget, TSource>
+    /// <summary>
+    /// One binding: the target property named by For gets the source property named by To, now and on each change;
+    /// an EditText's Text hands what is typed back to the source (two-way, as MvvmCross binds it). Bindings without
+    /// a property on either side (the default target property, BindClick and the like) are not made here.
+    /// </summary>
+    public abstract class MvxFluentBindingDescription
     {
-        public MvxFluentBindingDescription<TTarget, TSource> For(Expression<Func<TTarget, object>> targetPropertyPath) => this;
+        protected object Target;
+        protected LambdaExpression TargetPath;
+        protected LambdaExpression SourcePath;
 
-        public MvxFluentBindingDescription<TTarget, TSource> To(Expression<Func<TSource, object>> sourcePropertyPath) => this;
+        internal void Bind(object source)
+        {
+            var targetProperty = Property(TargetPath);
+            var sourceProperty = Property(SourcePath);
+            if (targetProperty == null || sourceProperty == null)
+                return;
+            var updating = false;
+            void Update()
+            {
+                updating = true;
+                targetProperty.SetValue(Target, sourceProperty.GetValue(source));
+                updating = false;
+            }
+            Update();
+            if (source is INotifyPropertyChanged notifying)
+                notifying.PropertyChanged += (sender, e) =>
+                {
+                    if (string.IsNullOrEmpty(e.PropertyName) || e.PropertyName == sourceProperty.Name)
+                        Update();
+                };
+            if (Target is Android.Widget.EditText editText && targetProperty.Name == nameof(editText.Text))
+                editText.TextChanged += (sender, e) =>
+                {
+                    if (!updating)
+                        sourceProperty.SetValue(source, editText.Text);
+                };
+        }
+
+        private static PropertyInfo Property(LambdaExpression path)
+        {
+            var body = path?.Body is UnaryExpression conversion ? conversion.Operand : path?.Body;
+            return (body as MemberExpression)?.Member as PropertyInfo;
+        }
+    }
+
+    public class MvxFluentBindingDescription<TTarget, TSource> : MvxFluentBindingDescription
+    {
+        public MvxFluentBindingDescription(TTarget target) => Target = target;
+
+        public MvxFluentBindingDescription<TTarget, TSource> For(Expression<Func<TTarget, object>> targetPropertyPath)
+        {
+            TargetPath = targetPropertyPath;
+            return this;
+        }
+
+        public MvxFluentBindingDescription<TTarget, TSource> To(Expression<Func<TSource, object>> sourcePropertyPath)
+        {
+            SourcePath = sourcePropertyPath;
+            return this;
+        }
     }
 }
 

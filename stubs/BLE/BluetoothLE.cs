@@ -60,6 +60,12 @@ namespace Plugin.BLE.Abstractions
 
     public class AdvertisementRecord
     {
+        public AdvertisementRecord(AdvertisementRecordType type, byte[] data)
+        {
+            Type = type;
+            Data = data;
+        }
+
         public AdvertisementRecordType Type { get; }
         public byte[] Data { get; }
     }
@@ -112,7 +118,7 @@ namespace Plugin.BLE
 
     /// <summary>
     /// The adapter: the host puts devices in <see cref="DevicesInRange"/>, which each scan reports through
-    /// DeviceDiscovered, or reports one at once with <see cref="Discover"/>.
+    /// DeviceDiscovered.
     /// </summary>
     public class Adapter : IAdapter
     {
@@ -133,8 +139,7 @@ namespace Plugin.BLE
             lock (_devicesInRange) _devicesInRange.Add(device);
         }
 
-        /// <summary>Reports the device as discovered now.</summary>
-        public void Discover(IDevice device) => DeviceDiscovered?.Invoke(this, new DeviceEventArgs(device));
+        private void Discover(IDevice device) => DeviceDiscovered?.Invoke(this, new DeviceEventArgs(device));
 
         public Task StartScanningForDevicesAsync(Guid[] serviceUuids = null, Func<IDevice, bool> deviceFilter = null, bool allowDuplicatesKey = false, CancellationToken cancellationToken = default)
         {

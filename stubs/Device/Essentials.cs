@@ -126,12 +126,10 @@ namespace Xamarin.Essentials
         public string Text { get; }
     }
 
-    /// <summary>The speech engine: its voices are <see cref="Locales"/>, which the host fills; what is spoken is recorded in <see cref="Spoken"/>.</summary>
+    /// <summary>The speech engine: it reports no voices, so the default voice speaks; what is spoken is recorded in <see cref="Spoken"/>.</summary>
     public static class TextToSpeech
     {
         private static readonly List<Utterance> _spoken = new List<Utterance>();
-
-        public static List<Locale> Locales { get; } = new List<Locale>();
 
         public static IReadOnlyList<Utterance> Spoken
         {
@@ -141,10 +139,7 @@ namespace Xamarin.Essentials
             }
         }
 
-        public static Task<IEnumerable<Locale>> GetLocalesAsync()
-        {
-            lock (Locales) return Task.FromResult<IEnumerable<Locale>>(Locales.ToArray());
-        }
+        public static Task<IEnumerable<Locale>> GetLocalesAsync() => Task.FromResult<IEnumerable<Locale>>(new Locale[0]);
 
         public static Task SpeakAsync(string text, SpeechOptions options, CancellationToken cancelToken = default)
         {

@@ -135,7 +135,6 @@ namespace Acr.UserDialogs
         }
 
         public string Title { get; set; }
-        public int PercentComplete { get; set; }
         public bool IsShowing { get; private set; }
 
         public void Show() => IsShowing = true;

@@ -27,14 +27,8 @@ namespace MvvmCross.Converters
     {
     }
 
-    /// <summary>
-    /// Converters by name: the class name without a "ValueConverter" or "Converter" suffix. The layouts' bindings
-    /// don't run here, so no converter is looked up and none is kept.
-    /// </summary>
+    /// <summary>Converters by name. The layouts' bindings don't run here, so no converter is looked up and none is kept.</summary>
     public class MvxValueConverterRegistry : IMvxValueConverterRegistry
     {
-        public void AddOrOverwrite(string name, IMvxValueConverter converter)
-        {
-        }
     }
 }

@@ -19,7 +19,7 @@ namespace MvvmCross.Core
     /// The setup sequence. Primary: a fresh IoC container from <see cref="CreateIocOptions"/>, logging, file
     /// store and resource loader. Secondary: view model loader and navigation service, plugins
     /// (<see cref="LoadPlugins"/>), the app (<see cref="CreateApp"/>, registered as IMvxApplication, then
-    /// its Initialize), value converters, and the view presenter (<see cref="CreateViewPresenterCore"/>,
+    /// its Initialize), the value converter registry, and the view presenter (<see cref="CreateViewPresenterCore"/>,
     /// registered as IMvxViewPresenter). Then <see cref="StartApp"/> runs the registered IMvxAppStart.
     /// </summary>
     public abstract class MvxSetup
@@ -128,38 +128,12 @@ namespace MvvmCross.Core
             App.Initialize();
         }
 
-        protected virtual IEnumerable<Assembly> ValueConverterAssemblies
-        {
-            get
-            {
-                var assemblies = new List<Assembly> { GetType().Assembly };
-                if (App != null && !assemblies.Contains(App.GetType().Assembly))
-                    assemblies.Add(App.GetType().Assembly);
-                return assemblies;
-            }
-        }
+        protected virtual IEnumerable<Assembly> ValueConverterAssemblies => new[] { GetType().Assembly };
 
-        /// <summary>Registers each value converter class of <see cref="ValueConverterAssemblies"/> by its name without the "ValueConverter"/"Converter" suffix.</summary>
+        /// <summary>Registers the value converter registry; the layouts' bindings don't run here, so no converter is added to it.</summary>
         protected virtual void InitializeValueConverters()
         {
-            var registry = new MvxValueConverterRegistry();
-            Mvx.IoCProvider.RegisterSingleton<IMvxValueConverterRegistry>(registry);
-            foreach (var type in ValueConverterAssemblies.Distinct().SelectMany(LoadableTypes))
-            {
-                if (type.IsAbstract || type.IsGenericTypeDefinition || !typeof(IMvxValueConverter).IsAssignableFrom(type)
-                    || type.GetConstructor(Type.EmptyTypes) == null)
-                    continue;
-                var name = type.Name;
-                foreach (var suffix in new[] { "ValueConverter", "Converter" })
-                {
-                    if (name.EndsWith(suffix, StringComparison.Ordinal) && name.Length > suffix.Length)
-                    {
-                        name = name.Substring(0, name.Length - suffix.Length);
-                        break;
-                    }
-                }
-                registry.AddOrOverwrite(name, (IMvxValueConverter)Activator.CreateInstance(type));
-            }
+            Mvx.IoCProvider.RegisterSingleton<IMvxValueConverterRegistry>(new MvxValueConverterRegistry());
         }
 
         protected virtual void InitializeLastChance()

@@ -2,7 +2,6 @@
 // prints the screen after each one (see README).
 using System;
 using System.Globalization;
-using System.Linq;
 using System.Threading.Tasks;
 using Ixrono.Argus.Example;
 
@@ -38,7 +37,10 @@ while ((line = Console.ReadLine()) != null)
             case "draw": await host.Draw(); break;
             case "scan": await host.Scan(line.Substring(5)); break;
             case "bluetooth": await host.Bluetooth(words[1] == "on"); break;
-            case "beacon": await host.Beacon(words[1], int.Parse(words[2].Split(' ')[0]), words[2].Split(' ').Skip(1).FirstOrDefault()); break;
+            case "beacon":
+                var beacon = words[2].Split(' ', 2);
+                await host.Beacon(words[1], int.Parse(beacon[0]), beacon.Length > 1 ? beacon[1] : null);
+                break;
             case "click": await host.Click(words[1]); break;
             case "type": await host.Type(words[1], words.Length > 2 ? words[2] : ""); break;
             case "message": await host.Message(words[1], words.Length > 2 ? words[2] : ""); break;

@@ -139,14 +139,18 @@ namespace Android
                     Colors[(int)id.GetValue(null)] = unchecked((int)(uint.Parse(hex, NumberStyles.HexNumber) | (hex.Length == 6 ? 0xFF000000 : 0)));
             }
             var ids = resource.GetNestedType("Id");
+            var classes = new[] { typeof(Android.Views.View).Assembly, resource.Assembly }.SelectMany(a => a.GetTypes())
+                .GroupBy(t => t.FullName, StringComparer.OrdinalIgnoreCase).ToDictionary(g => g.Key, g => g.First(), StringComparer.OrdinalIgnoreCase);
             foreach (var layout in resource.GetNestedType("Layout").GetFields())
             {
                 var file = Path.Combine(resourcesFolder, "layout", layout.Name + ".xml");
                 if (!File.Exists(file))
                     continue;
                 _layouts[(int)layout.GetValue(null)] = XDocument.Load(file).Descendants()
-                    .Select(v => (Id: ids.GetField(((string)v.Attribute(android + "id"))?.Replace("@+id/", "") ?? ""), Type: ViewClass(v.Name.LocalName, resource.Assembly)))
-                    .Where(v => v.Id != null && v.Type != null)
+                    .Select(v => (Id: ids.GetField(((string)v.Attribute(android + "id"))?.Replace("@+id/", "") ?? ""), Element: v.Name.LocalName))
+                    .Where(v => v.Id != null)
+                    .Select(v => (v.Id, Type: ViewClass(v.Element, classes)))
+                    .Where(v => v.Type != null)
                     .GroupBy(v => (int)v.Id.GetValue(null)).ToDictionary(g => g.Key, g => g.First().Type);
             }
         }
@@ -157,13 +161,10 @@ namespace Android
         internal static IReadOnlyDictionary<int, Type> LayoutViews(int layoutId)
             => _layouts.TryGetValue(layoutId, out var views) ? views : new Dictionary<int, Type>();
 
-        /// <summary>A layout element's class, as the inflater finds it: a plain name in android.widget, android.view or android.webkit.</summary>
-        private static Type ViewClass(string name, Assembly app)
-        {
-            var names = name.Contains('.') ? new[] { name } : new[] { "Android.Widget.", "Android.Views.", "Android.Webkit." }.Select(p => p + name);
-            return new[] { typeof(Android.Views.View).Assembly, app }.SelectMany(a => a.GetTypes())
-                .FirstOrDefault(t => names.Any(n => string.Equals(t.FullName, n, StringComparison.OrdinalIgnoreCase)));
-        }
+        /// <summary>A layout element's class among the classes by full name, as the inflater finds it: a plain name in android.widget, android.view or android.webkit.</summary>
+        private static Type ViewClass(string name, IReadOnlyDictionary<string, Type> classes)
+            => (name.Contains('.') ? new[] { name } : new[] { "Android.Widget.", "Android.Views.", "Android.Webkit." }.Select(p => p + name))
+                .Select(n => classes.TryGetValue(n, out var type) ? type : null).FirstOrDefault(t => t != null);
 
         /// <summary>A GPS (or network) fix: kept as last known and handed to the listeners registered for it.</summary>
         public static void FeedLocation(double latitude, double longitude, float speed = 0, float bearing = 0, float accuracy = 5, string provider = LocationManager.GpsProvider)

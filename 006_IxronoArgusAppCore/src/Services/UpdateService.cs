@@ -121,9 +121,7 @@ namespace Ixrono.Argus.App.Core.Services
             // sent.
             UpdateTourActivityStatus(tourId, ActivityStatus.ARRIVED);
 
-            await _activityRestService.ConfirmArrival(activity.Id);
-
-            return true;
+            return await _activityRestService.ConfirmArrival(activity.Id);
         }
 
         public async Task<bool> ConfirmDeparture(
@@ -138,8 +136,8 @@ namespace Ixrono.Argus.App.Core.Services
             int? houseNumber,
             string addition)
         {
-            // Every failure is logged and swallowed, so this method always returns true, even if
-            // the server call failed.
+            // Every failure is logged and gives false, as does a departure the service could not
+            // queue.
             try
             {
                 var tours = await GetToursAsync(false);
@@ -161,14 +159,14 @@ namespace Ixrono.Argus.App.Core.Services
 
                 UpdateTourActivityStatus(tourId, ActivityStatus.DEPARTED);
 
-                await _activityRestService.ConfirmDeparture(activity.Id, message, proofOfDelivery?.Key, cargoUpdates, location, dynamicFieldValues,
+                return await _activityRestService.ConfirmDeparture(activity.Id, message, proofOfDelivery?.Key, cargoUpdates, location, dynamicFieldValues,
                 documents, idInformation, houseNumber, addition);
             } catch (Exception ex)
             {
                 _logRestService.LogError($"UpdateService.ConfirmDeparture failed for activity {activity.Id}. Message: {ex.Message}, StackTrace: {ex.StackTrace}");
             }
 
-            return true;
+            return false;
         }
 
         public async Task<bool> AcceptTour(Guid tourId)
@@ -437,10 +435,12 @@ namespace Ixrono.Argus.App.Core.Services
             _sendingUpdates = true;
 
             List<T> updates = null;
+            var sentCount = 0;
             try
             {
                 var toBeRemoved = new List<T>();
                 updates = _storageService.RetrieveObject<List<T>>(uniqueKey, new List<T>());
+                sentCount = updates.Count;
 
                 // Try to send realisation updates.
                 foreach (var update in updates)
@@ -479,6 +479,8 @@ namespace Ixrono.Argus.App.Core.Services
                     $"Failed to send realisation updates to the server. message: {ex.Message}, stackTrace: {ex.StackTrace}");
             } finally
             {
+                // Updates queued while these were sent are appended after them, so they are kept.
+                updates?.AddRange(_storageService.RetrieveObject<List<T>>(uniqueKey, new List<T>()).Skip(sentCount));
                 // Save the remaining updates if there are any
                 if (updates == null || updates.Count == 0)
                     _storageService.DeleteObject(uniqueKey);

@@ -9,6 +9,7 @@ using Newtonsoft.Json;
 using RestSharp;
 using System;
 using System.Collections.Generic;
+using System.Threading;
 using System.Threading.Tasks;
 using MvvmCross;
 using Ixrono.Argus.Models;
@@ -26,6 +27,7 @@ namespace Ixrono.Argus.App.Core.Services.Rest
         protected readonly IAppInfoPlugin _appInfo;
         protected readonly IDeviceInfoPlugin _deviceInfo;
         private readonly IRestConfig _restConfig;
+        private static readonly SemaphoreSlim _queueLock = new SemaphoreSlim(1, 1);
 
         protected IRestConfig RestConfig => _restConfig;
         protected string Environment => _restConfig.Environment;
@@ -68,10 +70,12 @@ namespace Ixrono.Argus.App.Core.Services.Rest
         /// <summary>
         /// Appends the request to a stored per-type queue, then tries to send every queued item,
         /// newest first. Items older than a day are dropped unsent. Items stay queued unless the
-        /// server answers success with true.
+        /// server answers success with true. One call runs at a time, so overlapping calls neither
+        /// send an item twice nor store over each other's queue.
         /// </summary>
         protected async Task<bool> HttpPostToQueue<TRequest>(string route, TRequest requestObject) where TRequest : class, ITimeStamp, new()
         {
+            await _queueLock.WaitAsync();
             try
             {
                 // The type name is the storage key, so all routes posting the same request type
@@ -122,6 +126,10 @@ namespace Ixrono.Argus.App.Core.Services.Rest
             {
                 await LogException("Error in AddToQueue", e);
                 return false;
+            }
+            finally
+            {
+                _queueLock.Release();
             }
         }
 
@@ -189,7 +197,7 @@ namespace Ixrono.Argus.App.Core.Services.Rest
         protected async Task<bool> HttpGet(string route, Dictionary<string, object> parameters = null, int timeOutSeconds = 30)
         {
             var request = GetRequest(route, parameters);
-            var response = await _restConfig.GetClient().ExecuteAsync<IRestResponse>(request);
+            var response = await _restConfig.GetClient().ExecuteAsync(request);
             return response.IsSuccessful;
         }
         protected async Task<IRestResponse<TResponse>> HttpPost<TRequest, TResponse>(string route, TRequest requestObject)

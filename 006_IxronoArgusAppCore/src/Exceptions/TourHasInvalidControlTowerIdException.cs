@@ -14,7 +14,7 @@ namespace Ixrono.Argus.App.Core.Exceptions
         private const string TourInvalidMessage = "Tour {0} has an invalid controltower";
 
         public TourHasInvalidControlTowerIdException(Tour tour)
-            : base(string.Format(TourInvalidMessage, tour.TourId))
+            : base(null, string.Format(TourInvalidMessage, tour.TourId))
         {
             _tour = tour;
         }

@@ -7,9 +7,10 @@ namespace Ixrono.Argus.App.Core.Extensions
     public static class CollectionExtensions
     {
         /// <summary>
-        /// Adds an item to the collection passed in.
+        /// Adds an item to the collection passed in, or to a new list when it is null, and returns
+        /// the collection that holds the item.
         /// </summary>
-        public static void AddSafe<TObject>(this ICollection<TObject> collection, TObject obj)
+        public static ICollection<TObject> AddSafe<TObject>(this ICollection<TObject> collection, TObject obj)
         {
             if (collection == null)
             {
@@ -17,6 +18,7 @@ namespace Ixrono.Argus.App.Core.Extensions
             }
 
             collection.Add(obj);
+            return collection;
         }
 
         public static IEnumerable<TSource> DistinctBy<TSource, TKey>(this IEnumerable<TSource> source, Func<TSource, TKey> keySelector)

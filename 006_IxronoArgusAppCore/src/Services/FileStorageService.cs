@@ -54,8 +54,10 @@ namespace Ixrono.Argus.App.Core.Services
                 _fileStore.WriteFile(GetFullPath(uniqueKey, Json), serializedData);
 
                 // The cache holds the same instance that was passed in, so changing it later shows
-                // up in cached reads without a new store.
+                // up in cached reads without a new store. A store without caching drops the cached
+                // copy, so the new file is read.
                 if (enableCaching) UpdateCache(uniqueKey, value);
+                else lock (_cache) _cache.Remove(uniqueKey);
 
                 return true;
             }
@@ -81,7 +83,7 @@ namespace Ixrono.Argus.App.Core.Services
                 }
 
                 // The cache is checked even when enableCaching is false, so an entry cached once
-                // keeps being returned in place of the file until the cache is updated.
+                // keeps being returned in place of the file until it is stored again or deleted.
                 var result = LoadFromCache<TObject>(uniqueKey);
                 if (result != null) return result;
 
@@ -105,9 +107,10 @@ namespace Ixrono.Argus.App.Core.Services
         public void DeleteObject(string uniqueKey = null)
         {
             // There is no type-derived default here, so objects stored without a key cannot be
-            // deleted through this method; any cached copy also stays.
+            // deleted through this method.
             if (string.IsNullOrEmpty(uniqueKey)) return;
 
+            lock (_cache) _cache.Remove(uniqueKey);
             var fullPath = GetFullPath(uniqueKey, Json);
             if (_fileStore.Exists(fullPath)) _fileStore.DeleteFile(fullPath);
         }

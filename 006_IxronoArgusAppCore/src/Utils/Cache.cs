@@ -1,7 +1,7 @@
 using System;
+using System.Collections.Concurrent;
 using System.Collections.Generic;
 using System.Linq;
-using Ixrono.Argus.App.Core.Extensions;
 
 namespace Ixrono.Argus.App.Core.Utils
 {
@@ -13,8 +13,8 @@ namespace Ixrono.Argus.App.Core.Utils
     public class Cache<TKey, TValue>
     {
         private readonly object _lock = new object();
-        private readonly Dictionary<string, TValue> _cache = new Dictionary<string, TValue>();
-        private readonly Dictionary<string, DateTime> _cacheExpireDates = new Dictionary<string, DateTime>();
+        private readonly ConcurrentDictionary<string, TValue> _cache = new ConcurrentDictionary<string, TValue>();
+        private readonly ConcurrentDictionary<string, DateTime> _cacheExpireDates = new ConcurrentDictionary<string, DateTime>();
         private readonly int _expireTimeInSecs;
         private readonly bool _allowLocklessReads;
 
@@ -48,10 +48,10 @@ namespace Ixrono.Argus.App.Core.Utils
 
             lock (_lock)
             {
-                _cache.AddOrUpdate(GetKey(key), value);
+                _cache[GetKey(key)] = value;
                 // An expiry of 0 seconds means the entry never expires. Negative values give an
                 // entry that has already expired.
-                _cacheExpireDates.AddOrUpdate(GetKey(key), _expireTimeInSecs == 0 ? DateTime.MaxValue : DateTime.Now.AddSeconds(_expireTimeInSecs));
+                _cacheExpireDates[GetKey(key)] = _expireTimeInSecs == 0 ? DateTime.MaxValue : DateTime.Now.AddSeconds(_expireTimeInSecs);
             }
         }
 
@@ -61,8 +61,8 @@ namespace Ixrono.Argus.App.Core.Utils
             
             lock (_lock)
             {
-                _cacheExpireDates.Remove(GetKey(key));
-                return _cache.Remove(GetKey(key));
+                _cacheExpireDates.TryRemove(GetKey(key), out _);
+                return _cache.TryRemove(GetKey(key), out _);
             }
         }
 
@@ -74,7 +74,7 @@ namespace Ixrono.Argus.App.Core.Utils
             // the locked path, which also evicts them.
             if (_allowLocklessReads && _cacheExpireDates.TryGetValue(GetKey(key), out var val) && val > DateTime.Now)
             {
-                return _cache.GetValueOrDefault(GetKey(key));
+                return _cache.TryGetValue(GetKey(key), out var value) ? value : default;
             }
 
             lock (_lock)
@@ -83,12 +83,12 @@ namespace Ixrono.Argus.App.Core.Utils
                 {
                     if (expireDate > DateTime.Now)
                     {
-                        return _cache.GetValueOrDefault(GetKey(key));
+                        return _cache.TryGetValue(GetKey(key), out var value) ? value : default;
                     }
                     else
                     {
-                        _cache.Remove(GetKey(key));
-                        _cacheExpireDates.Remove(GetKey(key));
+                        _cache.TryRemove(GetKey(key), out _);
+                        _cacheExpireDates.TryRemove(GetKey(key), out _);
                     }
                 }
 
@@ -113,8 +113,8 @@ namespace Ixrono.Argus.App.Core.Utils
                     {
                         return _cache.ContainsKey(GetKey(key));
                     }
-                    _cache.Remove(GetKey(key));
-                    _cacheExpireDates.Remove(GetKey(key));
+                    _cache.TryRemove(GetKey(key), out _);
+                    _cacheExpireDates.TryRemove(GetKey(key), out _);
                 }
 
                 return false;

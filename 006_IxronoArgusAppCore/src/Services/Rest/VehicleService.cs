@@ -26,8 +26,9 @@ namespace Ixrono.Argus.App.Core.Services.Rest
 
                 return vehiclesResponse?.Vehicles;
             }
-            catch
+            catch (Exception e)
             {
+                await LogException("Error in GetVehiclesAsync", e);
                 return null;
             }
         }

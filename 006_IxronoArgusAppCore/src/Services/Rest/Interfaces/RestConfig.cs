@@ -44,9 +44,10 @@ namespace Ixrono.Argus.App.Core.Services.Rest.Interfaces
             {
                 if (string.IsNullOrEmpty(value))
                 {
-                    // An empty value resets to the production URL without clearing the cached
-                    // client.
+                    // An empty value resets to the production URL, and the next GetClient builds
+                    // a client for it.
                     Url = "";
+                    _httpClient = null;
                     _environment = "";
                     return;
                 }

@@ -2,9 +2,12 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Threading.Tasks;
+using Ixrono.Argus.App.Core.Extensions;
 using Ixrono.Argus.App.Core.Models;
 using Ixrono.Argus.App.Core.Services;
 using Ixrono.Argus.App.Core.Services.Rest.Interfaces;
+using Ixrono.Argus.App.Core.Utils;
 using Ixrono.Argus.Models;
 using MvvmCross.Plugin.File;
 using MvvmCross.Plugin.Json;
@@ -49,12 +52,40 @@ namespace Ixrono.Argus.Tests
             storage.StoreObject(settings, enableCaching: true);
             fileStore.WriteFile("A2T/InternalSettings.json", "{}");
             Assert.Same(settings, storage.RetrieveObject<InternalSettings>());
+            storage.DeleteObject(nameof(InternalSettings));
+            Assert.Null(storage.RetrieveObject<InternalSettings>());
             var fallback = new Vehicle();
             Assert.Same(fallback, storage.RetrieveObject("missing", fallback));
 
             storage.StoreBoolean(StorageKeys.EulaAccepted, true);
             Assert.True(storage.RetrieveBoolean("eulaAccepted"));
             Assert.False(storage.RetrieveBoolean("unknown"));
+        }
+
+        [Fact]
+        public void ALockFreeCacheCountsWhileAnotherThreadAddsAnEntry()
+        {
+            var cache = Cache<string, int>.FastNoLock();
+            cache.AddOrUpdate("a", 1);
+            cache.AddOrUpdate("b", 2);
+            var added = false;
+            // The filter runs while the entries are counted; another thread adds an entry meanwhile.
+            Assert.Equal(2, cache.Count(e =>
+            {
+                if (!added)
+                {
+                    added = true;
+                    Task.Run(() => cache.AddOrUpdate("c", 0)).Wait();
+                }
+                return e.Value > 0;
+            }));
+        }
+
+        [Fact]
+        public void AddSafeOnNoCollectionGivesAListHoldingTheItem()
+        {
+            ICollection<string> none = null;
+            Assert.Equal(new[] { "x" }, none.AddSafe("x"));
         }
 
         private static string NewFolder()

@@ -1,11 +1,17 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Threading.Tasks;
 using Android;
+using Ixrono.Argus.App.Core.Services.Interfaces;
+using Ixrono.Argus.App.Core.Services.Rest.Interfaces;
 using Ixrono.Argus.App.Core.ViewModels;
 using Ixrono.Argus.Example;
+using Ixrono.Argus.Models;
+using Ixrono.Argus.Models.Enums;
 using Ixrono.Argus.Stubs.Server;
+using MvvmCross;
 using Newtonsoft.Json.Linq;
 using Xunit;
 
@@ -38,6 +44,26 @@ namespace Ixrono.Argus.Tests
             var update = Assert.Single(JObject.Parse(await host.ServerState())["tourUpdates"]!);
             Assert.Equal(("T-1003", 52.05, 4.95, "TRUCK1"),
                 ((string)update["tourId"], (double)update["location"]!["latitude"]!, (double)update["location"]!["longitude"]!, (string)update["vehicle"]!["code"]));
+        }
+
+        [Fact]
+        public async Task AnUpdateQueuedWhileTheGpsUpdatesAreSentStaysQueued()
+        {
+            await using var host = await AppSession.SignedInAsync();
+            using var server = new HeldServer();
+            Mvx.IoCProvider.Resolve<IRestConfig>().Environment = server.Url + "/test";
+            List<TourUpdate> Queue() => Mvx.IoCProvider.Resolve<IFileStorageService>().RetrieveObject<List<TourUpdate>>("tourUpdates");
+
+            AndroidHost.FeedLocation(52.05, 4.95);
+            var (held, _) = await server.Next("/tour/update");
+            // An arrival is queued while the fix waits for the server.
+            Mvx.IoCProvider.Resolve<IUpdateService>().AddUpdateAsync("tourUpdates", new TourUpdate { TypeOfTourUpdate = TourUpdateType.ArrivalUpdate, Timestamp = DateTime.Now });
+            HeldServer.Answer(held, "{\"value\": true}");
+
+            var end = DateTime.UtcNow.AddSeconds(10);
+            while (Queue()?.Any(u => u.TypeOfTourUpdate == TourUpdateType.CurrentLocation) == true && DateTime.UtcNow < end)
+                await Task.Delay(100);
+            Assert.Equal(new[] { TourUpdateType.ArrivalUpdate }, Queue()?.Select(u => u.TypeOfTourUpdate));
         }
 
         [Fact]

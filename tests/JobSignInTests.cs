@@ -147,6 +147,21 @@ namespace Ixrono.Argus.Tests
         }
 
         [Fact]
+        public async Task AnEnvironmentWhoseHiAnswersWithAJsonBodyExistsAndAnEmptyOneIsProduction()
+        {
+            await using var host = await AppHost.StartAsync();
+            using var server = new HeldServer();
+            var check = Mvx.IoCProvider.Resolve<IAuthenticationService>().CheckEnvironmentExists(server.Url + "/test");
+            HeldServer.Answer((await server.Next("/test/hi")).Context, "{\"message\": \"hi\"}");
+            Assert.True(await check);
+
+            // An empty environment is production, with a client of its own.
+            var config = Mvx.IoCProvider.Resolve<IRestConfig>();
+            config.Environment = "";
+            Assert.Equal(new Uri(Mvx.IoCProvider.Resolve<IApplicationSettings>().ProdUrl), config.GetClient().BaseUrl);
+        }
+
+        [Fact]
         public async Task LoginWithAVehicleTheServerDoesNotKnowIsRefusedAndStoresNothing()
         {
             await using var host = await AppHost.StartAsync();

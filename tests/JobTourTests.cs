@@ -112,6 +112,36 @@ namespace Ixrono.Argus.Tests
             Assert.Equal(new[] { unknownStop }, Queue().Select(r => r.Id));
             var departure = Assert.Single((JArray)JObject.Parse(await host.ServerState())["departures"]!);
             Assert.Equal((amersfoort, "left"), ((Guid)departure["id"]!, (string)departure["message"]));
+
+            // A departure whose tour is not among the driver's tours fails, and says so.
+            Assert.False(await Mvx.IoCProvider.Resolve<IUpdateService>().ConfirmDeparture(new Models.Activity { Id = unknownStop }, Guid.NewGuid(), null, null, null, null, null, null, null, null));
+        }
+
+        [Fact]
+        public async Task TwoQueuedPostsThatOverlapSendEachItemOnce()
+        {
+            await using var host = await AppSession.SignedInAsync();
+            using var server = new HeldServer();
+            Mvx.IoCProvider.Resolve<IRestConfig>().Environment = server.Url + "/test";
+            var activities = Mvx.IoCProvider.Resolve<IActivityRestService>();
+            Guid first = Guid.NewGuid(), second = Guid.NewGuid();
+            static Guid Id(string body) => (Guid)JObject.Parse(body)["Data"]!["Id"]!;
+
+            // The second departure is made while the first one waits for the server.
+            var confirmations = new List<Task<bool>> { activities.ConfirmDeparture(first, null, null, null, null, null, null, null, null, null) };
+            var (held, body) = await server.Next("/activity/departure");
+            confirmations.Add(activities.ConfirmDeparture(second, null, null, null, null, null, null, null, null, null));
+            var sent = new List<Guid>();
+            while (held != null)
+            {
+                sent.Add(Id(body));
+                HeldServer.Answer(held, "{\"value\": true}");
+                (held, body) = await server.Next("/activity/departure", 2);
+            }
+
+            Assert.Equal(new[] { true, true }, await Task.WhenAll(confirmations));
+            Assert.Equal(new[] { first, second }, sent);
+            Assert.Empty(Mvx.IoCProvider.Resolve<IFileStorageService>().RetrieveObject<List<DepartureActivityRequest>>(nameof(DepartureActivityRequest)));
         }
 
         [Fact]

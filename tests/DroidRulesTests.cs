@@ -62,6 +62,22 @@ namespace Ixrono.Argus.Tests
         }
 
         [Fact]
+        public async Task TheLegacyGpsHandsFixesToHandlersSubscribedAfterItStarted()
+        {
+            await using var host = await AppHost.StartAsync();
+            await host.Shown<EulaViewModel>();
+            AndroidHost.GrantedPermissions.Add(Manifest.Permission.AccessFineLocation);
+            var plugin = new GeoLocationLegacyPlugin();
+            plugin.Start(1000);
+            Ixrono.Argus.Models.Location received = null;
+            plugin.LocationUpdate += l => received = l;
+
+            AndroidHost.FeedLocation(52.05, 4.95);
+            plugin.Stop();
+            Assert.Equal((52.05, 4.95), (received?.Latitude, received?.Longitude));
+        }
+
+        [Fact]
         public async Task ClickExRunsTheBoundCommandOncePerDoubleTap()
         {
             await using var host = await AppHost.StartAsync();

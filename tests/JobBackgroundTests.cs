@@ -4,6 +4,7 @@ using System.Linq;
 using System.Threading.Tasks;
 using Android;
 using Ixrono.Argus.App.Core.ViewModels;
+using Ixrono.Argus.App.Plugins.Droid;
 using Ixrono.Argus.Example;
 using Ixrono.Argus.Stubs.Server;
 using Newtonsoft.Json.Linq;
@@ -32,7 +33,12 @@ namespace Ixrono.Argus.Tests
         [Fact]
         public async Task AGpsFixOfTheRunningTourIsSentAsATourUpdate()
         {
-            await using var host = await AppSession.SignedInAsync();
+            // On Android 8.0 (API 26) the tracking service's foreground notification already needs its channel.
+            await using var host = await AppHost.StartAsync();
+            AndroidHost.SdkInt = (Android.OS.BuildVersionCodes)26;
+            await host.SignIn();
+            var service = AndroidHost.Services[typeof(LocationService)];
+            Assert.NotNull(AndroidHost.NotificationManager.Notifications[service.ForegroundId!.Value].ContentTitle);
             await host.Gps(52.05, 4.95);
 
             var update = Assert.Single(JObject.Parse(await host.ServerState())["tourUpdates"]!);
@@ -93,6 +99,7 @@ namespace Ixrono.Argus.Tests
             bool Warned() => AndroidHost.NotificationManager.Notifications.Values.Any(n => n.ContentTitle == jam);
             // T-1003's stops lie over 25 km from the jam, so the request sent at sign-in, without a position, gets nothing.
             await using var host = await AppSession.SignedInAsync();
+            await host.Message("Medium", "Gate 5 is open again");
             await host.OpenSettingsInDutch();
             await host.Set("UseTextToSpeech", "true");
             await host.Back();
@@ -106,6 +113,9 @@ namespace Ixrono.Argus.Tests
                 await Task.Delay(250);
             Assert.True(Warned());
             Assert.Contains(Xamarin.Essentials.TextToSpeech.Spoken, u => u.Text == jam);
+            // The warning leaves the message's notification, which still opens the message.
+            await host.Tap(AndroidHost.NotificationManager.Notifications.Single(n => n.Value.ContentText == "Gate 5 is open again").Key, "Show");
+            Assert.Contains((await host.Shown<UserMessageViewModel>()).Messages, m => m.Message == "Gate 5 is open again");
         }
 
         [Fact]

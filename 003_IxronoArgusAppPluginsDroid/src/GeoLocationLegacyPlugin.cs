@@ -101,9 +101,9 @@ namespace Ixrono.Argus.App.Plugins.Droid
 
             try
             {
-                // The event's current delegate is captured here, so handlers subscribed to
-                // LocationUpdate after Start do not receive updates from this listener.
-                _locationListener = new LocationListener() { LocationUpdateReceived = LocationUpdate };
+                // Readings go through NotifyLocationUpdate, so handlers subscribed to LocationUpdate
+                // after Start receive them too.
+                _locationListener = new LocationListener() { LocationUpdateReceived = NotifyLocationUpdate };
                 // A distance threshold of 0 requests updates by time only; the listener still
                 // throttles to one per second.
                 LocationManager.RequestLocationUpdates(Provider, updateTimeMs, 0, _locationListener);

@@ -44,9 +44,9 @@ namespace Ixrono.Argus.App.Plugins.Droid
             {
                 StartLocationTracker();
 
-                // At exactly API 26 a blank notification is used instead of the channel
-                // notification.
-                if ((int)Build.VERSION.SdkInt > 26)
+                // From API 26 the notification needs a channel; below it a blank notification is
+                // used.
+                if ((int)Build.VERSION.SdkInt >= 26)
                 {
                     CreateNotificationChannel();
                 }
@@ -86,8 +86,7 @@ namespace Ixrono.Argus.App.Plugins.Droid
                 // Integer division: an interval below 1000 ms gives 0, so the first tick after a
                 // silent 2 s triggers a restart.
                 var seconds = Mvx.IoCProvider.Resolve<IGeoLocationPlugin>().UpdateTimeMs / 1000;
-                _lastLocationReceived += 2;
-                if (_lastLocationReceived > seconds * 2)
+                if (System.Threading.Interlocked.Add(ref _lastLocationReceived, 2) > seconds * 2)
                 {
                     RestartLocationTracker(null);
                 }

@@ -153,9 +153,10 @@ namespace Ixrono.Argus.App.Plugins.Droid
         {
             foreach (var trafficInformation in trafficInformations)
             {
-                // The next id is one above the highest in use, e.g. keys {1, 3} give 4, so ids
-                // freed by removal are not reused while higher ones remain.
-                var requestCode = TrafficRequestCodes.Count == 0 ? 1 : TrafficRequestCodes.Keys.Max() + 1;
+                // The next id is one below the lowest in use, e.g. keys {-1, -3} give -4, so ids
+                // freed by removal are not reused while lower ones remain, and the negative ids
+                // stay apart from the user messages' ids and request codes.
+                var requestCode = TrafficRequestCodes.Count == 0 ? -1 : TrafficRequestCodes.Keys.Min() - 1;
                 TrafficRequestCodes.Add(requestCode, DateTime.Now);
 
                 var currentContext = Mvx.IoCProvider.Resolve<IMvxAndroidGlobals>().ApplicationContext;

@@ -148,8 +148,8 @@ namespace Ixrono.Argus.App.Plugins.Droid
         }
 
         /// <summary>
-        /// LocationBackground asks only for background location here, while HasPermission checks
-        /// fine location below Q.
+        /// LocationBackground asks for background location from Q and for fine location below it,
+        /// as HasPermission checks.
         /// </summary>
         private static string[] GetAndroidPermissions(Permission permission)
         {
@@ -159,8 +159,9 @@ namespace Ixrono.Argus.App.Plugins.Droid
                     new[] {Manifest.Permission.WriteExternalStorage},
                 PermissionType.Location =>
                     new[] {Manifest.Permission.AccessFineLocation},
-                PermissionType.LocationBackground =>
-                    new[] {Manifest.Permission.AccessBackgroundLocation},
+                PermissionType.LocationBackground => Build.VERSION.SdkInt >= BuildVersionCodes.Q
+                    ? new[] {Manifest.Permission.AccessBackgroundLocation}
+                    : new[] {Manifest.Permission.AccessFineLocation},
                 PermissionType.Bluetooth =>
                     new[] {Manifest.Permission.Bluetooth, Manifest.Permission.BluetoothAdmin},
                 PermissionType.Camera =>

@@ -107,9 +107,9 @@ namespace Ixrono.Argus.App.Plugins.Droid
                         Android.Provider.Settings.Secure.AndroidId);
                     if (!string.IsNullOrEmpty(oldDevice))
                     {
-                        // Puts a colon after every two characters, then the trailing colon is cut,
-                        // e.g. "a1b2c3" becomes "A1:B2:C3".
-                        _deviceId = Regex.Replace(oldDevice, ".{2}", "$0:").ToUpperInvariant();
+                        // Puts a colon after every two characters (and after an odd last one), then the
+                        // trailing colon is cut, e.g. "a1b2c3" becomes "A1:B2:C3" and "a1b2c" "A1:B2:C".
+                        _deviceId = Regex.Replace(oldDevice, ".{1,2}", "$0:").ToUpperInvariant();
                         _deviceId = _deviceId.Substring(0, _deviceId.Length - 1);
                     }
                     return _deviceId;

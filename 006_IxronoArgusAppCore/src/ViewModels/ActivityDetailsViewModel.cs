@@ -638,7 +638,7 @@ namespace Ixrono.Argus.App.Core.ViewModels
             // A non-empty cargo type setting switches on label scanning. Without it, only cargo
             // that has a scan value is offered for scanning.
             var enableLabelScanning = !string.IsNullOrEmpty(Settings.AppSettings.CargoTypeLabelScanning);
-            // The shipment is used only to check the per-cargo label-scanning setting.
+            // The tapped cargo's shipment is used only to check its label-scanning setting.
             var shipment = Activity.Shipments.FirstOrDefault(x => x.Cargos.Any(z => z.Id == selectedCargoId));
 
             // The casts assume the activity is a PlanningActivity.
@@ -658,7 +658,7 @@ namespace Ixrono.Argus.App.Core.ViewModels
                 Name = e.TypeOfCargo,
                 ShowScanValue = !controlTowerSettings.HideScanValueForCargoScanning,
                 ScannedList = e.ScannedLabels,
-                CargoTypeOfScanning = enableLabelScanning && e.IsSettingEnabledForCargo(shipment.ShipmentType, Settings.AppSettings.CargoTypeLabelScanning)
+                CargoTypeOfScanning = enableLabelScanning && e.IsSettingEnabledForCargo(Activity.Shipments.First(x => x.Cargos.Any(z => z.Id == e.Id)).ShipmentType, Settings.AppSettings.CargoTypeLabelScanning)
             }).ToList();
 
             // The original quantity is remembered so that the scan screen can compare it with the
@@ -1014,6 +1014,7 @@ namespace Ixrono.Argus.App.Core.ViewModels
             catch (Exception e)
             {
                 LogRestService.LogError($"ConfirmDeparture failed for activity {Activity.Id}. Message: {e.Message}, StackTrace: {e.StackTrace}");
+                ShowError("DepartureConfirmationFailed");
             }
         }
 

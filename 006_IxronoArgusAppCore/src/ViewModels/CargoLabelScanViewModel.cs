@@ -60,9 +60,9 @@ namespace Ixrono.Argus.App.Core.ViewModels
         {
             Cargos = parameter.CargoScanParameters;
             SelectedCargo = Cargos?.FirstOrDefault(x => x.Id == parameter.SelectedCargoId);
-            // Shares the cargo's own list instead of copying it, so labels added here land on the
-            // cargo even before Complete. Throws if no cargo matches SelectedCargoId.
-            ScannedBarcodes = SelectedCargo.ScannedList;
+            // Copies the cargo's own list, so labels added here land on the cargo only on
+            // Complete. Throws if no cargo matches SelectedCargoId.
+            ScannedBarcodes = SelectedCargo.ScannedList.ToList();
         }
 
         public override void Prepare()
@@ -75,8 +75,8 @@ namespace Ixrono.Argus.App.Core.ViewModels
             AddLabelCommand = new MvxCommand(AddLabel);
 
             ScanningOptions = new MobileBarcodeScanningOptions();
-            // The formats are OR-ed into a single flags value and added as one entry.
-            ScanningOptions.PossibleFormats.Add(BarcodeFormat.CODABAR | BarcodeFormat.CODE_39 | BarcodeFormat.CODE_93 | BarcodeFormat.CODE_128 | BarcodeFormat.EAN_8 | BarcodeFormat.EAN_13 | BarcodeFormat.ITF | BarcodeFormat.QR_CODE | BarcodeFormat.RSS_14 | BarcodeFormat.RSS_EXPANDED | BarcodeFormat.UPC_A | BarcodeFormat.UPC_E);
+            // Each format is added as its own entry, so the decoder looks for exactly these.
+            ScanningOptions.PossibleFormats.AddRange(new[] { BarcodeFormat.CODABAR, BarcodeFormat.CODE_39, BarcodeFormat.CODE_93, BarcodeFormat.CODE_128, BarcodeFormat.EAN_8, BarcodeFormat.EAN_13, BarcodeFormat.ITF, BarcodeFormat.QR_CODE, BarcodeFormat.RSS_14, BarcodeFormat.RSS_EXPANDED, BarcodeFormat.UPC_A, BarcodeFormat.UPC_E });
             // Milliseconds the camera waits before reporting another code, so one label held in
             // view is not read repeatedly.
             ScanningOptions.DelayBetweenContinuousScans = 1200;
@@ -93,7 +93,7 @@ namespace Ixrono.Argus.App.Core.ViewModels
 
             if (scanResult != null)
             {
-                // The list screen may return a different list, which replaces the shared one;
+                // The list screen may return a different list, which replaces this one;
                 // Complete copies it back to the cargo.
                 ScannedBarcodes = scanResult.ScannedCodes;
                 await RaisePropertyChanged(() => Totals);

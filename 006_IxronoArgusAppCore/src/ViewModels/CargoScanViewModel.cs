@@ -121,8 +121,8 @@ namespace Ixrono.Argus.App.Core.ViewModels
             ReceivedScanResultCommand = new MvxAsyncCommand<string>(scanResult => ReceivedScanResult(scanResult));
 
             ScanningOptions = new MobileBarcodeScanningOptions();
-            // The formats are OR-ed into a single flags value and added as one entry.
-            ScanningOptions.PossibleFormats.Add(BarcodeFormat.CODABAR | BarcodeFormat.CODE_39 | BarcodeFormat.CODE_93 | BarcodeFormat.CODE_128 | BarcodeFormat.EAN_8 | BarcodeFormat.EAN_13 | BarcodeFormat.ITF | BarcodeFormat.QR_CODE | BarcodeFormat.RSS_14 | BarcodeFormat.RSS_EXPANDED | BarcodeFormat.UPC_A | BarcodeFormat.UPC_E);
+            // Each format is added as its own entry, so the decoder looks for exactly these.
+            ScanningOptions.PossibleFormats.AddRange(new[] { BarcodeFormat.CODABAR, BarcodeFormat.CODE_39, BarcodeFormat.CODE_93, BarcodeFormat.CODE_128, BarcodeFormat.EAN_8, BarcodeFormat.EAN_13, BarcodeFormat.ITF, BarcodeFormat.QR_CODE, BarcodeFormat.RSS_14, BarcodeFormat.RSS_EXPANDED, BarcodeFormat.UPC_A, BarcodeFormat.UPC_E });
             ScanningOptions.DelayBetweenContinuousScans = 1200;
         }
 
@@ -248,9 +248,9 @@ namespace Ixrono.Argus.App.Core.ViewModels
                 var nextCargo = Cargos.FirstOrDefault(x => x.Quantity.GetValueOrDefault() < x.PlannedQuantity && x.Id != SelectedCargo.Id);
                 if (nextCargo != null)
                 {
-                    // Blocks the calling thread for half a second so the completed quantity is
-                    // visible before the fields clear.
-                    Thread.Sleep(500);
+                    // Waits half a second, without blocking the calling thread, so the completed
+                    // quantity is visible before the fields clear.
+                    await Task.Delay(500);
                     SelectedCargo = nextCargo;
                     EnteredQuantity = null;
                     ScanValue = null;

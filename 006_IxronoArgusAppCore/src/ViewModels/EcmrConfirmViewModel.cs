@@ -113,9 +113,8 @@ namespace Ixrono.Argus.App.Core.ViewModels
                 return;
             }
 
-            // Success clears the stack, so the activity screen awaiting this result is closed and
-            // never receives true.
-            await NavigationService.NavigateClearStack<TourDetailsViewModel>();
+            // Success closes with true, so the activity screen awaiting this result goes on.
+            await NavigationService.Close(this, true);
         }
     }
 }

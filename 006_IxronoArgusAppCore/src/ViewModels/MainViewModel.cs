@@ -399,7 +399,7 @@ namespace Ixrono.Argus.App.Core.ViewModels
                     {
                         // An open tour matches when its planned vehicle number equals the vehicle
                         // code, the username or the user id, ignoring case.
-                        return x.PlannedVehicleNumber.Equals(Vehicle.Code, StringComparison.CurrentCultureIgnoreCase) ||
+                        return x.PlannedVehicleNumber.Equals(Vehicle?.Code, StringComparison.CurrentCultureIgnoreCase) ||
                            x.PlannedVehicleNumber.Equals(User.Username, StringComparison.CurrentCultureIgnoreCase) ||
                            x.PlannedVehicleNumber.Equals(User.Id.ToString(), StringComparison.CurrentCultureIgnoreCase);
                     });
@@ -409,7 +409,7 @@ namespace Ixrono.Argus.App.Core.ViewModels
                 if (FilterOnVehicle || DisableFilterOnVehicle)
                     cancelledTours = cancelledTours.Where(x =>
                     {
-                        return x.PlannedVehicleNumber.Equals(Vehicle.Code, StringComparison.CurrentCultureIgnoreCase) ||
+                        return x.PlannedVehicleNumber.Equals(Vehicle?.Code, StringComparison.CurrentCultureIgnoreCase) ||
                            x.PlannedVehicleNumber.Equals(User.Username, StringComparison.CurrentCultureIgnoreCase) ||
                            x.PlannedVehicleNumber.Equals(User.Id.ToString(), StringComparison.CurrentCultureIgnoreCase);
                     });

@@ -282,7 +282,7 @@ namespace Ixrono.Argus.App.Core.ViewModels
                 // The time of day in milliseconds resets at midnight. The 5000 ms window compares
                 // against it, so after a wrap the check lets a refresh through.
                 var now = DateTime.Now.TimeOfDay.TotalMilliseconds;
-                if (preventMultiRefresh && _lastRefresh > now - 5000)
+                if (preventMultiRefresh && _lastRefresh > now - 5000 && _lastRefresh <= now)
                 {
                     return;
                 }

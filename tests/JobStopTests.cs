@@ -10,6 +10,7 @@ using Ixrono.Argus.App.Core.ViewModels;
 using Ixrono.Argus.App.Droid;
 using Ixrono.Argus.App.Droid.Controls;
 using Ixrono.Argus.Example;
+using Ixrono.Argus.Stubs.Server;
 using Newtonsoft.Json.Linq;
 using SkiaSharp;
 using Xamarin.Controls;
@@ -24,9 +25,9 @@ namespace Ixrono.Argus.Tests
     public class JobStopTests
     {
         /// <summary>Signs in, opens T-1003 from My tours and arrives at one of its stops.</summary>
-        private static async Task<(AppHost Host, ActivityDetailsViewModel Stop)> ArriveAsync(int stop)
+        private static async Task<(AppHost Host, ActivityDetailsViewModel Stop)> ArriveAsync(int stop, string serverUrl = null)
         {
-            var host = await AppSession.SignedInAsync();
+            var host = await AppSession.SignedInAsync(serverUrl: serverUrl);
             await host.Run("AcceptedToursViewModel.Source[1].ShowDetailsCommand");
             await host.Shown<TourDetailsViewModel>();
             await host.Run($"Activities[{stop}].ConfirmArrivalCommand");
@@ -169,6 +170,12 @@ namespace Ixrono.Argus.Tests
             await host.Run("Cargos[1].ScanCommand");
             await host.Shown<CargoLabelScanViewModel>();
             await host.Answer(true);
+            await host.Scan("LBL-9");
+            await host.Back();
+            Assert.Same(stop, await host.Shown<ActivityDetailsViewModel>());
+            Assert.Empty(stop.Cargos[1].ScannedLabels);
+            await host.Run("Cargos[1].ScanCommand");
+            await host.Shown<CargoLabelScanViewModel>();
             await host.Scan("LBL-1");
             foreach (var label in new[] { "LBL-2", "LBL-3" })
                 await host.Type("scanLabelValueEditText", label);
@@ -187,6 +194,26 @@ namespace Ixrono.Argus.Tests
             var cargos = (await Departures(host)).Single()["cargoUpdates"]!;
             Assert.Equal((6, true), ((int)cargos[0]!["quantity"]!, (bool)cargos[0]!["isScanned"]!));
             Assert.Equal(new[] { "LBL-1", "LBL-3" }, cargos[1]!["scannedLabels"]!.Select(l => (string)l));
+        }
+
+        [Fact]
+        public async Task ThePlainScannerLeavesOutOnlyTheCargoThatItsOwnShipmentCountsByLabels()
+        {
+            // The first stop of T-1003 with its second shipment a drop of parcels, which the seed's setting counts by labels.
+            var seed = JObject.Parse(File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "seed.json")));
+            var shipment = seed["tours"]!.Single(t => (string)t["tourId"] == "T-1003")["activities"]![0]!["shipments"]![1]!;
+            shipment["shipmentType"] = 1;
+            shipment["cargos"]![0]!["typeOfCargo"] = "PARCEL";
+            var seedPath = Path.Combine(Path.GetTempPath(), "argus-seed-" + Guid.NewGuid().ToString("N") + ".json");
+            File.WriteAllText(seedPath, seed.ToString());
+            await using var server = await StubServer.StartAsync(seedPath: seedPath);
+            File.Delete(seedPath);
+            var (host, _) = await ArriveAsync(0, server.Urls.First());
+            await using var __ = host;
+
+            await host.Run("Cargos[0].ScanCommand");
+
+            Assert.Equal("0/9", (await host.Shown<CargoScanViewModel>()).Totals);
         }
 
         [Fact]
@@ -212,7 +239,7 @@ namespace Ixrono.Argus.Tests
 
             await host.Run("ConfirmCommand");
 
-            await host.Shown<TourDetailsViewModel>();
+            Assert.Equal("Do you want to finish this tour?", (await host.Shown<YesNoDialogViewModel>()).Message);
             var server = await Stop(host, 2);
             Assert.Equal((2, 1), ((int)server["status"]!, (int)server["shipments"]![0]!["cargos"]![0]!["quantity"]!));
             var confirmation = JObject.Parse(await host.ServerState())["ecmrConfirmations"]!.Single();

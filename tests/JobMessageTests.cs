@@ -1,11 +1,15 @@
+using System;
 using System.Linq;
 using System.Threading.Tasks;
 using Android;
+using Ixrono.Argus.App.Core.NavigationEntities.Parameters;
 using Ixrono.Argus.App.Core.Services;
 using Ixrono.Argus.App.Core.Services.Interfaces;
 using Ixrono.Argus.App.Core.ViewModels;
 using Ixrono.Argus.Models;
+using Ixrono.Argus.Models.Enums;
 using MvvmCross;
+using MvvmCross.Navigation;
 using MvvmCross.ViewModels;
 using Newtonsoft.Json.Linq;
 using Xunit;
@@ -76,6 +80,29 @@ namespace Ixrono.Argus.Tests
             await host.Run("CloseCommand");
             Assert.Same(inbox, host.ViewModel);
             Assert.Equal(0, inbox.AllMessages[0].UnreadMessages);
+        }
+
+        [Fact]
+        public async Task AMessageThatNeedsAReplyClosesOnceTheReplyIsSentAndAChatOnAnUnknownTourOpens()
+        {
+            await using var host = await AppSession.SignedInAsync();
+            var navigation = Mvx.IoCProvider.Resolve<IMvxNavigationService>();
+            // Opened as a notification's Show action opens it.
+            var message = new UserMessage { ThreadId = Guid.Parse("88888888-0000-0000-0000-000000000001"), Source = UserMessageSource.CMS, ReplyMandatory = true };
+            await navigation.Navigate<UserMessageViewModel, UserMessageParameter>(new UserMessageParameter { Message = message });
+            var chat = await host.Shown<UserMessageViewModel>();
+            await host.Run("CloseCommand");
+            Assert.Same(chat, host.ViewModel);
+            await host.Set("InputMessage", "Going to gate 5");
+            await host.Run("SendMessageCommand");
+            await host.Run("CloseCommand");
+            Assert.IsType<MainViewModel>(host.ViewModel);
+
+            // A tour the app can't find: its chat opens empty.
+            await navigation.Navigate<UserMessageViewModel, UserMessageParameter>(new UserMessageParameter { TourId = Guid.NewGuid() });
+            chat = await host.Shown<UserMessageViewModel>();
+            await host.SettleAsync();
+            Assert.Empty(chat.Messages);
         }
 
         [Fact]

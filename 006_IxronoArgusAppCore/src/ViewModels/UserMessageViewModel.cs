@@ -100,13 +100,12 @@ namespace Ixrono.Argus.App.Core.ViewModels
         public bool ShowImageViewOnInput => SelectedStandardMessage != null;
 
         /// <summary>
-        /// Closing is blocked only while the opening message needs a reply and was not sent from
-        /// this tablet. The check uses the parameter's message, so sending a reply does not clear
-        /// it.
+        /// Closing is blocked only while the opening message needs a reply, was not sent from
+        /// this tablet and the last message in the conversation is not one from this tablet.
         /// </summary>
         private bool MandatoryReplyOpen =>
             InitialParameter.Message != null && InitialParameter.Message.ReplyMandatory &&
-            InitialParameter.Message.Source != UserMessageSource.Tablet && InitialParameter.Message.ReplyMandatory;
+            InitialParameter.Message.Source != UserMessageSource.Tablet && Messages?.LastOrDefault()?.Source != UserMessageSource.Tablet;
         public bool ShowInfo => Messages == null || Messages.None();
      
         public IMvxCommand SendMessageCommand { get; set; }
@@ -139,9 +138,7 @@ namespace Ixrono.Argus.App.Core.ViewModels
                 var tour = await UpdateService.GetTourAsync(InitialParameter.TourId);
                 var controlTower = AuthenticationService.ControlTowers.FirstOrDefault(x => x.Id == tour?.ControlTowerId);
 
-                // Unlike the control-tower lookup above, this dereferences tour without a null
-                // check.
-                RouteId = tour.TourId;
+                RouteId = tour?.TourId;
                 // Standard messages are only known when a tour id was passed. Otherwise
                 // _standardUserMessages stays null and RefreshStandardMessages leaves
                 // StandardMessages unset.
@@ -191,22 +188,21 @@ namespace Ixrono.Argus.App.Core.ViewModels
                 result = await _userMessageRestService.SendUserMessage(userMessage);
             }
 
-            // A null result needs no error and leaves the input as it is. In every other case the
-            // input is cleared, even after an error.
+            // A null result needs no error and leaves the input as it is, and so does an error, so
+            // the driver can send the message again.
             if (result == null) 
                 return;
 
             if (result.HasErrors)
             {
                 ShowError(string.Join("\r\n", result.ErrorMessages));
+                return;
             }
             else
             {
                 HandleSendUserMessageResponse(result.Result); 
             }
 
-            // After an error the input is cleared too, so the driver must select or type the
-            // message again.
             ClearInput();
         }
 

@@ -91,8 +91,22 @@ namespace Ixrono.Argus.Tests
             Assert.Equal(new[] { 51.9 }, map.TourUpdates.Select(u => u.Location.Latitude));
             await host.Gps(52.0, 5.0);
             Assert.Equal(new[] { 51.9, 52.0 }, map.TourUpdates.Select(u => u.Location.Latitude));
+            // Resumed under the tracking notification's screen, the map still adds each fix once.
+            await host.Tap(2);
+            Assert.Same(map, host.ViewModel);
+            var shown = map.TourUpdates.Count;
+            await host.Gps(52.1, 5.1);
+            Assert.Equal(shown + 1, map.TourUpdates.Count);
             await host.Back();
             Assert.Same(details, host.ViewModel);
+
+            // Closed by the system, the map takes no more fixes.
+            await host.Run("MapCommand");
+            map = await host.Shown<MapViewModel>();
+            await host.Close();
+            shown = map.TourUpdates.Count;
+            await host.Gps(52.2, 5.2);
+            Assert.Equal(shown, map.TourUpdates.Count);
         }
 
         [Fact]

@@ -40,9 +40,20 @@ namespace Ixrono.Argus.App.Core.ViewModels
             base.OnResume();
 
             TourUpdates = Mvx.IoCProvider.Resolve<IFileStorageService>().RetrieveObject("tourSessionUpdates", new List<TourUpdate>(), false);
-            // Subscribed on resume and removed on back; each resume without a back adds one more
-            // handler.
+            // Subscribed on resume, once however often the screen resumes; removed on back and
+            // when the view is destroyed for good.
+            UpdateService.ReceivedNewLocation -= ReceivedNewLocation;
             UpdateService.ReceivedNewLocation += ReceivedNewLocation;
+        }
+
+        public override void ViewDestroy(bool viewFinishing = true)
+        {
+            base.ViewDestroy(viewFinishing);
+
+            if (viewFinishing)
+            {
+                UpdateService.ReceivedNewLocation -= ReceivedNewLocation;
+            }
         }
 
         public override async Task<bool> OnBackPressed()

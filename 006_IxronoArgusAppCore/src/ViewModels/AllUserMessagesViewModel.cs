@@ -90,7 +90,7 @@ namespace Ixrono.Argus.App.Core.ViewModels
 			if (_userMessagePullService.UnReadUserMessages.Any(x => x.Tour.Id == tourId) == true
 				&& !activityId.HasValue)
 			{
-				var item = AllMessages.FirstOrDefault(x => x.TourUID == tourId);
+				var item = AllMessages.FirstOrDefault(x => x.TourUID == tourId && x.ActivityId == null);
 				
 				// Threads not in the list loaded at Initialize are ignored.
 				if(item == null){
@@ -104,10 +104,10 @@ namespace Ixrono.Argus.App.Core.ViewModels
 				return;
 			}
 
-			// Stop-level update: matches on both tour and activity, but the count assigned is
-			// still per tour.
+			// Stop-level update: matches on both tour and activity, and the count assigned is that
+			// stop's own.
 			if (_userMessagePullService.UnReadUserMessages.Any(x =>
-					x.Tour.Id == tourId && x.Activity.Id == activityId.Value) == true)
+					x.Tour.Id == tourId && x.Activity?.Id == activityId.Value) == true)
 			{
 				var item = AllMessages.FirstOrDefault(x => x.TourUID == tourId
 													&& x.ActivityId == activityId);
@@ -115,7 +115,7 @@ namespace Ixrono.Argus.App.Core.ViewModels
 					return;
 				}
 
-				item.UnreadMessages = _userMessagePullService.UnReadUserMessages.Count(x => x.Tour.Id == tourId);
+				item.UnreadMessages = _userMessagePullService.UnReadUserMessages.Count(x => x.Tour.Id == tourId && x.Activity?.Id == activityId.Value);
 			}
 		}
 	}

@@ -188,8 +188,8 @@ namespace Ixrono.Argus.App.Core.ViewModels
                 result = await _userMessageRestService.SendUserMessage(userMessage);
             }
 
-            // A null result needs no error and leaves the input as it is, and so does an error, so
-            // the driver can send the message again.
+            // A null result needs no error and leaves the input as it is. An error leaves it too,
+            // so the driver can send the message again; otherwise the input is cleared.
             if (result == null) 
                 return;
 

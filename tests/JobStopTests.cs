@@ -233,6 +233,7 @@ namespace Ixrono.Argus.Tests
             Assert.Equal(2, stop.LoadCarriers.Single().QuantityOtherParty);
             await host.Set("LoadCarriers[0].QuantityString", "1");
             await host.Set("MandatoryFields[0].Value", "SEAL-3");
+            await host.Set("Remarks", "Two pallets short");
             await host.Run("DoneCommand");
             var confirm = await host.Shown<EcmrConfirmViewModel>();
             Assert.True(confirm.HasDifferences);
@@ -244,6 +245,7 @@ namespace Ixrono.Argus.Tests
             Assert.Equal((2, 1), ((int)server["status"]!, (int)server["shipments"]![0]!["cargos"]![0]!["quantity"]!));
             var confirmation = JObject.Parse(await host.ServerState())["ecmrConfirmations"]!.Single();
             Assert.Equal(1, (int)confirmation["loadCarriers"]![0]!["realisedQuantity"]!);
+            Assert.Equal("Two pallets short", (string)confirmation["message"]);
         }
 
         [Fact]

@@ -21,5 +21,8 @@ namespace Ixrono.Argus.Models.Requests
         /// Null when no template is used.
         /// </summary>
         public Guid? EcmrTemplateId { get; set; }
+        public string Message { get; set; }
+        public string ProofOfDelivery { get; set; }
+        public List<Document> Documents { get; set; }
     }
 }

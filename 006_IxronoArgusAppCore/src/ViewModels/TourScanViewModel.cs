@@ -55,8 +55,8 @@ namespace Ixrono.Argus.App.Core.ViewModels
             ListCommand = new MvxAsyncCommand(List);
             CodeScannedCommand = new MvxAsyncCommand<string>(ReceivedScanResult);
             ScanningOptions = new MobileBarcodeScanningOptions();
-            // Accepts every one-dimensional format plus QR codes.
-            ScanningOptions.PossibleFormats.Add(BarcodeFormat.All_1D | BarcodeFormat.QR_CODE);
+            // Accepts every one-dimensional format plus QR codes, each as its own entry.
+            ScanningOptions.PossibleFormats.AddRange(new[] { BarcodeFormat.All_1D, BarcodeFormat.QR_CODE });
             // Pause in milliseconds between continuous scans, so one barcode held in view is not
             // read repeatedly.
             ScanningOptions.DelayBetweenContinuousScans = 1200;

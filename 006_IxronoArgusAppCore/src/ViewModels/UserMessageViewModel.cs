@@ -219,7 +219,11 @@ namespace Ixrono.Argus.App.Core.ViewModels
             // so the current selection stays unchanged.
             var answeredOption = await NavigationService.Navigate<UserMessageSubOptionsListViewModel, List<UserMessageOptionViewModel>, UserMessageOptionViewModel>(selectedStandardMessage.Options);
 
-            if (answeredOption == null) return;
+            if (answeredOption == null)
+            {
+                RPCService.CurrentViewModel = this;
+                return;
+            }
 
             // The option is stored on the row before the row is assigned, so the setter's
             // InputMessage notification already includes the option text.

@@ -174,7 +174,10 @@ namespace Ixrono.Argus.App.Core.Services.Rest
                     Location = location,
                     TimeStamp = DateTime.Now,
                     EcmrTemplateId = templateId,
-                    EcmrTemplateFields = ecmrFields
+                    EcmrTemplateFields = ecmrFields,
+                    Message = message,
+                    ProofOfDelivery = proofOfDelivery?.Key,
+                    Documents = documents
                 };
                 var httpResponse = await HttpPost<EcmrActivityRequest, BoolResponse>(url, request);
                 // IsSuccessful reflects only the HTTP status; the BoolResponse body is not

@@ -265,7 +265,8 @@ namespace Ixrono.Argus.App.Core.Services
                                     ShipperCode = controlTower.ShipperCode,
                                     CarrierCode = controlTower.CarrierCode,
                                     Beacons = new List<BeaconData> { reportBeacon},
-                                    Location = new BeaconLocation
+                                    // Without a GPS fix yet, the report goes out without a location.
+                                    Location = _lastLocation == null ? null : new BeaconLocation
                                     {
                                         Bearing = (int)_lastLocation.Bearing,
                                         Latitude = (decimal)_lastLocation.Latitude,
@@ -323,7 +324,7 @@ namespace Ixrono.Argus.App.Core.Services
                 // never below 60 seconds. For example, periods of 30 and 90 give Max(30, 60) = 60.
                 if (_walking)
                 {
-                    discoveryTime = Math.Max(controlTowers.Any()
+                    discoveryTime = Math.Max(controlTowers.Any(e => e.Settings.BleScanPeriodInSecondsAtStop > 0)
                         ? controlTowers
                             .Where(e => e.Settings.BleScanPeriodInSecondsAtStop > 0)
                             .Min(e => e.Settings.BleScanPeriodInSecondsAtStop)
@@ -331,7 +332,7 @@ namespace Ixrono.Argus.App.Core.Services
                 }
                 else
                 {
-                    discoveryTime = Math.Max(controlTowers.Any()
+                    discoveryTime = Math.Max(controlTowers.Any(e => e.Settings.BleScanPeriodInSecondsDriving > 0)
                         ? controlTowers
                             .Where(e => e.Settings.BleScanPeriodInSecondsDriving > 0)
                             .Min(e => e.Settings.BleScanPeriodInSecondsDriving)
@@ -353,12 +354,13 @@ namespace Ixrono.Argus.App.Core.Services
 
             while (_sendingReports)
             {
-                // Once the adapter is unavailable the flag is cleared, so this pass still sends
-                // what is stored and then the loop exits.
+                // Once the adapter is unavailable both flags are cleared, so this pass still sends
+                // what is stored, then both loops exit and a later Start begins them again.
                 if (_bluetoothLE.State == Plugin.BLE.Abstractions.Contracts.BluetoothState.Unavailable)
                 {
                     // Stop the sending of reports and let the main loop retry when the device is enabled again
                     _sendingReports = false;
+                    _scanning = false;
                 }
 
                 List<BeaconReport> beaconReports;

@@ -81,7 +81,8 @@ namespace Ixrono.Argus.App.Core.Services
             catch (Exception ex)
             {
                 _logRestService.LogInfo("Unknown error occured in RPCService, should be started again: " + ex.Message);
-                _started = false;
+                // The failed connection is unhooked and disposed before a later Start makes a new one.
+                Stop();
             }
         }
 
@@ -224,7 +225,12 @@ namespace Ixrono.Argus.App.Core.Services
 
         private async Task HandleConfirmation(HubMessage message)
         {
-            if (_proxy == null) return;
+            // A stopped service sends no confirmation, but the next message may still be shown.
+            if (_proxy == null)
+            {
+                _messageDisplayed = false;
+                return;
+            }
             try
             {
                 var currentUserName = _authenticationService.User?.Username;

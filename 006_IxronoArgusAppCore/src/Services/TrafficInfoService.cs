@@ -16,6 +16,8 @@ namespace Ixrono.Argus.App.Core.Services
         private const int _defaultSecondsToRemoveNotifications = 60;
         private readonly INotificationPlugin _notificationPlugin;
         private bool _running;
+        // The number of the last loop started; an older loop ends at its next check.
+        private int _loop;
         private readonly Cache<string, TrafficInformation> _alreadySendTrafficInfo = Cache<string, TrafficInformation>.FastNoLock(60);
 
         public TrafficInfoService(INotificationPlugin notificationPlugin)
@@ -23,7 +25,7 @@ namespace Ixrono.Argus.App.Core.Services
             _notificationPlugin = notificationPlugin;
         }
 
-        private async Task GetInfo()
+        private async Task GetInfo(int loop)
         {
             // The setting is in seconds and is converted to milliseconds for Task.Delay; a
             // configured 0 becomes 0 here and is replaced by 5000 below.
@@ -33,7 +35,7 @@ namespace Ixrono.Argus.App.Core.Services
             if (seconds == 0)
                 seconds = 5000;
 
-            while (_running)
+            while (_running && loop == _loop)
             {
                 // Only accepted tours are queried; a null tour list becomes an empty list, so the
                 // request is still built and sent with no tours.
@@ -55,9 +57,9 @@ namespace Ixrono.Argus.App.Core.Services
                     }
                 } catch (System.Exception)
                 {
-                    // Any failure while building or sending the request ends polling for good; a
-                    // new Start call is needed to resume.
-                    _running = false;
+                    // A failure while building or sending the request skips this pass; polling
+                    // goes on after the usual wait.
+                    await Task.Delay(seconds);
                     continue;
                 }
 
@@ -91,9 +93,10 @@ namespace Ixrono.Argus.App.Core.Services
             // The flag is set before the loop task starts, because the loop checks it on entry and
             // would otherwise exit at once.
             _running = true;
+            var loop = ++_loop;
             Task.Run(async () =>
             {
-                await GetInfo();
+                await GetInfo(loop);
             });
         }
 

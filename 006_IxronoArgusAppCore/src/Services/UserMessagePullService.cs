@@ -41,6 +41,11 @@ namespace Ixrono.Argus.App.Core.Services
         /// list as a whole, and the loop reads the new list on its next pass.
         /// </summary>
         private List<UserMessageShortInfo> _userMessageShortInfos = new List<UserMessageShortInfo>();
+        /// <summary>
+        /// Counts the loops started; a loop whose number is no longer the last one ends, so a Stop
+        /// and Start during its wait leave one loop.
+        /// </summary>
+        private int _loop;
 
         public UserMessagePullService(ILogRestService logRestService, IApplicationSettings applicationSettings, IUserMessageRestService userMessageRestService, IAuthenticationService authenticationService, ICurrentViewModel currentViewModel, IMvxNavigationService navigationService)
         {
@@ -86,11 +91,12 @@ namespace Ixrono.Argus.App.Core.Services
             if (Running)
                 return;
 
+            var loop = ++_loop;
             try
             {
                 Running = true;
 
-                while (Running)
+                while (Running && loop == _loop)
                 {
                     // Skips polling while the message screen is showing, so it does not stack a
                     // second one on top.
@@ -158,8 +164,9 @@ namespace Ixrono.Argus.App.Core.Services
             }
             catch (Exception e)
             {
-                // After logging, Running stays true, so a later Start call returns early without
-                // polling.
+                // Running is cleared, so a later Start call polls again.
+                if (loop == _loop)
+                    Running = false;
                 await _logRestService.LogError("Error with the user message pullservice " + e.Message);
             }
         }

@@ -23,7 +23,14 @@ namespace Ixrono.Argus.App.Core.Utils
 
                 while (!IsCancellationRequested)
                 {
-                    await callback.Invoke();
+                    try
+                    {
+                        await callback.Invoke();
+                    }
+                    catch (Exception)
+                    {
+                        // A failed run does not end the timer; the next run comes after the wait.
+                    }
 
                     if (!IsCancellationRequested)
                     {

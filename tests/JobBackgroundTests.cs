@@ -1,11 +1,16 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Threading;
 using System.Threading.Tasks;
+using Acr.UserDialogs;
 using Android;
+using Ixrono.Argus.App.Core.Services.Interfaces;
 using Ixrono.Argus.App.Core.ViewModels;
 using Ixrono.Argus.Example;
 using Ixrono.Argus.Stubs.Server;
+using MvvmCross;
 using Newtonsoft.Json.Linq;
 using Xunit;
 
@@ -53,6 +58,24 @@ namespace Ixrono.Argus.Tests
             await using var host = await AppSession.SignedInAsync(serverUrl: server.Urls.First());
             await host.Run("AcceptedToursViewModel.Source[1].ShowDetailsCommand");
             await host.Shown<TourDetailsViewModel>();
+
+            // A pass that fails (no vehicle known for a moment) lets a later Start poll again, and a
+            // Stop and Start while the loop waits leave one loop (one pass every 3 s).
+            var pull = Mvx.IoCProvider.Resolve<IUserMessagePullService>();
+            var auth = Mvx.IoCProvider.Resolve<IAuthenticationService>();
+            var vehicle = auth.Vehicle;
+            auth.Vehicle = null;
+            await Task.Delay(TimeSpan.FromSeconds(4));
+            auth.Vehicle = vehicle;
+            pull.Start();
+            await Task.Delay(TimeSpan.FromSeconds(1));
+            pull.Stop();
+            pull.Start();
+            var passes = 0;
+            pull.UpdateUnReadUserMessages += (tour, activity) => Interlocked.Increment(ref passes);
+            await Task.Delay(TimeSpan.FromSeconds(7.5));
+            Assert.InRange(passes, 1, 3);
+
             await host.Message("High", "Urgent: call the office");
 
             var chat = await host.Shown<UserMessageViewModel>();
@@ -101,6 +124,12 @@ namespace Ixrono.Argus.Tests
             await host.Gps(51.885, 4.43);
             await Task.Delay(TimeSpan.FromSeconds(12));
             Assert.False(Warned());
+            // A pass that fails (no vehicle known for a moment) does not end the polling.
+            var auth = Mvx.IoCProvider.Resolve<IAuthenticationService>();
+            var vehicle = auth.Vehicle;
+            auth.Vehicle = null;
+            await Task.Delay(TimeSpan.FromSeconds(11));
+            auth.Vehicle = vehicle;
             await host.Gps(52.5, 6.1);
             for (var end = DateTime.UtcNow.AddSeconds(15); !Warned() && DateTime.UtcNow < end;)
                 await Task.Delay(250);
@@ -111,12 +140,13 @@ namespace Ixrono.Argus.Tests
         [Fact]
         public async Task BeaconsInRangeAreReportedForTheRunningTour()
         {
-            // A beacon in range; the phone's Bluetooth comes on once the truck has a position.
+            // A beacon in range; the phone's Bluetooth comes on before the truck has a position, so
+            // the first scan finds the beacon without one.
             await using var host = await AppHost.StartAsync();
             await host.Beacon("ARGUS-0001", -60, "0AFF");
             await host.SignIn();
-            await host.Gps(51.885, 4.43);
             await host.Bluetooth(true);
+            await Task.Delay(TimeSpan.FromSeconds(2));
 
             // Reports are sent once a minute; meanwhile the truck keeps reporting its position.
             var end = DateTime.UtcNow.AddSeconds(90);
@@ -148,6 +178,40 @@ namespace Ixrono.Argus.Tests
             var chat = Assert.IsType<UserMessageViewModel>(host.ViewModel);
             await host.Message("Medium", "Dock 4 is free");
             Assert.Equal("Dock 4 is free", chat.Messages.Last().Message);
+        }
+
+        [Fact]
+        public async Task AHubPopUpClosedAfterTheHubStoppedLetsTheNextOneShow()
+        {
+            // The driver leaves a pop-up open while the hub stops and starts again, then closes it.
+            await using var host = await AppSession.SignedInAsync();
+            var open = new OpenAlerts(host.Dialogs);
+            Mvx.IoCProvider.RegisterSingleton<IUserDialogs>(open);
+            await host.Hub("Please call the office");
+            for (var end = DateTime.UtcNow.AddSeconds(5); !open.Alerts.Any() && DateTime.UtcNow < end;)
+                await Task.Delay(250);
+            Mvx.IoCProvider.RegisterSingleton<IUserDialogs>(host.Dialogs);
+            var rpc = Mvx.IoCProvider.Resolve<IRPCService>();
+            rpc.Stop();
+            Assert.Single(open.Alerts).OnAction();
+            await rpc.Start();
+
+            var shown = host.Dialogs.Alerts.Count;
+            await host.Hub("Dock 4 is free");
+            for (var end = DateTime.UtcNow.AddSeconds(5); host.Dialogs.Alerts.Count == shown && DateTime.UtcNow < end;)
+                await Task.Delay(250);
+            Assert.Equal("Dock 4 is free", host.Dialogs.Alerts.Last().Message);
+        }
+
+        /// <summary>Keeps each alert open until the test closes it; confirms and progress go on as before.</summary>
+        private sealed class OpenAlerts : IUserDialogs
+        {
+            private readonly IUserDialogs _dialogs;
+            public OpenAlerts(IUserDialogs dialogs) => _dialogs = dialogs;
+            public List<AlertConfig> Alerts { get; } = new List<AlertConfig>();
+            public IDisposable Alert(AlertConfig config) { Alerts.Add(config); return null; }
+            public IDisposable Confirm(ConfirmConfig config) => _dialogs.Confirm(config);
+            public IProgressDialog Progress(ProgressDialogConfig config) => _dialogs.Progress(config);
         }
     }
 }

@@ -67,12 +67,15 @@ namespace Ixrono.Argus.Tests
             auth.Vehicle = null;
             await Task.Delay(TimeSpan.FromSeconds(4));
             auth.Vehicle = vehicle;
-            pull.Start();
-            await Task.Delay(TimeSpan.FromSeconds(1));
-            pull.Stop();
-            pull.Start();
             var passes = 0;
             pull.UpdateUnReadUserMessages += (tour, activity) => Interlocked.Increment(ref passes);
+            pull.Start();
+            for (var end = DateTime.UtcNow.AddSeconds(5); passes == 0 && DateTime.UtcNow < end;)
+                await Task.Delay(100);
+            Assert.NotEqual(0, passes);
+            pull.Stop();
+            pull.Start();
+            Interlocked.Exchange(ref passes, 0);
             await Task.Delay(TimeSpan.FromSeconds(7.5));
             Assert.InRange(passes, 1, 3);
 

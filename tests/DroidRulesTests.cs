@@ -85,8 +85,8 @@ namespace Ixrono.Argus.Tests
             object Convert(IMvxValueConverter converter, object value, object parameter = null)
                 => converter.Convert(value, typeof(object), parameter, CultureInfo.InvariantCulture);
 
-            Assert.Equal(ViewStates.Gone, Convert(new BooleanVisibilityConverter(), true));
-            Assert.Equal(ViewStates.Visible, Convert(new BooleanInvertedVisibilityConverter(), true));
+            Assert.Equal(ViewStates.Visible, Convert(new BooleanVisibilityConverter(), true));
+            Assert.Equal(ViewStates.Gone, Convert(new BooleanInvertedVisibilityConverter(), true));
             Assert.Equal(ViewStates.Visible, Convert(new GuidVisibilityConverter(), Guid.NewGuid()));
             Assert.Equal(ViewStates.Visible, Convert(new GuidInvertedVisibilityConverter(), Guid.Empty));
             Assert.Equal(ViewStates.Visible, Convert(new StringVisibilityConverter(), ""));

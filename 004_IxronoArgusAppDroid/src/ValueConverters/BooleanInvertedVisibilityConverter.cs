@@ -6,11 +6,11 @@ using MvvmCross.UI;
 namespace Ixrono.Argus.App.Droid.ValueConverters
 {
     /// <summary>
-    /// Shows the view for true and collapses it for false.
+    /// Collapses the view for true and shows it for false.
     /// </summary>
     public class BooleanInvertedVisibilityConverter :MvxBaseVisibilityValueConverter<bool>
     {
         protected override MvxVisibility Convert(bool value, object parameter, CultureInfo culture) =>
-            value ? MvxVisibility.Visible : MvxVisibility.Collapsed;
+            value ? MvxVisibility.Collapsed : MvxVisibility.Visible;
     }
 }

@@ -7,7 +7,7 @@ using MvvmCross.UI;
 namespace Ixrono.Argus.App.Droid.ValueConverters
 {
     /// <summary>
-    /// Inverted bool mapping: true hides the view, false shows it.
+    /// Shows the view for true and collapses it for false.
     /// </summary>
     [SuppressMessage("Microsoft.StyleCop.CSharp.MaintainabilityRules", "SA1402:FileMayOnlyContainASingleClass", Justification = "Leave as is.")]
     [Preserve(AllMembers = true)]
@@ -17,8 +17,8 @@ namespace Ixrono.Argus.App.Droid.ValueConverters
 
         protected override MvxVisibility Convert(bool value, object parameter, CultureInfo culture)
         {
-            // True collapses rather than hides, so the view takes no layout space.
-            return value ? MvxVisibility.Collapsed : MvxVisibility.Visible;
+            // False collapses rather than hides, so the view takes no layout space.
+            return value ? MvxVisibility.Visible : MvxVisibility.Collapsed;
         }
 
         #endregion Methods

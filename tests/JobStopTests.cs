@@ -159,8 +159,11 @@ namespace Ixrono.Argus.Tests
             await host.Answer(true);
             await host.Scan("PAL-3001");
             Assert.Equal("1/6", scan.Totals);
+            await host.Click("BackImageButton");
+            var camera = host.Presenter.CurrentActivity.FindViews<CameraPreviewView>().Single();
             await host.Run("ShowListCommand");
             await host.Shown<CargoScanListViewModel>();
+            Assert.Equal((false, false), (camera.IsScanning, camera.IsTorchOn));
             await host.Set("Source[0].EnteredQuantity", "6");
             await host.Run("CompleteCommand");
             Assert.Same(stop, await host.Shown<ActivityDetailsViewModel>());

@@ -129,11 +129,13 @@ namespace Android.App
         protected virtual void OnCreate(Bundle savedInstanceState) { }
         protected virtual void OnStart() { }
         protected virtual void OnResume() { }
+        protected virtual void OnPause() { }
         protected virtual void OnDestroy() { }
 
         internal void PerformCreate(Bundle savedInstanceState) => OnCreate(savedInstanceState);
         internal void PerformStart() => OnStart();
         internal void PerformResume() => OnResume();
+        internal void PerformPause() => OnPause();
         internal void PerformDestroy() => OnDestroy();
     }
 

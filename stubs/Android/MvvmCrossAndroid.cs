@@ -275,6 +275,8 @@ namespace MvvmCross.Platforms.Android.Presenters
             viewModel?.ViewAppearing();
             viewModel?.ViewAppeared();
             previousViewModel?.ViewDisappeared();
+            if (previous != null)
+                RunView(previous, a => a.PerformPause());
             if (previous != null && previous.GetType().GetCustomAttribute<ActivityAttribute>()?.NoHistory == true)
                 previous.Finish();
             AndroidHost.OnActivityShown(activity);
@@ -317,6 +319,8 @@ namespace MvvmCross.Platforms.Android.Presenters
             if (wasTop)
                 viewModel?.ViewDisappeared();
             belowViewModel?.ViewAppeared();
+            if (wasTop)
+                RunView(activity, a => a.PerformPause());
             if (belowViewModel != null)
                 RunView(below, a => a.PerformResume());
             RunView(activity, a => a.PerformDestroy());

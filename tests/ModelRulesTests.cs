@@ -1,6 +1,8 @@
+using System.Collections.Generic;
 using System.Globalization;
 using System.Threading;
 using Ixrono.Argus.Models;
+using Ixrono.Services.Models;
 using Xunit;
 
 namespace Ixrono.Argus.Tests
@@ -31,6 +33,17 @@ namespace Ixrono.Argus.Tests
             Assert.Equal("52.12346~4.12346", text);
             Assert.Equal(4.12346, GeoCoordinate.DeserializeFromText(text).Longitude);
             Assert.Equal(0, GeoCoordinate.DeserializeFromText("52.1").Latitude);
+        }
+
+        [Fact]
+        public void EqualCoordinatesAreOneKey()
+        {
+            var set = new HashSet<Coordinates>
+            {
+                new Coordinates { Latitude = 52.00001, Longitude = 4.3 },
+                new Coordinates { Latitude = 52.00004, Longitude = 4.3 }
+            };
+            Assert.Single(set);
         }
     }
 }

@@ -28,10 +28,9 @@ namespace Ixrono.Services.Models
 
         public override int GetHashCode()
         {
-	        unchecked
-	        {
-		        return (Longitude.GetHashCode()*397) ^ Latitude.GetHashCode();
-	        }
+	        // Equals matches coordinates that lie within a tolerance of each other, so any hash of
+	        // their values would split equal ones; all coordinates share one hash code.
+	        return 0;
         }
     }
 }

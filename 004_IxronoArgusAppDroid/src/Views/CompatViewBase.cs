@@ -143,15 +143,15 @@ namespace Ixrono.Argus.App.Droid.Views
 				Finish();
 			}
 
-			// Exceptions from the view model or base resume are swallowed, so a failing resume
-			// does not crash the screen.
+			// Base resume runs even when the view model's resume throws; the exception then goes on
+			// to the platform.
 			try
 			{
 				ViewModel?.OnResume();
-				base.OnResume();
 			}
-			catch
+			finally
 			{
+				base.OnResume();
 			}
 		}
 

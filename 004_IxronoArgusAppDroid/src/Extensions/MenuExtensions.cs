@@ -19,40 +19,36 @@ namespace Ixrono.Argus.App.Droid.Extensions
         public static void SetMenuContentView<TContext>(this TContext context, int viewId)
             where TContext : MvxAppCompatActivity, IMvxBindingContextOwner, ISlidingMenuActivity, View.IOnClickListener
         {
-            try
+            var content = new FrameLayout(context);
+            context.BindingInflate(viewId, content);
+
+            // The content must be added before the menu so the menu is the sliding drawer
+            // child layered over it.
+            context.DrawerLayout = new DrawerLayout(context);
+            context.DrawerLayout.AddView(content);
+            context.BindingInflate(Resource.Layout.MenuView, context.DrawerLayout);
+
+            context.SetContentView(context.DrawerLayout);
+            // The toolbar is found only after SetContentView, because it lives inside the
+            // inflated menu or content layout.
+            context.Toolbar = context.FindViewById<AndroidX.AppCompat.Widget.Toolbar>(Resource.Id.ToolbarMenuToolbar);
+            context.SetSupportActionBar(context.Toolbar);
+
+            if (context.SupportActionBar != null)
             {
-                var content = new FrameLayout(context);
-                context.BindingInflate(viewId, content);
-
-                // The content must be added before the menu so the menu is the sliding drawer
-                // child layered over it.
-                context.DrawerLayout = new DrawerLayout(context);
-                context.DrawerLayout.AddView(content);
-                context.BindingInflate(Resource.Layout.MenuView, context.DrawerLayout);
-
-                context.SetContentView(context.DrawerLayout);
-                // The toolbar is found only after SetContentView, because it lives inside the
-                // inflated menu or content layout.
-                context.Toolbar = context.FindViewById<AndroidX.AppCompat.Widget.Toolbar>(Resource.Id.ToolbarMenuToolbar);
-                context.SetSupportActionBar(context.Toolbar);
-
-                if (context.SupportActionBar != null)
-                {
-                    context.SupportActionBar.Title = "";
-                    context.SupportActionBar.SetDisplayHomeAsUpEnabled(true);
-                    context.SupportActionBar.SetDisplayShowTitleEnabled(false);
-                    context.SupportActionBar.Elevation = 0;
-                }
-
-                // The -1 resource ids give no accessibility descriptions; the default indicator is
-                // turned off so the hamburger icon and the custom click listener are used instead.
-                context.DrawerToggle = new ActionBarDrawerToggle(context, context.DrawerLayout, context.Toolbar, -1, -1);
-
-                context.DrawerToggle.SetHomeAsUpIndicator(Resource.Drawable.ic_hamburger);
-                context.DrawerToggle.DrawerIndicatorEnabled = false;
-                context.DrawerToggle.ToolbarNavigationClickListener = context;
+                context.SupportActionBar.Title = "";
+                context.SupportActionBar.SetDisplayHomeAsUpEnabled(true);
+                context.SupportActionBar.SetDisplayShowTitleEnabled(false);
+                context.SupportActionBar.Elevation = 0;
             }
-            catch { }
+
+            // The -1 resource ids give no accessibility descriptions; the default indicator is
+            // turned off so the hamburger icon and the custom click listener are used instead.
+            context.DrawerToggle = new ActionBarDrawerToggle(context, context.DrawerLayout, context.Toolbar, -1, -1);
+
+            context.DrawerToggle.SetHomeAsUpIndicator(Resource.Drawable.ic_hamburger);
+            context.DrawerToggle.DrawerIndicatorEnabled = false;
+            context.DrawerToggle.ToolbarNavigationClickListener = context;
         }
     } 
 }

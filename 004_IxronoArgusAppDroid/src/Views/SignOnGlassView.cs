@@ -22,10 +22,10 @@ using Xamarin.Controls;
 namespace Ixrono.Argus.App.Droid.Views
 {
 	/// <summary>
-	/// Declaring orientation changes here keeps the activity alive on rotation, so the drawn
-	/// signature and typed identification survive without being re-created.
+	/// Declaring orientation and screen size changes here keeps the activity alive on rotation, so
+	/// the drawn signature and typed identification survive without being re-created.
 	/// </summary>
-	[Activity(ConfigurationChanges = ConfigChanges.Orientation
+	[Activity(ConfigurationChanges = ConfigChanges.Orientation | ConfigChanges.ScreenSize
 		, WindowSoftInputMode = SoftInput.AdjustResize)]
 	public class SignOnGlassView : CompatViewBase<SignOnGlassViewModel>
 	{

@@ -96,8 +96,8 @@ namespace Ixrono.Argus.App.Droid.Views
 			tabs?.SetupWithViewPager(_viewPager);
 			// GetTabAt assumes two tabs exist; with no pager attached this would fail on a null
 			// tab.
-			tabs?.GetTabAt(0).SetCustomView(GetTabLayout("MyTours".TranslateToUpper(), Resource.Drawable.ic_action_open_tours));
-			tabs?.GetTabAt(1).SetCustomView(GetTabLayout("AllTours".TranslateToUpper(), Resource.Drawable.ic_action_accepted_tours)); 
+			tabs?.GetTabAt(0).SetCustomView(GetTabLayout("MyTours".TranslateToUpper(), Resource.Drawable.ic_action_accepted_tours));
+			tabs?.GetTabAt(1).SetCustomView(GetTabLayout("AllTours".TranslateToUpper(), Resource.Drawable.ic_action_open_tours)); 
 		}
 
 		private View GetTabLayout(string title, int icon)

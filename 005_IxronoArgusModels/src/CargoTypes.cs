@@ -51,8 +51,7 @@ namespace Ixrono.Argus.Models
             RcLowEmpty,
             RcLowFull,
             RollCage,
-            Rolly,
-            Other
+            Rolly
         };
     }
 }

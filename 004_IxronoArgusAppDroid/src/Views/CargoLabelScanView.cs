@@ -74,6 +74,13 @@ namespace Ixrono.Argus.App.Droid.Views
             }
         }
 
+        protected override void OnPause()
+        {
+            // The camera and torch are let go while the screen is away; resume builds a new scanner.
+            StopScanning();
+            base.OnPause();
+        }
+
         protected override void InitView()
         {
             _scannerLayout = FindViewById<LinearLayout>(Resource.Id.scannerLayout);

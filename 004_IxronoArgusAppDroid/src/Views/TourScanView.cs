@@ -64,6 +64,13 @@ namespace Ixrono.Argus.App.Droid.Views
 			}
 		}
 
+		protected override void OnPause()
+		{
+			// The camera and torch are let go while the screen is away; resume builds a new scanner.
+			StopScanning();
+			base.OnPause();
+		}
+
 		public override void OnRequestPermissionsResult(int requestCode, string[] permissions, [GeneratedEnum] Android.Content.PM.Permission[] grantResults)
 		{
 			base.OnRequestPermissionsResult(requestCode, permissions, grantResults);

@@ -68,10 +68,12 @@ namespace Ixrono.Argus.Tests
             Mvx.IoCProvider.Resolve<IUpdateService>().AddUpdateAsync("tourUpdates", new TourUpdate { TypeOfTourUpdate = TourUpdateType.ArrivalUpdate, Timestamp = DateTime.Now });
             HeldServer.Answer(held, "{\"value\": true}");
 
+            // A read while the app rewrites the file finds it empty (null), so the wait goes on past it.
+            List<TourUpdate> queue;
             var end = DateTime.UtcNow.AddSeconds(10);
-            while (Queue()?.Any(u => u.TypeOfTourUpdate == TourUpdateType.CurrentLocation) == true && DateTime.UtcNow < end)
+            while ((queue = Queue())?.Any(u => u.TypeOfTourUpdate == TourUpdateType.CurrentLocation) != false && DateTime.UtcNow < end)
                 await Task.Delay(100);
-            Assert.Equal(new[] { TourUpdateType.ArrivalUpdate }, Queue()?.Select(u => u.TypeOfTourUpdate));
+            Assert.Equal(new[] { TourUpdateType.ArrivalUpdate }, queue?.Select(u => u.TypeOfTourUpdate));
         }
 
         [Fact]

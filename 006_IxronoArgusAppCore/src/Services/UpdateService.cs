@@ -479,8 +479,9 @@ namespace Ixrono.Argus.App.Core.Services
                     $"Failed to send realisation updates to the server. message: {ex.Message}, stackTrace: {ex.StackTrace}");
             } finally
             {
-                // Updates queued while these were sent are appended after them, so they are kept.
-                updates?.AddRange(_storageService.RetrieveObject<List<T>>(uniqueKey, new List<T>()).Skip(sentCount));
+                // Updates queued while these were sent are appended after them, so they are kept. A
+                // file read while another write is under way comes back null and adds nothing.
+                updates?.AddRange((_storageService.RetrieveObject<List<T>>(uniqueKey) ?? new List<T>()).Skip(sentCount));
                 // Save the remaining updates if there are any
                 if (updates == null || updates.Count == 0)
                     _storageService.DeleteObject(uniqueKey);

@@ -1,7 +1,11 @@
 using System;
+using System.IO;
 using System.Threading.Tasks;
 using Ixrono.Argus.App.Core.ViewModels;
 using Ixrono.Argus.Example;
+using Ixrono.Argus.Stubs.Server;
+using Microsoft.AspNetCore.Builder;
+using Newtonsoft.Json.Linq;
 using Xunit;
 
 namespace Ixrono.Argus.Tests
@@ -28,6 +32,18 @@ namespace Ixrono.Argus.Tests
             await host.Answer(true);
             Assert.IsType<MainViewModel>(host.ViewModel);
             return host;
+        }
+
+        /// <summary>Starts a stand-in server seeded from a copy of the seed that change alters.</summary>
+        public static async Task<WebApplication> ServerSeededWith(Action<JObject> change)
+        {
+            var seed = JObject.Parse(File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "seed.json")));
+            change(seed);
+            var seedPath = Path.Combine(Path.GetTempPath(), "argus-seed-" + Guid.NewGuid().ToString("N") + ".json");
+            File.WriteAllText(seedPath, seed.ToString());
+            var server = await StubServer.StartAsync(seedPath: seedPath);
+            File.Delete(seedPath);
+            return server;
         }
 
         /// <summary>Opens the settings and picks Dutch there.</summary>

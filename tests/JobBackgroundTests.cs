@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.IO;
 using System.Linq;
 using System.Threading;
 using System.Threading.Tasks;
@@ -13,7 +12,6 @@ using Ixrono.Argus.App.Plugins.Droid;
 using Ixrono.Argus.Example;
 using Ixrono.Argus.Models;
 using Ixrono.Argus.Models.Enums;
-using Ixrono.Argus.Stubs.Server;
 using MvvmCross;
 using Newtonsoft.Json.Linq;
 using Xunit;
@@ -34,6 +32,16 @@ namespace Ixrono.Argus.Tests
                 state = JObject.Parse(await host.ServerState());
             }
             return state;
+        }
+
+        /// <summary>The signed-in driver has no vehicle known for the seconds, so the services' passes fail meanwhile.</summary>
+        private static async Task WithoutAVehicleFor(double seconds)
+        {
+            var auth = Mvx.IoCProvider.Resolve<IAuthenticationService>();
+            var vehicle = auth.Vehicle;
+            auth.Vehicle = null;
+            await Task.Delay(TimeSpan.FromSeconds(seconds));
+            auth.Vehicle = vehicle;
         }
 
         private static JToken Message(JObject state, string text) => state["userMessages"]!.Single(m => (string)m["customMessage"] == text);
@@ -80,12 +88,7 @@ namespace Ixrono.Argus.Tests
         public async Task ThePullOpensAnUnreadHighPriorityMessageOfTheFocusedTour()
         {
             // A control tower that leaves the messages to the pull instead of notifying.
-            var seed = JObject.Parse(File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "seed.json")));
-            seed["controlTowers"]![0]!["settings"]!["disableUserMessageNotifications"] = true;
-            var seedPath = Path.Combine(Path.GetTempPath(), "argus-seed-" + Guid.NewGuid().ToString("N") + ".json");
-            File.WriteAllText(seedPath, seed.ToString());
-            await using var server = await StubServer.StartAsync(seedPath: seedPath);
-            File.Delete(seedPath);
+            await using var server = await AppSession.ServerSeededWith(seed => seed["controlTowers"]![0]!["settings"]!["disableUserMessageNotifications"] = true);
             await using var host = await AppSession.SignedInAsync(serverUrl: server.Urls.First());
             await host.Run("AcceptedToursViewModel.Source[1].ShowDetailsCommand");
             await host.Shown<TourDetailsViewModel>();
@@ -93,11 +96,7 @@ namespace Ixrono.Argus.Tests
             // A pass that fails (no vehicle known for a moment) lets a later Start poll again, and a
             // Stop and Start while the loop waits leave one loop (one pass every 3 s).
             var pull = Mvx.IoCProvider.Resolve<IUserMessagePullService>();
-            var auth = Mvx.IoCProvider.Resolve<IAuthenticationService>();
-            var vehicle = auth.Vehicle;
-            auth.Vehicle = null;
-            await Task.Delay(TimeSpan.FromSeconds(4));
-            auth.Vehicle = vehicle;
+            await WithoutAVehicleFor(4);
             var passes = 0;
             pull.UpdateUnReadUserMessages += (tour, activity) => Interlocked.Increment(ref passes);
             pull.Start();
@@ -160,11 +159,7 @@ namespace Ixrono.Argus.Tests
             await Task.Delay(TimeSpan.FromSeconds(12));
             Assert.False(Warned());
             // A pass that fails (no vehicle known for a moment) does not end the polling.
-            var auth = Mvx.IoCProvider.Resolve<IAuthenticationService>();
-            var vehicle = auth.Vehicle;
-            auth.Vehicle = null;
-            await Task.Delay(TimeSpan.FromSeconds(11));
-            auth.Vehicle = vehicle;
+            await WithoutAVehicleFor(11);
             await host.Gps(52.5, 6.1);
             for (var end = DateTime.UtcNow.AddSeconds(15); !Warned() && DateTime.UtcNow < end;)
                 await Task.Delay(250);

@@ -10,7 +10,6 @@ using Ixrono.Argus.App.Core.ViewModels;
 using Ixrono.Argus.App.Droid;
 using Ixrono.Argus.App.Droid.Controls;
 using Ixrono.Argus.Example;
-using Ixrono.Argus.Stubs.Server;
 using Newtonsoft.Json.Linq;
 using SkiaSharp;
 using Xamarin.Controls;
@@ -203,14 +202,12 @@ namespace Ixrono.Argus.Tests
         public async Task ThePlainScannerLeavesOutOnlyTheCargoThatItsOwnShipmentCountsByLabels()
         {
             // The first stop of T-1003 with its second shipment a drop of parcels, which the seed's setting counts by labels.
-            var seed = JObject.Parse(File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "seed.json")));
-            var shipment = seed["tours"]!.Single(t => (string)t["tourId"] == "T-1003")["activities"]![0]!["shipments"]![1]!;
-            shipment["shipmentType"] = 1;
-            shipment["cargos"]![0]!["typeOfCargo"] = "PARCEL";
-            var seedPath = Path.Combine(Path.GetTempPath(), "argus-seed-" + Guid.NewGuid().ToString("N") + ".json");
-            File.WriteAllText(seedPath, seed.ToString());
-            await using var server = await StubServer.StartAsync(seedPath: seedPath);
-            File.Delete(seedPath);
+            await using var server = await AppSession.ServerSeededWith(seed =>
+            {
+                var shipment = seed["tours"]!.Single(t => (string)t["tourId"] == "T-1003")["activities"]![0]!["shipments"]![1]!;
+                shipment["shipmentType"] = 1;
+                shipment["cargos"]![0]!["typeOfCargo"] = "PARCEL";
+            });
             var (host, _) = await ArriveAsync(0, server.Urls.First());
             await using var __ = host;
 

@@ -29,7 +29,7 @@ namespace Ixrono.Services.Models
 		/// <summary>
 		/// Success depends only on Errors being empty, whatever Result holds.
 		/// </summary>
-		public bool Ok => (Errors).Count == 0;
+		public bool Ok => Errors.Count == 0;
 
 		public bool HasErrors => !Ok;
 	}

@@ -73,17 +73,14 @@ namespace Ixrono.Argus.App.Plugins.Droid
 
         public async Task<bool> BluetoothEnabled()
         {
-            var BleService = Mvx.IoCProvider.Resolve<IBLEService>();
-            var result = await BleService.IsBluetoothEnabled();
-            return result;
+            return await Mvx.IoCProvider.Resolve<IBLEService>().IsBluetoothEnabled();
         }
 
         public string Language
         {
             get
             {
-                var lang = Locale.Default.Language;
-                return lang;
+                return Locale.Default.Language;
             }
         }
 

@@ -98,15 +98,15 @@ namespace Ixrono.Argus.App.Plugins.Droid
                         return _deviceId;
                     }
 
-                    var contentResolver = Mvx.IoCProvider.Resolve<IMvxAndroidCurrentTopActivity>().Activity;
-                    var oldDevice = Android.Provider.Settings.Secure.GetString(
-                        contentResolver.ContentResolver,
+                    var activity = Mvx.IoCProvider.Resolve<IMvxAndroidCurrentTopActivity>().Activity;
+                    var androidId = Android.Provider.Settings.Secure.GetString(
+                        activity.ContentResolver,
                         Android.Provider.Settings.Secure.AndroidId);
-                    if (!string.IsNullOrEmpty(oldDevice))
+                    if (!string.IsNullOrEmpty(androidId))
                     {
                         // Puts a colon after every two characters (and after an odd last one), then the
                         // trailing colon is cut, e.g. "a1b2c3" becomes "A1:B2:C3" and "a1b2c" "A1:B2:C".
-                        _deviceId = Regex.Replace(oldDevice, ".{1,2}", "$0:").ToUpperInvariant();
+                        _deviceId = Regex.Replace(androidId, ".{1,2}", "$0:").ToUpperInvariant();
                         _deviceId = _deviceId.Substring(0, _deviceId.Length - 1);
                     }
                     return _deviceId;
@@ -117,10 +117,10 @@ namespace Ixrono.Argus.App.Plugins.Droid
                     // see two formats of the same id.
                     try
                     {
-                        var contentResolver = Mvx.IoCProvider.Resolve<IMvxAndroidCurrentTopActivity>().Activity;
+                        var activity = Mvx.IoCProvider.Resolve<IMvxAndroidCurrentTopActivity>().Activity;
                         // Return the key anyway if there is a problem
                         return Android.Provider.Settings.Secure.GetString(
-                            contentResolver.ContentResolver,
+                            activity.ContentResolver,
                             Android.Provider.Settings.Secure.AndroidId);
                     }
                     catch

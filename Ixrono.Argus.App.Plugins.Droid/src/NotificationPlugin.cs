@@ -123,8 +123,7 @@ namespace Ixrono.Argus.App.Plugins.Droid
         private AndroidX.Core.App.NotificationCompat.Action CreateAction(Context context, Type type, UserMessage userMessage, int requestCode, string actionText)
         {
             PendingIntent pendingIntent = GetBroadcastPendingIntent(context, type, userMessage, requestCode);
-            AndroidX.Core.App.NotificationCompat.Action action = new AndroidX.Core.App.NotificationCompat.Action(Mvx.IoCProvider.Resolve<IApplicationSettings>().AndroidNotificationIcon, actionText, pendingIntent);
-            return action;
+            return new AndroidX.Core.App.NotificationCompat.Action(Mvx.IoCProvider.Resolve<IApplicationSettings>().AndroidNotificationIcon, actionText, pendingIntent);
         }
 
         /// <summary>
@@ -133,20 +132,18 @@ namespace Ixrono.Argus.App.Plugins.Droid
         /// </summary>
         private PendingIntent GetBroadcastPendingIntent(Context context, Type type, UserMessage userMessage, int requestCode)
         {
-            var markAsRead = new Intent(context, type);
-            markAsRead.PutExtra(UserMessageExtraData, JsonConvert.SerializeObject(userMessage));
-            markAsRead.PutExtra(UserMesssageRequestCode, requestCode);
+            var intent = new Intent(context, type);
+            intent.PutExtra(UserMessageExtraData, JsonConvert.SerializeObject(userMessage));
+            intent.PutExtra(UserMesssageRequestCode, requestCode);
             // Both actions and the content intent share this code but target different receiver
             // classes, so they remain distinct PendingIntents.
-            PendingIntent pendingIntent = PendingIntent.GetBroadcast(context, requestCode, markAsRead, PendingIntentFlags.UpdateCurrent);
-            return pendingIntent;
+            return PendingIntent.GetBroadcast(context, requestCode, intent, PendingIntentFlags.UpdateCurrent);
         }
 
         private PendingIntent GetSimpleBroadcastPendingIntent(Context context, Type type, int requestCode)
         {
             var intent = new Intent(context, type);
-            PendingIntent pendingIntent = PendingIntent.GetBroadcast(context, requestCode, intent, PendingIntentFlags.UpdateCurrent);
-            return pendingIntent;
+            return PendingIntent.GetBroadcast(context, requestCode, intent, PendingIntentFlags.UpdateCurrent);
         }
 
         public void ShowTrafficInformation(List<Models.TrafficInformation> trafficInformations)

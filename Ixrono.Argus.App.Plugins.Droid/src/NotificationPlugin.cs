@@ -31,7 +31,7 @@ namespace Ixrono.Argus.App.Plugins.Droid
         private const string UserMessageChannelId = "com.app2track.usermessages";
         private const string TrafficInformationChannelId = "com.app2track.trafficinformation";
         public const string UserMessageExtraData = "UserMessageData";
-        public const string UserMesssageRequestCode = "UserMessageRequestCode";
+        public const string UserMessageRequestCode = "UserMessageRequestCode";
         #endregion
 
         #region Properties
@@ -134,7 +134,7 @@ namespace Ixrono.Argus.App.Plugins.Droid
         {
             var intent = new Intent(context, type);
             intent.PutExtra(UserMessageExtraData, JsonConvert.SerializeObject(userMessage));
-            intent.PutExtra(UserMesssageRequestCode, requestCode);
+            intent.PutExtra(UserMessageRequestCode, requestCode);
             // Both actions and the content intent share this code but target different receiver
             // classes, so they remain distinct PendingIntents.
             return PendingIntent.GetBroadcast(context, requestCode, intent, PendingIntentFlags.UpdateCurrent);

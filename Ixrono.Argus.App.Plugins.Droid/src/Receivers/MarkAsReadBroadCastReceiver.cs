@@ -25,8 +25,8 @@ namespace Ixrono.Argus.App.Plugins.Droid.Receivers
         // exception here is not caught.
         public override async void OnReceive(Context context, Intent intent)
         {
-            var notifcationManager = context.GetSystemService(Context.NotificationService) as NotificationManager;
-            if (notifcationManager == null) 
+            var notificationManager = context.GetSystemService(Context.NotificationService) as NotificationManager;
+            if (notificationManager == null) 
                 return;
 
             // The notification carries the whole serialized message; it is marked read and sent
@@ -42,7 +42,7 @@ namespace Ixrono.Argus.App.Plugins.Droid.Receivers
             // The notification is cancelled only after the update finishes, so a failed update
             // leaves it showing.
             var requestCode = intent.GetIntExtra("UserMessageRequestCode", 0);
-            notifcationManager.Cancel(requestCode);
+            notificationManager.Cancel(requestCode);
         }
     }
 }

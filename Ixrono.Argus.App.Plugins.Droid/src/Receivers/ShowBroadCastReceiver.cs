@@ -28,8 +28,8 @@ namespace Ixrono.Argus.App.Plugins.Droid.Receivers
         // receiver.
         public override async void OnReceive(Context context, Intent intent)
         {
-            var notifcationManager = context.GetSystemService(Context.NotificationService) as NotificationManager;
-            if (notifcationManager == null) 
+            var notificationManager = context.GetSystemService(Context.NotificationService) as NotificationManager;
+            if (notificationManager == null) 
                 return;
 
             var serializedUserMessage = intent.GetStringExtra("UserMessageData");
@@ -41,7 +41,7 @@ namespace Ixrono.Argus.App.Plugins.Droid.Receivers
             await _userMessageRestService.UpdateUserMessage(userMessage);
 
             var requestCode = intent.GetIntExtra("UserMessageRequestCode", 0);
-            notifcationManager.Cancel(requestCode);
+            notificationManager.Cancel(requestCode);
             
             // Navigation waits for the server update, so the message screen opens only after it
             // succeeds.

@@ -60,9 +60,9 @@ namespace Ixrono.Argus.App.Plugins.Droid
         {
             if (_notificationManager != null)
             {
-                foreach (var o in TrafficRequestCodes)
+                foreach (var trafficRequestCode in TrafficRequestCodes)
                 {
-                    _notificationManager.Cancel(o.Key);
+                    _notificationManager.Cancel(trafficRequestCode.Key);
 
                 }
 

@@ -13,7 +13,7 @@ namespace Ixrono.Argus.Models
         public const string Refuelling = "TANKEN";
         public const string Wash = "WASSEN";
         public const string Drive = "RIJDEN";
-        public const string TrafficeJam = "FILE";
+        public const string TrafficJam = "FILE";
         public const string Link = "KOPPELEN";
         public const string Ferry = "VEERBOOT";
     }

@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.Diagnostics;
 using Ixrono.Argus.Models.Enums;
 
 namespace Ixrono.Argus.Models
@@ -54,16 +53,10 @@ namespace Ixrono.Argus.Models
         public bool ToBeReleased { get; set; }
         public bool IsReleased { get; set; }
 
-        [DebuggerBrowsable(DebuggerBrowsableState.Never)]
-        private bool? _hasTourUpdates;
         /// <summary>
         /// Null means not yet determined, which is different from false.
         /// </summary>
-        public bool? HasTourUpdates
-        {
-            get => _hasTourUpdates;
-            set => _hasTourUpdates = value;
-        }
+        public bool? HasTourUpdates { get; set; }
         public List<StorageFile> Documents { get; set; }
 
         /// <summary>

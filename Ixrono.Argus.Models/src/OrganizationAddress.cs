@@ -24,6 +24,6 @@ namespace Ixrono.Argus.Models
 		/// <summary>
 		/// Unknown - no documentation available
 		/// </summary>
-		new public string Description { get; set; }
+		public string Description { get; set; }
     }
 }

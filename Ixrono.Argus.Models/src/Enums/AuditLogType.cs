@@ -49,9 +49,9 @@ namespace Ixrono.Argus.Models.Enums
     /// <summary>
     /// Report and export codes start the 10xx block; the next area would take 11xx.
     /// </summary>
-    DailyTourReportDownloaded = 1001, // 0x000003E9
-    TourExportExcelDownloaded = 1002, // 0x000003EA
-    ImportedTaskDeleted = 1101, // 0x0000044D
+    DailyTourReportDownloaded = 1001,
+    TourExportExcelDownloaded = 1002,
+    ImportedTaskDeleted = 1101,
     ClustersReleased = 1102,
   }
 }

@@ -38,5 +38,5 @@ namespace Ixrono.Argus.Models.Responses
         public int ToursUpdated { get; set; }
         public bool HasError { get; set; }
         public string ErrorMessage { get; set; }
-}
+    }
 }

@@ -51,7 +51,7 @@ namespace Ixrono.Argus.Tests
         {
             // On Android 8.0 (API 26) the tracking service's foreground notification already needs its channel.
             await using var host = await AppHost.StartAsync();
-            AndroidHost.SdkInt = (Android.OS.BuildVersionCodes)26;
+            AndroidHost.SdkInt = Android.OS.BuildVersionCodes.O;
             await host.SignIn();
             var service = AndroidHost.Services[typeof(LocationService)];
             Assert.NotNull(AndroidHost.NotificationManager.Notifications[service.ForegroundId!.Value].ContentTitle);

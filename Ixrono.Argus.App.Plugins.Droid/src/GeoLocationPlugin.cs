@@ -63,7 +63,7 @@ namespace Ixrono.Argus.App.Plugins.Droid
                 UpdateTimeMs = updateTimeMs;
                 // From API 26 a service started in the background must be a foreground service, so
                 // StartForegroundService is used there.
-                if ((int)Build.VERSION.SdkInt >= 26)
+                if (Build.VERSION.SdkInt >= BuildVersionCodes.O)
                 {
                     _currentLocationIntent = new Intent(activity, typeof(LocationService));
                     activity.StartForegroundService(_currentLocationIntent);

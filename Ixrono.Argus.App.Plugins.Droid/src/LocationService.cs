@@ -46,7 +46,7 @@ namespace Ixrono.Argus.App.Plugins.Droid
 
                 // From API 26 the notification needs a channel; below it a blank notification is
                 // used.
-                if ((int)Build.VERSION.SdkInt >= 26)
+                if (Build.VERSION.SdkInt >= BuildVersionCodes.O)
                 {
                     CreateNotificationChannel();
                 }

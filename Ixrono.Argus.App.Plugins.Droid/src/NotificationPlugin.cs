@@ -98,7 +98,7 @@ namespace Ixrono.Argus.App.Plugins.Droid
             _notificationManager = currentContext.GetSystemService(Context.NotificationService) as NotificationManager;
 
             // Android 8.0+ use NotificationChannel (alpha has no icons or sound!)
-            if ((int)Build.VERSION.SdkInt >= 26)
+            if (Build.VERSION.SdkInt >= BuildVersionCodes.O)
             {
                 // An existing channel is reused; its importance and name are not updated if they
                 // differ.
@@ -172,7 +172,7 @@ namespace Ixrono.Argus.App.Plugins.Droid
                 _notificationManager = currentContext.GetSystemService(Context.NotificationService) as NotificationManager;
 
                 // Android 8.0+ use NotificationChannel (alpha has no icons or sound!)
-                if ((int)Build.VERSION.SdkInt >= 26)
+                if (Build.VERSION.SdkInt >= BuildVersionCodes.O)
                 {
                     _trafficInformationNotificationChannel = _notificationManager?.GetNotificationChannel(TrafficInformationChannelId);
                     if (_trafficInformationNotificationChannel == null)

@@ -523,7 +523,7 @@ namespace Android.OS
         }
     }
 
-    public enum BuildVersionCodes { M = 23, P = 28, Q = 29 }
+    public enum BuildVersionCodes { M = 23, O = 26, P = 28, Q = 29 }
 
     public class Bundle : Java.Lang.Object
     {

@@ -20,10 +20,10 @@ namespace Ixrono.Argus.App.Droid.Adapters.ViewHolders
             
             // Bindings are deferred until a row view model is attached, because the holder is
             // created before data is available.
-            this.DelayBind(dc);
+            this.DelayBind(BindRow);
         }
 
-        private void dc()
+        private void BindRow()
         {
             // Disposing the set applies the bindings; text shows the barcode and the button
             // deletes this row.

@@ -90,9 +90,9 @@ namespace Ixrono.Argus.App.Droid
 
             MvvmCross.Droid.Support.V7.AppCompat.MvxAppCompatSetupHelper.FillTargetFactories(registry);
             registry.RegisterFactory(new MvxCustomBindingFactory<Android.Widget.TextView>("StrikeThroughText", textView => new StrikeThroughTextBinding(textView)));
-            registry.RegisterFactory(new MvxCustomBindingFactory<ButtonEx>("ClickEx", textView => new ButtonExClickBinding(textView)));
-            registry.RegisterFactory(new MvxCustomBindingFactory<ImageButtonEx>("ClickEx", textView => new ImageButtonExClickBinding(textView)));
-            registry.RegisterFactory(new MvxCustomBindingFactory<LinearLayoutEx>("ClickEx", textView => new LinearLayoutExClickBinding(textView)));
+            registry.RegisterFactory(new MvxCustomBindingFactory<ButtonEx>(BindingConstants.ClickEx, button => new ButtonExClickBinding(button)));
+            registry.RegisterFactory(new MvxCustomBindingFactory<ImageButtonEx>(BindingConstants.ClickEx, imageButton => new ImageButtonExClickBinding(imageButton)));
+            registry.RegisterFactory(new MvxCustomBindingFactory<LinearLayoutEx>(BindingConstants.ClickEx, layout => new LinearLayoutExClickBinding(layout)));
         }
         protected override IMvxApplication CreateApp()
         {

@@ -138,7 +138,7 @@ namespace Ixrono.Argus.App.Droid
 
             // The legacy provider is used on API 23 (Android M) or when Play Services is not
             // reported as available; otherwise the Play Services provider is used.
-            IGeoLocationPlugin geoLocation = (Build.VERSION.SdkInt == BuildVersionCodes.M || isPlayServicesNotAvailable) ? new GeoLocationLegacyPlugin() : (IGeoLocationPlugin)new GeoLocationPlugin();
+            IGeoLocationPlugin geoLocation = (Build.VERSION.SdkInt == BuildVersionCodes.M || isPlayServicesNotAvailable) ? new GeoLocationLegacyPlugin() : new GeoLocationPlugin();
             Mvx.IoCProvider.RegisterSingleton<IGeoLocationPlugin>(geoLocation);
             Mvx.IoCProvider.RegisterSingleton<INavigationPlugin>(new NavigationPlugin());
             Mvx.IoCProvider.RegisterSingleton<IOpenExternalPlugin>(new OpenExternalPlugin());

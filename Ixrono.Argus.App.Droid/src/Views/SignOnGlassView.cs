@@ -73,7 +73,7 @@ namespace Ixrono.Argus.App.Droid.Views
 			_signaturePadView.Caption.SetTextSize(ComplexUnitType.Sp, 14);
 			// Resources.GetFont is only used from API 28 upward; older devices keep the caption's
 			// default typeface.
-			if ((int)Build.VERSION.SdkInt >= 28)
+			if (Build.VERSION.SdkInt >= BuildVersionCodes.P)
 			{
 				_signaturePadView.Caption.SetTypeface(Resources.GetFont(Resource.Font.arial_regular), TypefaceStyle.Normal);
 			}
@@ -173,7 +173,7 @@ namespace Ixrono.Argus.App.Droid.Views
 				{
 					// Any encoding failure is reported to the user and the earlier signature value
 					// is kept.
-					ViewModel.ShowError($"Could not save the signature: " + ex.Message);
+					ViewModel.ShowError("Could not save the signature: " + ex.Message);
 				}
 			}
 		}

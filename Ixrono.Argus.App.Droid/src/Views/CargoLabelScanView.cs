@@ -70,7 +70,7 @@ namespace Ixrono.Argus.App.Droid.Views
             // while access is granted.
             if (MvvmCross.Mvx.IoCProvider.Resolve<IAppInfoPlugin>().HasPermission(Permission.Camera))
             {
-                LoadScannerFragment();
+                LoadScanner();
             }
         }
 
@@ -158,7 +158,7 @@ namespace Ixrono.Argus.App.Droid.Views
             {
                 if (appPermission.IsGranted)
                 {
-                    LoadScannerFragment();
+                    LoadScanner();
                 }
                 else
                 {
@@ -200,7 +200,7 @@ namespace Ixrono.Argus.App.Droid.Views
         /// Rebuilds the camera view from scratch: any earlier instance is removed and disposed
         /// first so two previews never hold the camera at once.
         /// </summary>
-        private void LoadScannerFragment()
+        private void LoadScanner()
         {
             if (_scanner != null)
             {

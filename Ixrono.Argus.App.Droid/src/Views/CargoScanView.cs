@@ -61,7 +61,7 @@ namespace Ixrono.Argus.App.Droid.Views
             // after the activity comes back to the foreground.
             if (Mvx.IoCProvider.Resolve<IAppInfoPlugin>().HasPermission(Permission.Camera))
             {
-                LoadScannerFragment();
+                LoadScanner();
             }
         }
 
@@ -85,7 +85,7 @@ namespace Ixrono.Argus.App.Droid.Views
             {
                 if (result.IsGranted)
                 {
-                    LoadScannerFragment();
+                    LoadScanner();
                 }
                 else
                 {
@@ -106,7 +106,7 @@ namespace Ixrono.Argus.App.Droid.Views
         /// The old preview is detached and disposed before a new one is made, so two previews never
         /// hold the camera together.
         /// </summary>
-        private void LoadScannerFragment()
+        private void LoadScanner()
         {
             if (_scanner != null)
             {

@@ -60,7 +60,7 @@ namespace Ixrono.Argus.App.Droid.Views
 			// scanning after returning to the screen.
 			if (Mvx.IoCProvider.Resolve<IAppInfoPlugin>().HasPermission(Permission.Camera))
 			{
-				LoadScannerFragment();
+				LoadScanner();
 			}
 		}
 
@@ -83,7 +83,7 @@ namespace Ixrono.Argus.App.Droid.Views
 			{
 				if (result.IsGranted)
 				{
-					LoadScannerFragment();
+					LoadScanner();
 				}
 				else
 				{
@@ -104,7 +104,7 @@ namespace Ixrono.Argus.App.Droid.Views
 		/// Any existing preview is removed and disposed first so only one camera preview occupies
 		/// the layout at a time.
 		/// </summary>
-		private void LoadScannerFragment()
+		private void LoadScanner()
 		{
 			if (_scanner != null)
 			{

@@ -184,10 +184,10 @@ namespace Ixrono.Argus.App.Droid.Views
             }
         }
 
-        private void ScanResult(Result obj)
+        private void ScanResult(Result result)
         {
             // Scanned text is passed with false as the second argument to ReceivedScanResult.
-            ViewModel.ReceivedScanResult(obj.Text, false);
+            ViewModel.ReceivedScanResult(result.Text, false);
         }
     }
 }

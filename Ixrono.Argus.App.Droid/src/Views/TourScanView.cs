@@ -190,9 +190,9 @@ namespace Ixrono.Argus.App.Droid.Views
 			}
 		}
 
-		private void ScanResult(Result obj)
+		private void ScanResult(Result result)
 		{
-			ViewModel.CodeScannedCommand.Execute(obj.Text);
+			ViewModel.CodeScannedCommand.Execute(result.Text);
 		}
 
 		private void EnterText(object sender, TextView.EditorActionEventArgs e)

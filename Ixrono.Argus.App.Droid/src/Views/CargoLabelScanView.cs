@@ -234,17 +234,14 @@ namespace Ixrono.Argus.App.Droid.Views
             int height = this.GetScreenHeight();
             int width = this.GetScreenWidth();
 
-            var footerHeight = height;
-            var footerWidth = width;
-
             // The overlay must sit in a FrameLayout; other parent types fail this cast.
             var lp = (FrameLayout.LayoutParams)_overlay?.LayoutParameters;
             if (lp != null)
             {
                 // The overlay is 220dp shorter than the screen, matching its 40dp top and 110dp
                 // bottom margins plus a further 70dp.
-                lp.Height = footerHeight - this.DpToPx(220);
-                lp.Width = footerWidth;
+                lp.Height = height - this.DpToPx(220);
+                lp.Width = width;
 
                 lp.TopMargin = this.DpToPx(40);
                 lp.BottomMargin = this.DpToPx(110);
@@ -258,8 +255,8 @@ namespace Ixrono.Argus.App.Droid.Views
                 {
                     // The scanner area is 180dp shorter than the screen, leaving room for the
                     // footer below it.
-                    scannerLp.Height = footerHeight - this.DpToPx(180);
-                    scannerLp.Width = footerWidth;
+                    scannerLp.Height = height - this.DpToPx(180);
+                    scannerLp.Width = width;
 
                     _scannerLayout.LayoutParameters = scannerLp;
                 }
@@ -268,8 +265,8 @@ namespace Ixrono.Argus.App.Droid.Views
                 {
                     // The header/footer container covers the full screen so it lies over the
                     // preview.
-                    headerlp.Height = footerHeight;
-                    headerlp.Width = footerWidth;
+                    headerlp.Height = height;
+                    headerlp.Width = width;
 
                     _footerAndHeader.LayoutParameters = headerlp;
                 }

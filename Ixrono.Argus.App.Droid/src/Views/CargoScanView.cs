@@ -133,11 +133,8 @@ namespace Ixrono.Argus.App.Droid.Views
         {
             if (_scanner == null) return;
 
-            var height = this.GetScreenHeight();
-            var width = this.GetScreenWidth();
-
-            var viewHeight = height;
-            var viewWidth = width;
+            var viewHeight = this.GetScreenHeight();
+            var viewWidth = this.GetScreenWidth();
 
             if (_overlay?.LayoutParameters is FrameLayout.LayoutParams overlayLayoutParams)
             {

@@ -134,11 +134,8 @@ namespace Ixrono.Argus.App.Droid.Views
 				return;
 			}
 
-			var height = this.GetScreenHeight();
-			var width = this.GetScreenWidth();
-			
-			var viewHeight = height;
-			var viewWidth = width;
+			var viewHeight = this.GetScreenHeight();
+			var viewWidth = this.GetScreenWidth();
 
 			if (_overlay?.LayoutParameters is FrameLayout.LayoutParams overlayLayoutParams)
 			{

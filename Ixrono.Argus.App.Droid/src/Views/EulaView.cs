@@ -82,9 +82,11 @@ namespace Ixrono.Argus.App.Droid.Views
         {
             base.OnRequestPermissionsResult(requestCode, permissions, grantResults);
 
-            var grantedPermissions = GetGrantedPermissions(permissions, grantResults);
+            // Despite its name, the result of GetGrantedPermissions is passed on as the denied
+            // list.
+            var deniedPermissions = GetGrantedPermissions(permissions, grantResults);
 
-            var permission = Mvx.IoCProvider.Resolve<IAppInfoPlugin>().PermissionsReceived(grantedPermissions, requestCode);
+            var permission = Mvx.IoCProvider.Resolve<IAppInfoPlugin>().PermissionsReceived(deniedPermissions, requestCode);
 
             // Acceptance proceeds whether or not location was granted; the view model is told
             // which.

@@ -90,9 +90,9 @@ namespace Ixrono.Argus.App.Droid
 
             MvvmCross.Droid.Support.V7.AppCompat.MvxAppCompatSetupHelper.FillTargetFactories(registry);
             registry.RegisterFactory(new MvxCustomBindingFactory<Android.Widget.TextView>("StrikeThroughText", textView => new StrikeThroughTextBinding(textView)));
-            registry.RegisterFactory(new MvxCustomBindingFactory<ButtonEx>("ClickEx", textView => new ButtonExClickBinding(textView)));
-            registry.RegisterFactory(new MvxCustomBindingFactory<ImageButtonEx>("ClickEx", textView => new ImageButtonExClickBinding(textView)));
-            registry.RegisterFactory(new MvxCustomBindingFactory<LinearLayoutEx>("ClickEx", textView => new LinearLayoutExClickBinding(textView)));
+            registry.RegisterFactory(new MvxCustomBindingFactory<ButtonEx>(BindingConstants.ClickEx, button => new ButtonExClickBinding(button)));
+            registry.RegisterFactory(new MvxCustomBindingFactory<ImageButtonEx>(BindingConstants.ClickEx, imageButton => new ImageButtonExClickBinding(imageButton)));
+            registry.RegisterFactory(new MvxCustomBindingFactory<LinearLayoutEx>(BindingConstants.ClickEx, layout => new LinearLayoutExClickBinding(layout)));
         }
         protected override IMvxApplication CreateApp()
         {
@@ -138,7 +138,7 @@ namespace Ixrono.Argus.App.Droid
 
             // The legacy provider is used on API 23 (Android M) or when Play Services is not
             // reported as available; otherwise the Play Services provider is used.
-            IGeoLocationPlugin geoLocation = (Build.VERSION.SdkInt == BuildVersionCodes.M || isPlayServicesNotAvailable) ? new GeoLocationLegacyPlugin() : (IGeoLocationPlugin)new GeoLocationPlugin();
+            IGeoLocationPlugin geoLocation = (Build.VERSION.SdkInt == BuildVersionCodes.M || isPlayServicesNotAvailable) ? new GeoLocationLegacyPlugin() : new GeoLocationPlugin();
             Mvx.IoCProvider.RegisterSingleton<IGeoLocationPlugin>(geoLocation);
             Mvx.IoCProvider.RegisterSingleton<INavigationPlugin>(new NavigationPlugin());
             Mvx.IoCProvider.RegisterSingleton<IOpenExternalPlugin>(new OpenExternalPlugin());

@@ -61,7 +61,7 @@ namespace Ixrono.Argus.App.Droid.Views
             // after the activity comes back to the foreground.
             if (Mvx.IoCProvider.Resolve<IAppInfoPlugin>().HasPermission(Permission.Camera))
             {
-                LoadScannerFragment();
+                LoadScanner();
             }
         }
 
@@ -85,7 +85,7 @@ namespace Ixrono.Argus.App.Droid.Views
             {
                 if (result.IsGranted)
                 {
-                    LoadScannerFragment();
+                    LoadScanner();
                 }
                 else
                 {
@@ -106,7 +106,7 @@ namespace Ixrono.Argus.App.Droid.Views
         /// The old preview is detached and disposed before a new one is made, so two previews never
         /// hold the camera together.
         /// </summary>
-        private void LoadScannerFragment()
+        private void LoadScanner()
         {
             if (_scanner != null)
             {
@@ -133,11 +133,8 @@ namespace Ixrono.Argus.App.Droid.Views
         {
             if (_scanner == null) return;
 
-            var height = this.GetScreenHeight();
-            var width = this.GetScreenWidth();
-
-            var viewHeight = height;
-            var viewWidth = width;
+            var viewHeight = this.GetScreenHeight();
+            var viewWidth = this.GetScreenWidth();
 
             if (_overlay?.LayoutParameters is FrameLayout.LayoutParams overlayLayoutParams)
             {
@@ -184,10 +181,10 @@ namespace Ixrono.Argus.App.Droid.Views
             }
         }
 
-        private void ScanResult(Result obj)
+        private void ScanResult(Result result)
         {
             // Scanned text is passed with false as the second argument to ReceivedScanResult.
-            ViewModel.ReceivedScanResult(obj.Text, false);
+            ViewModel.ReceivedScanResult(result.Text, false);
         }
     }
 }

@@ -60,7 +60,7 @@ namespace Ixrono.Argus.App.Droid.Views
 			// scanning after returning to the screen.
 			if (Mvx.IoCProvider.Resolve<IAppInfoPlugin>().HasPermission(Permission.Camera))
 			{
-				LoadScannerFragment();
+				LoadScanner();
 			}
 		}
 
@@ -83,7 +83,7 @@ namespace Ixrono.Argus.App.Droid.Views
 			{
 				if (result.IsGranted)
 				{
-					LoadScannerFragment();
+					LoadScanner();
 				}
 				else
 				{
@@ -104,7 +104,7 @@ namespace Ixrono.Argus.App.Droid.Views
 		/// Any existing preview is removed and disposed first so only one camera preview occupies
 		/// the layout at a time.
 		/// </summary>
-		private void LoadScannerFragment()
+		private void LoadScanner()
 		{
 			if (_scanner != null)
 			{
@@ -134,11 +134,8 @@ namespace Ixrono.Argus.App.Droid.Views
 				return;
 			}
 
-			var height = this.GetScreenHeight();
-			var width = this.GetScreenWidth();
-			
-			var viewHeight = height;
-			var viewWidth = width;
+			var viewHeight = this.GetScreenHeight();
+			var viewWidth = this.GetScreenWidth();
 
 			if (_overlay?.LayoutParameters is FrameLayout.LayoutParams overlayLayoutParams)
 			{
@@ -190,9 +187,9 @@ namespace Ixrono.Argus.App.Droid.Views
 			}
 		}
 
-		private void ScanResult(Result obj)
+		private void ScanResult(Result result)
 		{
-			ViewModel.CodeScannedCommand.Execute(obj.Text);
+			ViewModel.CodeScannedCommand.Execute(result.Text);
 		}
 
 		private void EnterText(object sender, TextView.EditorActionEventArgs e)

@@ -27,11 +27,12 @@ namespace Plugin.BLE.Abstractions.Contracts
     public interface IBluetoothLE
     {
         BluetoothState State { get; }
-        AdapterOptions AdapterOptions { get; }
+        IAdapter Adapter { get; }
     }
 
     public interface IAdapter
     {
+        ScanMode ScanMode { get; set; }
         event EventHandler<DeviceEventArgs> DeviceDiscovered;
         Task StartScanningForDevicesAsync(Guid[] serviceUuids = null, Func<IDevice, bool> deviceFilter = null, bool allowDuplicatesKey = false, CancellationToken cancellationToken = default);
     }
@@ -42,12 +43,6 @@ namespace Plugin.BLE.Abstractions.Contracts
         string Name { get; }
         int Rssi { get; }
         IList<AdvertisementRecord> AdvertisementRecords { get; }
-    }
-
-    /// <summary>Options of the adapter.</summary>
-    public class AdapterOptions
-    {
-        public ScanMode ScanMode { get; set; } = ScanMode.Balanced;
     }
 }
 
@@ -112,8 +107,8 @@ namespace Plugin.BLE
         }
 
         public BluetoothState State { get; set; } = BluetoothState.Unknown;
-        public AdapterOptions AdapterOptions { get; } = new AdapterOptions();
         public Adapter Adapter { get; }
+        IAdapter IBluetoothLE.Adapter => Adapter;
     }
 
     /// <summary>
@@ -125,6 +120,8 @@ namespace Plugin.BLE
         private readonly List<IDevice> _devicesInRange = new List<IDevice>();
 
         public event EventHandler<DeviceEventArgs> DeviceDiscovered;
+
+        public ScanMode ScanMode { get; set; } = ScanMode.Balanced;
 
         public IReadOnlyList<IDevice> DevicesInRange
         {

@@ -177,7 +177,7 @@ namespace Ixrono.Argus.App.Core.Services
 
         private async Task ProcessBeaconReports()
         {
-            _bluetoothLE.AdapterOptions.ScanMode = Plugin.BLE.Abstractions.Contracts.ScanMode.LowLatency;
+            _bluetoothLE.Adapter.ScanMode = Plugin.BLE.Abstractions.Contracts.ScanMode.LowLatency;
 
             var adapter = Mvx.IoCProvider.Resolve<IAdapter>();
             

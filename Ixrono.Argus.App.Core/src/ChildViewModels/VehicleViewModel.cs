@@ -24,7 +24,7 @@ namespace Ixrono.Argus.App.Core.ChildViewModels
             {
                 // Static, so one binder is created on first access and shared by all instances.
                 if (_textSource == null)
-                    _textSource = new MvxCustomLanguageBinder("Ixrono.Argus.App", "Translations");
+                    _textSource = new MvxCustomLanguageBinder(Languages.GeneralNamespace, Languages.DefaultTranslations);
 
                 return _textSource;
             }

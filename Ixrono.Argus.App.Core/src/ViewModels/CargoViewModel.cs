@@ -30,7 +30,7 @@ namespace Ixrono.Argus.App.Core.ViewModels
         {
             get
             {
-                return _textSource ?? (_textSource = new MvxCustomLanguageBinder("Ixrono.Argus.App", "Translations"));
+                return _textSource ?? (_textSource = new MvxCustomLanguageBinder(Languages.GeneralNamespace, Languages.DefaultTranslations));
             }
         }
         #region properties

@@ -112,7 +112,7 @@ namespace Ixrono.Argus.App.Core.ViewModels
                     UpdateService.StopServices(LocationTrackingType.AcceptedTour, false);
                     // Overwrites the stored session updates with an empty list rather than
                     // deleting the entry.
-                    Mvx.IoCProvider.Resolve<IFileStorageService>().StoreObject(new List<TourUpdate>(), "tourSessionUpdates", false);
+                    Mvx.IoCProvider.Resolve<IFileStorageService>().StoreObject(new List<TourUpdate>(), StorageKeys.TourSessionUpdates, false);
 
                     // Reopening happens after the finish succeeded; if UndoTour throws, the catch
                     // shows the finish error even though the tour is already finished.

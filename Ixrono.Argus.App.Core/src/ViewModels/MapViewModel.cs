@@ -30,16 +30,16 @@ namespace Ixrono.Argus.App.Core.ViewModels
         public void Init()
         {
             var temporaryCacheService = Mvx.IoCProvider.Resolve<ITemporaryCacheService>();
-            NextActivityLocation = temporaryCacheService.RetrieveFromCache<Location>("NextActivityLocation");
+            NextActivityLocation = temporaryCacheService.RetrieveFromCache<Location>(CacheKeys.NextActivityLocation);
             // A missing cached list keeps the current FutureLocations value.
-            FutureLocations = temporaryCacheService.RetrieveFromCache<List<Location>>("FutureLocations") ?? FutureLocations;
+            FutureLocations = temporaryCacheService.RetrieveFromCache<List<Location>>(CacheKeys.FutureLocations) ?? FutureLocations;
         }
 
         public override void OnResume()
         {
             base.OnResume();
 
-            TourUpdates = Mvx.IoCProvider.Resolve<IFileStorageService>().RetrieveObject("tourSessionUpdates", new List<TourUpdate>(), false);
+            TourUpdates = Mvx.IoCProvider.Resolve<IFileStorageService>().RetrieveObject(StorageKeys.TourSessionUpdates, new List<TourUpdate>(), false);
             // Subscribed on resume, once however often the screen resumes; removed on back and
             // when the view is destroyed for good.
             UpdateService.ReceivedNewLocation -= ReceivedNewLocation;

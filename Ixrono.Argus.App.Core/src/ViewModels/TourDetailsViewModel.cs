@@ -246,13 +246,13 @@ namespace Ixrono.Argus.App.Core.ViewModels
                 var futureLocations = this.Tour.Activities.Where(e => e != activity && 
                     (e.Status == ActivityStatus.Accepted || e.Status == ActivityStatus.Unaccepted) && e.Address != null && e.Address.Latitude != 0 && e.Address.Longitude != 0).ToList();
 
-                this.TemporaryCacheService.StoreTemporaryObject("FutureLocations", futureLocations.Select(e => new Location(e.Address.Latitude, e.Address.Longitude)).ToList());
+                this.TemporaryCacheService.StoreTemporaryObject(CacheKeys.FutureLocations, futureLocations.Select(e => new Location(e.Address.Latitude, e.Address.Longitude)).ToList());
 
                 // FutureLocations is stored even when the next activity has no address, and then
                 // NextActivityLocation is not written.
                 if (activity.Address != null)
                 {
-                    this.TemporaryCacheService.StoreTemporaryObject("NextActivityLocation", new Location(activity.Address.Latitude, activity.Address.Longitude));
+                    this.TemporaryCacheService.StoreTemporaryObject(CacheKeys.NextActivityLocation, new Location(activity.Address.Latitude, activity.Address.Longitude));
                 }
             }
 

@@ -118,7 +118,7 @@ namespace Ixrono.Argus.App.Core.ViewModels
 			get
 			{
 				// The binder is static, so it is created once and shared by every view model.
-				return _textSource ?? (_textSource = new MvxCustomLanguageBinder("Ixrono.Argus.App", "Translations"));
+				return _textSource ?? (_textSource = new MvxCustomLanguageBinder(Languages.GeneralNamespace, Languages.DefaultTranslations));
 			}
 		}
 

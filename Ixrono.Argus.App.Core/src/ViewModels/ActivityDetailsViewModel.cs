@@ -686,14 +686,14 @@ namespace Ixrono.Argus.App.Core.ViewModels
 
                 var cargoDictionary = Cargos.ToDictionary(e => e.Id);
 
-                foreach (var scandCargo in scannedEntities.Where(x => x.ScannedList.Count > 0))
+                foreach (var scannedCargo in scannedEntities.Where(x => x.ScannedList.Count > 0))
                 {
-                    if (cargoDictionary.TryGetValue(scandCargo.Id, out var cargo))
+                    if (cargoDictionary.TryGetValue(scannedCargo.Id, out var cargo))
                     {
-                        cargo.ScannedLabels = scandCargo.ScannedList;
+                        cargo.ScannedLabels = scannedCargo.ScannedList;
                         // With label scanning, the quantity is the number of labels scanned. For
                         // example, three labels give a quantity of "3".
-                        cargo.QuantityString = scandCargo.ScannedList.Count().ToString();
+                        cargo.QuantityString = scannedCargo.ScannedList.Count().ToString();
                         cargo.IsScanned = true;
                     }
                 }

@@ -27,7 +27,7 @@ namespace Ixrono.Argus.App.Core.ViewModels
     {
         private readonly IRestConfig _restConfig;
         private readonly ILogRestService _logRestService;
-        private int _selectTab;
+        private int _selectedTabIndex;
         private MainViewSource _mainViewSource = MainViewSource.None;
         private double _lastRefresh;
         private bool _isDriveEmpty;
@@ -70,10 +70,10 @@ namespace Ixrono.Argus.App.Core.ViewModels
 
         public int SelectedTabIndex
         {
-            get => _selectTab;
+            get => _selectedTabIndex;
             set
             {
-                _selectTab = value;
+                _selectedTabIndex = value;
                 // Index 0 maps to MyTours and every other index to AllTours; the mapping raises
                 // Source change as well.
                 MainViewSource = (SelectedTabIndex == 0 ? MainViewSource.MyTours : MainViewSource.AllTours);

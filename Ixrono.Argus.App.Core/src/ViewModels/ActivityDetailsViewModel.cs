@@ -658,7 +658,7 @@ namespace Ixrono.Argus.App.Core.ViewModels
                 Name = e.TypeOfCargo,
                 ShowScanValue = !controlTowerSettings.HideScanValueForCargoScanning,
                 ScannedList = e.ScannedLabels,
-                CargoTypeOfScanning = enableLabelScanning && e.IsSettingEnabledForCargo(Activity.Shipments.First(x => x.Cargos.Any(z => z.Id == e.Id)).ShipmentType, Settings.AppSettings.CargoTypeLabelScanning)
+                LabelScanningEnabled = enableLabelScanning && e.IsSettingEnabledForCargo(Activity.Shipments.First(x => x.Cargos.Any(z => z.Id == e.Id)).ShipmentType, Settings.AppSettings.CargoTypeLabelScanning)
             }).ToList();
 
             // The original quantity is remembered so that the scan screen can compare it with the
@@ -702,7 +702,7 @@ namespace Ixrono.Argus.App.Core.ViewModels
             {
                 // Label-scanned cargo is taken out so that the plain scanner cannot change the
                 // counts it holds.
-                request.CargoScanParameters = request.CargoScanParameters.Where(x => x.CargoTypeOfScanning == false).ToList();
+                request.CargoScanParameters = request.CargoScanParameters.Where(x => x.LabelScanningEnabled == false).ToList();
 
                 var parameters =
                     await NavigationService.Navigate<CargoScanViewModel, CargoScanViewModelRequest,

@@ -37,6 +37,6 @@ namespace Ixrono.Argus.App.Core.NavigationEntities.Parameters
 
         public bool ShowScanValue { get; set; }
 
-        public bool CargoTypeOfScanning { get; set; }
+        public bool LabelScanningEnabled { get; set; }
     }
 }

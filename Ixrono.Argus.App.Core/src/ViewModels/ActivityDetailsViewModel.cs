@@ -1068,8 +1068,7 @@ namespace Ixrono.Argus.App.Core.ViewModels
         private void UpdateActivityDetails(Activity activity)
         {
             // A comment already held locally wins over the server's, so a reload does not wipe it.
-            var comment = string.IsNullOrWhiteSpace(Activity?.Comment) ? activity.Comment : Activity.Comment;
-            activity.Comment = comment;
+            activity.Comment = string.IsNullOrWhiteSpace(Activity?.Comment) ? activity.Comment : Activity.Comment;
             // This throws when the user's control towers do not include the tour's tower, because
             // FirstOrDefault can return null.
             var isTemperatureEnabled = AuthenticationService.ControlTowers.FirstOrDefault(x => x.Id == activity.Tour.ControlTowerId).Settings.ShowTemperatureAtCargo;

@@ -60,8 +60,7 @@ namespace Ixrono.Argus.App.Core.ViewModels
 
 			// Flags only the final row so the view can style it differently; with one error that
 			// row is both first and last, and an empty list gives no rows.
-			var rows = _initialParameter.ValidationErrors.Select((t, i) => new ValidationRowViewModel() { Error = t, IsLastItem = i == _initialParameter.ValidationErrors.Count -1 } ).ToList();
-			ValidationErrors = rows;
+			ValidationErrors = _initialParameter.ValidationErrors.Select((t, i) => new ValidationRowViewModel() { Error = t, IsLastItem = i == _initialParameter.ValidationErrors.Count -1 } ).ToList();
 		}
 
 		public override void Prepare(ActivityValidationRequest parameter)

@@ -14,7 +14,7 @@ namespace Ixrono.Argus.App.Core.ViewModels
 {
 	public class ActivityViewModel : ActivityDetailsViewModel
 	{
-		public ActivityViewModel( Ixrono.Argus.Models.Activity activity, Ixrono.Argus.Models.Tour tour, Ixrono.Argus.Models.Activity previousActivity, TourDetailsViewModel parentViewModel)
+		public ActivityViewModel(Activity activity, Tour tour, Activity previousActivity, TourDetailsViewModel parentViewModel)
 		{
 			ParentViewModel = parentViewModel;
 

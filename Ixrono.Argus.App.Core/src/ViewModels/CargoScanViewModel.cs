@@ -205,7 +205,7 @@ namespace Ixrono.Argus.App.Core.ViewModels
 
                 // Clears the error after about 5 seconds on a background thread, so the UI is not
                 // blocked.
-                new System.Threading.Thread(ResetErrorMessage).Start();
+                new Thread(ResetErrorMessage).Start();
 
                 return;
             }

@@ -400,9 +400,7 @@ namespace Ixrono.Argus.App.Core.ViewModels
 			// tour's own TourId is used.
 			var id = string.IsNullOrEmpty(tour.PlannedVehicleNumber) ? tour.TourId : tour.PlannedVehicleNumber;
 			var parameter = new FinishTourRequest() { Id = tour.Id, TourId = id };
-			var result = await NavigationService.Navigate<FinishTourViewModel, FinishTourRequest, Status>(parameter);
-
-			return result;
+			return await NavigationService.Navigate<FinishTourViewModel, FinishTourRequest, Status>(parameter);
 		}
 
 		public async Task UndoTour(Tour tour, Func<System.Threading.Tasks.Task> callbackOnSuccess)
@@ -470,15 +468,13 @@ namespace Ixrono.Argus.App.Core.ViewModels
 		{
 			try
 			{
-				var result = await NavigationService.Navigate<YesNoDialogViewModel, YesNoDialogConfig, bool>(new YesNoDialogConfig
+				return await NavigationService.Navigate<YesNoDialogViewModel, YesNoDialogConfig, bool>(new YesNoDialogConfig
 				{
 					Message = message.Translate(),
 					Yes = okText.Translate(),
 					No = cancelText.Translate(),
 					HideIcon = hideIcon
 				});
-
-				return result;
 			}
 			catch
 			{
@@ -567,8 +563,7 @@ namespace Ixrono.Argus.App.Core.ViewModels
 
 				// Returns null if the dialog cannot be created, so callers must check for null
 				// before hiding or disposing it.
-				var loading = _dialogService.Progress(config);
-				return loading;
+				return _dialogService.Progress(config);
 			}
 			catch
 			{

@@ -7,11 +7,15 @@ namespace Ixrono.Argus.App.Core.ViewModels
     /// <summary>
     /// Non-generic form for screens opened without a parameter; the parameter is ignored.
     /// </summary>
-    public abstract class ViewModelSocketBase : ViewModelSocketBase<object, object> { public override void Prepare(object parameter)
+    public abstract class ViewModelSocketBase : ViewModelSocketBase<object, object>
+    {
+        public override void Prepare(object parameter)
         {
-              
-        } }
-    public abstract  class ViewModelSocketBase<TViewModelParameter, TViewModelReturn> : ViewModelBase<TViewModelParameter, TViewModelReturn>
+
+        }
+    }
+
+    public abstract class ViewModelSocketBase<TViewModelParameter, TViewModelReturn> : ViewModelBase<TViewModelParameter, TViewModelReturn>
     {
         protected ViewModelSocketBase()
         {

@@ -658,7 +658,7 @@ namespace Ixrono.Argus.App.Core.ViewModels
                 Name = e.TypeOfCargo,
                 ShowScanValue = !controlTowerSettings.HideScanValueForCargoScanning,
                 ScannedList = e.ScannedLabels,
-                CargoTypeOfScanning = enableLabelScanning && e.IsSettingEnabledForCargo(Activity.Shipments.First(x => x.Cargos.Any(z => z.Id == e.Id)).ShipmentType, Settings.AppSettings.CargoTypeLabelScanning)
+                LabelScanningEnabled = enableLabelScanning && e.IsSettingEnabledForCargo(Activity.Shipments.First(x => x.Cargos.Any(z => z.Id == e.Id)).ShipmentType, Settings.AppSettings.CargoTypeLabelScanning)
             }).ToList();
 
             // The original quantity is remembered so that the scan screen can compare it with the
@@ -686,14 +686,14 @@ namespace Ixrono.Argus.App.Core.ViewModels
 
                 var cargoDictionary = Cargos.ToDictionary(e => e.Id);
 
-                foreach (var scandCargo in scannedEntities.Where(x => x.ScannedList.Count > 0))
+                foreach (var scannedCargo in scannedEntities.Where(x => x.ScannedList.Count > 0))
                 {
-                    if (cargoDictionary.TryGetValue(scandCargo.Id, out var cargo))
+                    if (cargoDictionary.TryGetValue(scannedCargo.Id, out var cargo))
                     {
-                        cargo.ScannedLabels = scandCargo.ScannedList;
+                        cargo.ScannedLabels = scannedCargo.ScannedList;
                         // With label scanning, the quantity is the number of labels scanned. For
                         // example, three labels give a quantity of "3".
-                        cargo.QuantityString = scandCargo.ScannedList.Count().ToString();
+                        cargo.QuantityString = scannedCargo.ScannedList.Count().ToString();
                         cargo.IsScanned = true;
                     }
                 }
@@ -702,7 +702,7 @@ namespace Ixrono.Argus.App.Core.ViewModels
             {
                 // Label-scanned cargo is taken out so that the plain scanner cannot change the
                 // counts it holds.
-                request.CargoScanParameters = request.CargoScanParameters.Where(x => x.CargoTypeOfScanning == false).ToList();
+                request.CargoScanParameters = request.CargoScanParameters.Where(x => x.LabelScanningEnabled == false).ToList();
 
                 var parameters =
                     await NavigationService.Navigate<CargoScanViewModel, CargoScanViewModelRequest,
@@ -1068,8 +1068,7 @@ namespace Ixrono.Argus.App.Core.ViewModels
         private void UpdateActivityDetails(Activity activity)
         {
             // A comment already held locally wins over the server's, so a reload does not wipe it.
-            var comment = string.IsNullOrWhiteSpace(Activity?.Comment) ? activity.Comment : Activity.Comment;
-            activity.Comment = comment;
+            activity.Comment = string.IsNullOrWhiteSpace(Activity?.Comment) ? activity.Comment : Activity.Comment;
             // This throws when the user's control towers do not include the tour's tower, because
             // FirstOrDefault can return null.
             var isTemperatureEnabled = AuthenticationService.ControlTowers.FirstOrDefault(x => x.Id == activity.Tour.ControlTowerId).Settings.ShowTemperatureAtCargo;

@@ -23,11 +23,11 @@ namespace Ixrono.Argus.App.Core.Services.Rest
             {
                 // Timestamp is sent along with the Id, so each request carries a different
                 // parameter value.
-                string route = RestConfig.Environment + "/activity/details";
+                string route = RestConfig.Environment + Routes.ActivityDetails;
                 var parameters = new Dictionary<string, object>()
                 {
-                    { "Id", id },
-                    { "Timestamp", DateTime.Now }
+                    { Constraints.Id, id },
+                    { Constraints.Timestamp, DateTime.Now }
                 };
 
                 var response = await HttpGetWithRetry<ActivityResponse>(route, parameters, timeOutSeconds: 10, retries: 2);
@@ -40,11 +40,11 @@ namespace Ixrono.Argus.App.Core.Services.Rest
 
                 try
                 {
-                    string route = Environment + "/activity/details2";
+                    string route = Environment + Routes.ActivityDetails2;
                     var parameters = new Dictionary<string, object>()
                     {
-                        { "Id", id },
-                        { "Timestamp", DateTime.Now }
+                        { Constraints.Id, id },
+                        { Constraints.Timestamp, DateTime.Now }
                     };
                     var response = await HttpGet<ActivityResponse>(route, parameters, 10);
                     return response?.Activity;
@@ -65,10 +65,10 @@ namespace Ixrono.Argus.App.Core.Services.Rest
             {
                 var parameters = new Dictionary<string, object>()
                 {
-                    { "Id", id },
-                    { "ShipmentId", shipmentId }
+                    { Constraints.Id, id },
+                    { Constraints.ShipmentId, shipmentId }
                 };
-                var response = await HttpGet<ActivityResponse>(Environment + "/activity/detailsbyshipment", parameters);
+                var response = await HttpGet<ActivityResponse>(Environment + Routes.ActivityDetailsByShipment, parameters);
                 return response?.Activity;
             }
             catch (Exception e)
@@ -85,14 +85,14 @@ namespace Ixrono.Argus.App.Core.Services.Rest
         {
             try
             {
-                var url = Environment + "/activity/ecmr/otherpartydata";
+                var url = Environment + Routes.GetOtherPartyEcmrData;
                 var parameters = new Dictionary<string, object>()
                 {
-                    { "ControlTowerId", controlTowerId },
-                    { "TourId", tourId },
-                    { "ShipmentReference", shipmentReference },
-                    { "ShipmentType", shipmentType },
-                    { "LocationId", locationId }
+                    { Constraints.ControlTowerId, controlTowerId },
+                    { Constraints.TourId, tourId },
+                    { Constraints.ShipmentReference, shipmentReference },
+                    { Constraints.ShipmentType, shipmentType },
+                    { Constraints.LocationId, locationId }
                 };
                 return await HttpGet<Dictionary<string, int?>>(url, parameters);
             }
@@ -115,7 +115,7 @@ namespace Ixrono.Argus.App.Core.Services.Rest
                     Id = id
                 };
 
-                var success = await HttpPostToQueue(Environment + "/activity/arrival", request);
+                var success = await HttpPostToQueue(Environment + Routes.ActivityConfirmArrival, request);
                 return success;
             }
             catch (Exception e)
@@ -147,7 +147,7 @@ namespace Ixrono.Argus.App.Core.Services.Rest
                     Addition = addition
                 };
 
-                var success = await HttpPostToQueue(Environment + "/activity/departure", request);
+                var success = await HttpPostToQueue(Environment + Routes.ActivityConfirmDeparture, request);
                 return success;
             }
             catch (Exception e)
@@ -164,7 +164,7 @@ namespace Ixrono.Argus.App.Core.Services.Rest
         {
             try
             {
-                var url = Environment + "/activity/ecmr/confirm";
+                var url = Environment + Routes.ActivityConfirmEcmr;
 
                 var request = new EcmrActivityRequest()
                 {

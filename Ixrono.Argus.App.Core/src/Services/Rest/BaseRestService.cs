@@ -168,7 +168,7 @@ namespace Ixrono.Argus.App.Core.Services.Rest
                     TimeStamp = DateTime.Now
                 };
 
-                await HttpPost<LogEntry, BoolResponse>(_restConfig.Environment + "/log", request);
+                await HttpPost<LogEntry, BoolResponse>(_restConfig.Environment + Routes.Log, request);
             }
             catch (Exception) { }
         }

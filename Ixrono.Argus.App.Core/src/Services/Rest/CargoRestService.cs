@@ -14,7 +14,7 @@ namespace Ixrono.Argus.App.Core.Services.Rest
         {
             try
             {
-                return await HttpPostToQueue(Environment + "/activity/cargo/add", cargo);
+                return await HttpPostToQueue(Environment + Routes.AddCargo, cargo);
             }
             catch (Exception e)
             {

@@ -12,7 +12,7 @@ namespace Ixrono.Argus.App.Core.Services.Rest
         {
             try
             {
-                var response = await HttpPost<FollowUpdate, BoolResponse>(Environment + "/follow/update", update);
+                var response = await HttpPost<FollowUpdate, BoolResponse>(Environment + Routes.FollowUpdate, update);
                 // Null response, meaning no credentials, or a missing value counts as failure.
                 return response?.Data?.Value ?? false;
             }
@@ -30,7 +30,7 @@ namespace Ixrono.Argus.App.Core.Services.Rest
         {
             try
             {
-                var response = await HttpGet<BoolResponse>(Environment + "/follow/delete" + string.Format("/{0}/{1}", userId, vehicleId));
+                var response = await HttpGet<BoolResponse>(Environment + Routes.DeleteFollow + string.Format("/{0}/{1}", userId, vehicleId));
                 return response.Value;
             }
             catch (Exception e)

@@ -18,7 +18,7 @@ namespace Ixrono.Argus.App.Core.Services.Rest
             try
             {
                 RestConfig.Credentials = new NetworkCredential(username, password);
-                var result = await HttpGet<HelloResponse>(Environment + "/simplehello");
+                var result = await HttpGet<HelloResponse>(Environment + Routes.SimpleHello);
                 return result?.IsAuthenticated ?? false;
             }
             catch (Exception)
@@ -33,7 +33,7 @@ namespace Ixrono.Argus.App.Core.Services.Rest
                 // Clears the shared credentials, so later posts return null until credentials are
                 // set again.
                 RestConfig.Credentials = null;
-                var result = await HttpGet(Environment + "/hi");
+                var result = await HttpGet(Environment + Routes.Hi);
                 return result;
             }
             catch
@@ -51,14 +51,14 @@ namespace Ixrono.Argus.App.Core.Services.Rest
             {
                 var parameters = new Dictionary<string, object>
                 {
-                    { "Username", RestConfig.Credentials.UserName },
-                    { "VehicleCode", vehicleCode },
-                    { "DeviceId", _deviceInfo.DeviceId },
-                    { "OsVersion", _deviceInfo.OSVersion },
-                    { "AppVersion", _appInfo.AppVersion }
+                    { Constraints.Username, RestConfig.Credentials.UserName },
+                    { Constraints.VehicleCode, vehicleCode },
+                    { Constraints.DeviceId, _deviceInfo.DeviceId },
+                    { Constraints.OsVersion, _deviceInfo.OSVersion },
+                    { Constraints.AppVersion, _appInfo.AppVersion }
                 };
 
-                var response = await HttpGet<HelloResponse>(Environment + "/hello", parameters);
+                var response = await HttpGet<HelloResponse>(Environment + Routes.Hello, parameters);
 
                 return response;
             }

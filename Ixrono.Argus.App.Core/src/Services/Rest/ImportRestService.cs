@@ -26,12 +26,12 @@ namespace Ixrono.Argus.App.Core.Services.Rest
             {
                 var parameters = new Dictionary<string, object>
                 {
-                    { "ScanCode", scanCode }
+                    { Constraints.ScanCode, scanCode }
                 };
 
                 // HttpGet hands back the result container itself, so Ok and Result are read
                 // directly rather than through a response object.
-                var results = await HttpGet<ResultContainer<ImportedTask>>($"{Environment}/import/search/scan", parameters);
+                var results = await HttpGet<ResultContainer<ImportedTask>>($"{Environment}{Routes.ImportSearchScan}", parameters);
 
                 if (!results.Ok || results.Result == null)
                     return null;
@@ -60,7 +60,7 @@ namespace Ixrono.Argus.App.Core.Services.Rest
                     AutoAccept = autoAccept
                 };
 
-                var results = await HttpPost<TasksToTourRequest, ResultContainer<TasksToTourResponse>>($"{Environment}/import/tasks/to-tour", request);
+                var results = await HttpPost<TasksToTourRequest, ResultContainer<TasksToTourResponse>>($"{Environment}{Routes.ImportTasksToTour}", request);
 
                 // Here success is judged only by the HTTP status, and the container's Ok flag is
                 // not checked.

@@ -21,14 +21,14 @@ namespace Ixrono.Argus.App.Core.Services.Rest
                 // The timestamp carries the local device time, so each request URL is different.
                 var parameters = new Dictionary<string, object>
                 {
-                    { "UserId", user.Id },
-                    { "VehicleId", vehicleId },
-                    { "Timestamp", DateTime.Now}
+                    { Constraints.UserId, user.Id },
+                    { Constraints.VehicleId, vehicleId },
+                    { Constraints.Timestamp, DateTime.Now}
                 };
 
                 // This retries up to 3 times with a wait of 30, longer than the 10 used for a
                 // single tour.
-                var tourResponse = await HttpGetWithRetry<ToursResponse>($"{Environment}/tours", parameters, 30, 3);
+                var tourResponse = await HttpGetWithRetry<ToursResponse>($"{Environment}{Routes.Tours}", parameters, 30, 3);
 
                 // Returns null when no response came back or when every retry failed.
                 return tourResponse?.Tours;
@@ -46,11 +46,11 @@ namespace Ixrono.Argus.App.Core.Services.Rest
             {
                 var parameters = new Dictionary<string, object>
                 {
-                    { "Id", id },
-                    { "Timestamp", DateTime.Now}
+                    { Constraints.Id, id },
+                    { Constraints.Timestamp, DateTime.Now}
                 };
 
-                var tour = await HttpGetWithRetry<TourResponse>($"{Environment}/tour", parameters, 10, 3);
+                var tour = await HttpGetWithRetry<TourResponse>($"{Environment}{Routes.Tour}", parameters, 10, 3);
 
                 return tour?.Tour;
             }
@@ -66,7 +66,7 @@ namespace Ixrono.Argus.App.Core.Services.Rest
             try
             {
                 var request = new AcceptTour { TourId = tourId, UserId = userId, VehicleId = vehicleId };
-                var results = await HttpPost<AcceptTour, BoolResponse>($"{Environment}/tour/accept", request);
+                var results = await HttpPost<AcceptTour, BoolResponse>($"{Environment}{Routes.TourAccept}", request);
 
                 // True only when the post succeeded and the server itself answered true; a missing
                 // body counts as false.
@@ -86,7 +86,7 @@ namespace Ixrono.Argus.App.Core.Services.Rest
         public async Task<TourFinishedResponse> FinishTour(Guid tourId, Guid UserId, string message)
         {
             var request = new FinishTour { TourId = tourId, UserId = UserId, Message = message };
-            var result = await HttpPost<FinishTour, TourFinishedResponse>($"{Environment}/tour/finished", request);
+            var result = await HttpPost<FinishTour, TourFinishedResponse>($"{Environment}{Routes.TourFinish}", request);
             return result?.Data;
         }
 
@@ -96,7 +96,7 @@ namespace Ixrono.Argus.App.Core.Services.Rest
             {
                 // Undo reuses the finish request type and leaves Message unset.
                 var request = new FinishTour { TourId = tourId, UserId = userId };
-                var results = await HttpPost<FinishTour, BoolResponse>($"{Environment}/tour/undo", request);
+                var results = await HttpPost<FinishTour, BoolResponse>($"{Environment}{Routes.TourUndo}", request);
 
                 return results.IsSuccessful && results.Data != null && results.Data.Value;
             }
@@ -111,7 +111,7 @@ namespace Ixrono.Argus.App.Core.Services.Rest
         {
             try
             {
-                var result = await HttpPost<TourUpdate, BoolResponse>($"{Environment}/tour/update", update);
+                var result = await HttpPost<TourUpdate, BoolResponse>($"{Environment}{Routes.TourUpdate}", update);
                 // A missing response, missing body or missing value all count as false.
                 return result?.Data?.Value ?? false;
             }

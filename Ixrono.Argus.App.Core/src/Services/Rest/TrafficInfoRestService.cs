@@ -25,7 +25,7 @@ namespace Ixrono.Argus.App.Core.Services.Rest
 
             try
             {
-                var result = await HttpPostWithoutBase<TrafficInfoForTourRequest, ResultContainer<List<TrafficInformation>>>($"{Environment}/traffic", request);
+                var result = await HttpPostWithoutBase<TrafficInfoForTourRequest, ResultContainer<List<TrafficInformation>>>($"{Environment}{Routes.TrafficInfo}", request);
 
                 return result?.Data == null ? defaultValue : result.Data.Ok ? result.Data.Result : defaultValue;
             }

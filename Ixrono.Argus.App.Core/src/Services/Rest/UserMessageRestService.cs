@@ -27,7 +27,7 @@ namespace Ixrono.Argus.App.Core.Services.Rest
             try
             {
                 // The id and status go in the route, so this PUT has no body.
-                var response = await HttpPut<ResultContainer<UserMessage>>(Environment + "/userMessage" + $"/{message.Id}/{message.Status}");
+                var response = await HttpPut<ResultContainer<UserMessage>>(Environment + Routes.UpdateUserMessage + $"/{message.Id}/{message.Status}");
 
                 return response.IsSuccessful ? response.Data.Result : null;
             }
@@ -48,7 +48,7 @@ namespace Ixrono.Argus.App.Core.Services.Rest
 
             try
             {
-                var response = await HttpGet<ResultContainer<List<UserMessage>>>(Environment + "/userMessage/thread" + $"/{threadId}");
+                var response = await HttpGet<ResultContainer<List<UserMessage>>>(Environment + Routes.GetUserMessageByThreadId + $"/{threadId}");
 
                 if (response == null)
                     return defaultValue;
@@ -82,7 +82,7 @@ namespace Ixrono.Argus.App.Core.Services.Rest
 
             try
             {
-                var response = await HttpGet<ResultContainer<List<UserMessage>>>(Environment + "/userMessage/tour", parameters);
+                var response = await HttpGet<ResultContainer<List<UserMessage>>>(Environment + Routes.GetUserMessageBasedOnTourIdAndActivityId, parameters);
 
                 if (response == null)
                     return defaultValue;
@@ -100,7 +100,7 @@ namespace Ixrono.Argus.App.Core.Services.Rest
         {
             try
             {
-                var response = await HttpPostWithoutBase<UserMessageBase, ResultContainer<UserMessage>>(Environment + "/userMessage", userMessageRequest);
+                var response = await HttpPostWithoutBase<UserMessageBase, ResultContainer<UserMessage>>(Environment + Routes.SendUserMessage, userMessageRequest);
 
                 if(response?.Data == null)
                     return null;
@@ -132,7 +132,7 @@ namespace Ixrono.Argus.App.Core.Services.Rest
                 // "&activityId=<id>" is added.
                 var query = activityId.HasValue ? $"?tourId={tourId}&activityId={activityId}" : $"?tourId={tourId}"; //activityId is optional in the route
 
-                var response = await HttpGet<ResultContainer<List<UserMessage>>>(Environment + "/v2/userMessage/unread" + query);
+                var response = await HttpGet<ResultContainer<List<UserMessage>>>(Environment + Routes.GetUnReadUserMessages + query);
 
                 return response.Ok ? response.Result : defaultValue;
             }
@@ -147,7 +147,7 @@ namespace Ixrono.Argus.App.Core.Services.Rest
         {
             try
             {
-                var response = await HttpPostWithoutBase<UserMessageRequest, ResultContainer<bool>>(Environment + "/userMessage/status" + $"/{UserMessageStatus.Read}", new UserMessageRequest { Ids = userMessageIds });
+                var response = await HttpPostWithoutBase<UserMessageRequest, ResultContainer<bool>>(Environment + Routes.UpdateUserMessageStatus + $"/{UserMessageStatus.Read}", new UserMessageRequest { Ids = userMessageIds });
 
                 // Failure is only reported when the HTTP call failed and there is either no body
                 // or the body has errors. A failed call that still carries an error-free body
@@ -171,7 +171,7 @@ namespace Ixrono.Argus.App.Core.Services.Rest
         {
             try
             {
-                var route = Environment + "/userMessage/threads";
+                var route = Environment + Routes.GetMessageThreadsForUser;
 
                 var response = await HttpGet<ResultContainer<List<UserMessageOverview>>>(route);
 

@@ -16,7 +16,7 @@ namespace Ixrono.Argus.App.Core.Services.Rest
         {
             try
             {
-                var standardUserMessagesResultContainer= await HttpGet<ResultContainer<List<UserMessageStandard>>>(Environment + $"/userMessageStandard");
+                var standardUserMessagesResultContainer= await HttpGet<ResultContainer<List<UserMessageStandard>>>(Environment + Routes.UserMessageStandard);
 
                 // A null container or one without Ok both give an empty list.
                 return standardUserMessagesResultContainer is null || !standardUserMessagesResultContainer.Ok ? new List<UserMessageStandard>() : 

@@ -22,7 +22,7 @@ namespace Ixrono.Argus.App.Core.Services.Rest
         {
             try
             {
-                var vehiclesResponse = await HttpGet<VehiclesResponse>($"{Environment}/vehicles");
+                var vehiclesResponse = await HttpGet<VehiclesResponse>($"{Environment}{Routes.Vehicles}");
 
                 return vehiclesResponse?.Vehicles;
             }

@@ -24,7 +24,7 @@ namespace Ixrono.Argus.App.Core.Services.Rest.Interfaces
         {
             try
             {
-                var response = await HttpPostWithoutBase<List<BeaconReport>, ResultContainer<bool>>(_restConfig.Environment + "/beacons", beaconReports);
+                var response = await HttpPostWithoutBase<List<BeaconReport>, ResultContainer<bool>>(_restConfig.Environment + Routes.BeaconReport, beaconReports);
 
                 // Success depends on the server's result flag and not on the HTTP status.
                 return response.Data.Result;

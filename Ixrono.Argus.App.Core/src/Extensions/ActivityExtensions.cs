@@ -13,7 +13,7 @@ namespace Ixrono.Argus.App.Core.Extensions
         {
             if (activity == null)
             {
-                return "NoTimeFrame".Translate();
+                return Text.NoTimeFrame.Translate();
             }
 
             // A null, empty or blank format falls back to "HH:mm".
@@ -30,14 +30,14 @@ namespace Ixrono.Argus.App.Core.Extensions
             // bounds returned above.
             if (activity.ArrivalAfter.HasValue)
             {
-                return "After".Translate() + " " + activity.ArrivalAfter.Value.ToString(dateTimeFormat);
+                return Text.After.Translate() + " " + activity.ArrivalAfter.Value.ToString(dateTimeFormat);
             }
             if (activity.DepartureBefore.HasValue)
             {
-                return "Before".Translate() + " " + activity.DepartureBefore.Value.ToString(dateTimeFormat);
+                return Text.Before.Translate() + " " + activity.DepartureBefore.Value.ToString(dateTimeFormat);
             }
 
-            return "NoTimeFrame".Translate();
+            return Text.NoTimeFrame.Translate();
         }
 
         /// <summary>

@@ -39,11 +39,11 @@ namespace Ixrono.Argus.App.Core.Extensions
             }
             if (shipment.PlannedStart.HasValue)
             {
-                return "After".Translate() + " " + shipment.PlannedStart.Value.ToString(dateTimeFormat);
+                return Text.After.Translate() + " " + shipment.PlannedStart.Value.ToString(dateTimeFormat);
             }
             else if (shipment.PlannedEnd.HasValue)
             {
-                return "Before".Translate() + " " + shipment.PlannedEnd.Value.ToString(dateTimeFormat);
+                return Text.Before.Translate() + " " + shipment.PlannedEnd.Value.ToString(dateTimeFormat);
             }
 
             return string.Empty;
@@ -91,7 +91,7 @@ namespace Ixrono.Argus.App.Core.Extensions
                     // Editable shows only the plan, for example "5"; read-only shows plan over
                     // realised, for example "5/3", with a missing quantity shown as 0.
                     viewModel.PlannedQuantity = editable ? string.Format("{0}", entity.PlannedQuantity) : string.Format("{0}/{1}", entity.PlannedQuantity, entity.Quantity.GetValueOrDefault());
-                    viewModel.PlannedQuantityLabel = editable ? "PlannedQuantity".Translate() : "PlannedRealised".Translate();
+                    viewModel.PlannedQuantityLabel = editable ? Text.PlannedQuantity.Translate() : Text.PlannedRealised.Translate();
                     // Scanning needs a scan value or label scanning, and is only offered while
                     // editable.
                     viewModel.ScanEnabled = (!string.IsNullOrEmpty(entity.ScanValue) || scanningLabels) && editable;

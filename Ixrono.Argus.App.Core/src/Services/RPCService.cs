@@ -64,10 +64,10 @@ namespace Ixrono.Argus.App.Core.Services
                 // A closed connection triggers Restart, so Stop has to unhook this handler before
                 // disposing to avoid reconnecting.
                 _hubConnection.Closed += Restart;
-                _proxy = _hubConnection.CreateHubProxy("TruckLinkHub");
+                _proxy = _hubConnection.CreateHubProxy(RPC.Hub);
 
-                _proxy.On<HubMessage>("ShowMessage", ShowMessage);
-                _proxy.On<UserMessage>("ShowUserMessage", ShowUserMessage);
+                _proxy.On<HubMessage>(RPC.ShowMessage, ShowMessage);
+                _proxy.On<UserMessage>(RPC.ShowUserMessage, ShowUserMessage);
 
                 // Long polling is chosen explicitly here, while Restart uses the client's default
                 // transport.
@@ -144,8 +144,8 @@ namespace Ixrono.Argus.App.Core.Services
                 {
                     var alertconfig = new ConfirmConfig
                     {
-                        OkText = "Ok".Translate(),
-                        CancelText = (message.ExtraButtonText ?? "MoreInfo").Translate(),
+                        OkText = Text.Ok.Translate(),
+                        CancelText = (message.ExtraButtonText ?? Text.MoreInfo).Translate(),
                         AndroidStyleId = Mvx.IoCProvider.Resolve<IApplicationSettings>().CustomDialogTheme,
                         Title = message.Title.Translate(),
                         Message = message.Message.Translate(messageParameters),
@@ -164,7 +164,7 @@ namespace Ixrono.Argus.App.Core.Services
                 {
                     var alertconfig = new AlertConfig
                     {
-                        OkText = "Ok".Translate(),
+                        OkText = Text.Ok.Translate(),
                         AndroidStyleId = Mvx.IoCProvider.Resolve<IApplicationSettings>().CustomDialogTheme,
                         Title = message.Title.Translate(),
                         Message = message.Message.Translate(messageParameters),
@@ -234,7 +234,7 @@ namespace Ixrono.Argus.App.Core.Services
             try
             {
                 var currentUserName = _authenticationService.User?.Username;
-                await _proxy.Invoke("ReceiveConfirmation", currentUserName, message.MessageId);
+                await _proxy.Invoke(RPC.ReceiveConfirmation, currentUserName, message.MessageId);
                 if (message.Refresh)
                 {
                     try
@@ -266,7 +266,7 @@ namespace Ixrono.Argus.App.Core.Services
             try
             {
                 string currentUserName = _authenticationService.User?.Username;
-                await _proxy.Invoke("Register", currentUserName);
+                await _proxy.Invoke(RPC.Register, currentUserName);
             }
             catch (Exception ex)
             {

@@ -120,7 +120,7 @@ namespace Ixrono.Argus.App.Core
                 // The licence check only applies on Android; other platforms go straight to
                 // sign-in.
                 if (Mvx.IoCProvider.Resolve<IApplicationSettings>().Platform == Platform.Android &&
-                    !Mvx.IoCProvider.Resolve<IFileStorageService>().RetrieveBoolean("eulaAccepted"))
+                    !Mvx.IoCProvider.Resolve<IFileStorageService>().RetrieveBoolean(StorageKeys.EulaAccepted))
                 {
                     await NavigationService.Navigate<EulaViewModel>();
                 }

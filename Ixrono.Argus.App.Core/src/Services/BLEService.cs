@@ -368,7 +368,7 @@ namespace Ixrono.Argus.App.Core.Services
                 // storage, because the removal afterwards drops only the reports that were sent.
                 lock (_beaconReportLocker)
                 {
-                    beaconReports = _storageService.RetrieveObject<List<BeaconReport>>("beaconReports", enableCaching: true)?.ToList();
+                    beaconReports = _storageService.RetrieveObject<List<BeaconReport>>(StorageKeys.BeaconReports, enableCaching: true)?.ToList();
                 }
 
                 // Send out the beacon report
@@ -602,7 +602,7 @@ namespace Ixrono.Argus.App.Core.Services
                 // Reports are handed to the update service under the same key that the sender
                 // reads and prunes, and the lock keeps that store consistent between the two
                 // loops.
-                UpdateService.AddUpdateAsync("beaconReports", beaconReports, enableCaching: true);
+                UpdateService.AddUpdateAsync(StorageKeys.BeaconReports, beaconReports, enableCaching: true);
             }
         }
 
@@ -615,8 +615,8 @@ namespace Ixrono.Argus.App.Core.Services
 
                 // Sent reports are matched with Contains, which depends on how BeaconReport
                 // defines equality. Anything stored after the read in the sender is kept.
-                var newCurrentReports = (_storageService.RetrieveObject<List<BeaconReport>>("beaconReports", enableCaching: true) ?? new List<BeaconReport>()).Where(x => !beaconReports.Contains(x)).ToList();
-                _storageService.StoreObject(newCurrentReports, "beaconReports", enableCaching: true);
+                var newCurrentReports = (_storageService.RetrieveObject<List<BeaconReport>>(StorageKeys.BeaconReports, enableCaching: true) ?? new List<BeaconReport>()).Where(x => !beaconReports.Contains(x)).ToList();
+                _storageService.StoreObject(newCurrentReports, StorageKeys.BeaconReports, enableCaching: true);
             }
         }
     }

@@ -48,7 +48,7 @@ namespace Ixrono.Argus.App.Core.Services
                 // made after a restart go to the saved server without setting it again.
                 if (_environment == null)
                 {
-                    _environment = _storageService.RetrieveText("environment");
+                    _environment = _storageService.RetrieveText(StorageKeys.Environment);
                     _restConfig.Environment = _environment;
                 }
 
@@ -59,7 +59,7 @@ namespace Ixrono.Argus.App.Core.Services
                 // Storing the value and updating the REST config in one step keeps the two from
                 // disagreeing.
                 _environment = value;
-                _storageService.StoreText("environment", value);
+                _storageService.StoreText(StorageKeys.Environment, value);
                 _restConfig.Environment = _environment;
             }
         }
@@ -151,7 +151,7 @@ namespace Ixrono.Argus.App.Core.Services
                 if (helloResponse.IsAuthenticated)
                 {
                     // Stored in round-trip ("O") format, so it can be parsed back exactly.
-                    _storageService.StoreText("lastUpdated", $"{DateTime.Now:O}");
+                    _storageService.StoreText(StorageKeys.LastUpdated, $"{DateTime.Now:O}");
                     User = helloResponse.User;
                     Vehicle = helloResponse.Vehicle;
                     // Falls back to an empty settings object, so the stored settings are never

@@ -115,7 +115,7 @@ namespace Ixrono.Argus.App.Core.Services
             // Arrival updates are queued only when at least one activity update carries shipment
             // updates.
             if (tourUpdate.ActivityUpdates.Any(obj => obj.ShipmentUpdates != null && obj.ShipmentUpdates.Count > 0))
-                AddUpdateAsync("tourUpdates", tourUpdate);
+                AddUpdateAsync(StorageKeys.TourUpdates, tourUpdate);
 
             // Not awaited; the status change may finish after the arrival confirmation has been
             // sent.
@@ -155,7 +155,7 @@ namespace Ixrono.Argus.App.Core.Services
                     cargoUpdates);
 
                 if (tourUpdate.ActivityUpdates.Any(obj => obj.ShipmentUpdates?.Count > 0))
-                    AddUpdateAsync("tourUpdates", tourUpdate);
+                    AddUpdateAsync(StorageKeys.TourUpdates, tourUpdate);
 
                 UpdateTourActivityStatus(tourId, ActivityStatus.DEPARTED);
 
@@ -358,8 +358,8 @@ namespace Ixrono.Argus.App.Core.Services
                     };
                     _firstFollowMe = false;
 
-                    AddUpdateAsync("followMeUdates", followLocationUpdate);
-                    await ProcessUpdatesQueueAsync<FollowUpdate>("followMeUdates");
+                    AddUpdateAsync(StorageKeys.FollowMeUpdates, followLocationUpdate);
+                    await ProcessUpdatesQueueAsync<FollowUpdate>(StorageKeys.FollowMeUpdates);
                 }
 
                 // When the cache holds no accepted tour, a refresh is forced once before giving up
@@ -409,13 +409,13 @@ namespace Ixrono.Argus.App.Core.Services
                     };
 
                     _logRestService.LogInfo("Add new update for tour: " + tour.TourId);
-                    AddUpdateAsync("tourUpdates", tourLocUpdate);
+                    AddUpdateAsync(StorageKeys.TourUpdates, tourLocUpdate);
                 }
 
-                AddUpdateAsync("tourSessionUpdates", new TourUpdate { Location = location, Timestamp = DateTime.Now });
+                AddUpdateAsync(StorageKeys.TourSessionUpdates, new TourUpdate { Location = location, Timestamp = DateTime.Now });
 
                 // Send updates
-                await ProcessUpdatesQueueAsync<TourUpdate>("tourUpdates");
+                await ProcessUpdatesQueueAsync<TourUpdate>(StorageKeys.TourUpdates);
 
             } catch (Exception ex)
             {
@@ -453,10 +453,10 @@ namespace Ixrono.Argus.App.Core.Services
                         var success = false;
                         switch (uniqueKey)
                         {
-                            case "tourUpdates":
+                            case StorageKeys.TourUpdates:
                                 success = await _tourRestService.SendUpdateAsync(update as TourUpdate);
                                 break;
-                            case "followMeUdates":
+                            case StorageKeys.FollowMeUpdates:
                                 success = await _followRestService.SendUpdateAsync(update as FollowUpdate);
                                 break;
                         }

@@ -9,7 +9,7 @@ namespace Ixrono.Argus.App.Core.Extensions
         {
             // Created on first use and shared by every later call.
             if (_textSource == null)
-                _textSource = new MvxCustomLanguageBinder("Ixrono.Argus.App", "Translations");
+                _textSource = new MvxCustomLanguageBinder(Languages.GeneralNamespace, Languages.DefaultTranslations);
 
             return _textSource.GetText(entryKey, args);
         }

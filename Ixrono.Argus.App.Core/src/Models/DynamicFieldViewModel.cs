@@ -64,7 +64,7 @@ public class DynamicFieldViewModel : MvxViewModel
         {
             if (_textSource == null)
             {
-                _textSource = new MvxCustomLanguageBinder("Ixrono.Argus.App", "Translations");
+                _textSource = new MvxCustomLanguageBinder(Languages.GeneralNamespace, Languages.DefaultTranslations);
             }
 
             return _textSource;

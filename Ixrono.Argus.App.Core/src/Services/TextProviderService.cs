@@ -21,7 +21,7 @@ namespace Ixrono.Argus.App.Core.Services
         /// is supported, and the default language when it is not.
         /// </summary>
         public TextProviderService(List<Language> supportedLanguages, Language defaultLanguage)
-            : base("Ixrono.Argus.App", "BabelResources")
+            : base(Languages.GeneralNamespace, Languages.RootFolder)
         {
             var localLanguage = Mvx.IoCProvider.Resolve<IFileStorageService>().RetrieveObject<Language>();
             if (string.IsNullOrWhiteSpace(localLanguage?.Name))
@@ -47,7 +47,7 @@ namespace Ixrono.Argus.App.Core.Services
 
         protected override IDictionary<string, string> ResourceFiles => new Dictionary<string, string>
         {
-            { "Translations", "Translations" }
+            { Languages.DefaultTranslations, Languages.DefaultTranslations }
         };
 
         private void ChangeLanguage(Language language)

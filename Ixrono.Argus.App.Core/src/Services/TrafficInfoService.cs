@@ -33,7 +33,7 @@ namespace Ixrono.Argus.App.Core.Services
             var tourService = Mvx.IoCProvider.Resolve<IUpdateService>();
 
             if (seconds == 0)
-                seconds = 5000;
+                seconds = _defaultSeconds * 1000;
 
             while (_running && loop == _loop)
             {

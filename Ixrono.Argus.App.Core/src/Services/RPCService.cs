@@ -136,9 +136,7 @@ namespace Ixrono.Argus.App.Core.Services
 
                 // Message parameters arrive as one string separated by "~", which become the
                 // format arguments for the translated text.
-                var messageParameter = message.Values?.Split('~');
-
-                object[] messageParameters = messageParameter;
+                object[] messageParameters = message.Values?.Split('~');
 
                 if (!string.IsNullOrWhiteSpace(message.ExtraButtonUrl))
                 {

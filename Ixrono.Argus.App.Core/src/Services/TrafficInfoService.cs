@@ -29,17 +29,17 @@ namespace Ixrono.Argus.App.Core.Services
         {
             // The setting is in seconds and is converted to milliseconds for Task.Delay; a
             // configured 0 becomes 0 here and is replaced by 5000 below.
-            var seconds = Mvx.IoCProvider.Resolve<IApplicationSettings>().Configuration.TrafficInfoIntervalInSecs * 1000;
-            var tourService = Mvx.IoCProvider.Resolve<IUpdateService>();
+            var milliseconds = Mvx.IoCProvider.Resolve<IApplicationSettings>().Configuration.TrafficInfoIntervalInSecs * 1000;
+            var updateService = Mvx.IoCProvider.Resolve<IUpdateService>();
 
-            if (seconds == 0)
-                seconds = _defaultSeconds * 1000;
+            if (milliseconds == 0)
+                milliseconds = _defaultSeconds * 1000;
 
             while (_running && loop == _loop)
             {
                 // Only accepted tours are queried; a null tour list becomes an empty list, so the
                 // request is still built and sent with no tours.
-                var tours = (await tourService.GetToursAsync(false))?.Where(x => x.Status == Ixrono.Argus.Models.Enums.Status.ACCEPTED)?.ToList() ??
+                var tours = (await updateService.GetToursAsync(false))?.Where(x => x.Status == Ixrono.Argus.Models.Enums.Status.ACCEPTED)?.ToList() ??
                             new System.Collections.Generic.List<Tour>();
                 var location = Mvx.IoCProvider.Resolve<IGeoLocationPlugin>().GetLastKnownLocation();
                 var authenticatedService = Mvx.IoCProvider.Resolve<IAuthenticationService>();
@@ -52,14 +52,14 @@ namespace Ixrono.Argus.App.Core.Services
 
                     if (trafficInfoResult == null || !trafficInfoResult.Any())
                     {
-                        await Task.Delay(seconds);
+                        await Task.Delay(milliseconds);
                         continue;
                     }
                 } catch (System.Exception)
                 {
                     // A failure while building or sending the request skips this pass; polling
                     // goes on after the usual wait.
-                    await Task.Delay(seconds);
+                    await Task.Delay(milliseconds);
                     continue;
                 }
 
@@ -78,7 +78,7 @@ namespace Ixrono.Argus.App.Core.Services
                 _notificationPlugin.ShowTrafficInformation(receivedTrafficInfoMessages);
                 await _notificationPlugin.RemoveNotifications(_defaultSecondsToRemoveNotifications);
 
-                await Task.Delay(seconds);
+                await Task.Delay(milliseconds);
             }
         }
 

@@ -75,9 +75,9 @@ namespace Ixrono.Argus.App.Core
         /// </summary>
         private void InitializeSettings()
         {
-            var internalSettingsJson = Mvx.IoCProvider.Resolve<IFileStorageService>().RetrieveObject<InternalSettings>(null, null, false);
+            var storedSettings = Mvx.IoCProvider.Resolve<IFileStorageService>().RetrieveObject<InternalSettings>(null, null, false);
 
-            var internalSettings = internalSettingsJson ?? new InternalSettings();
+            var internalSettings = storedSettings ?? new InternalSettings();
             Mvx.IoCProvider.RegisterSingleton<IInternalSettings>(internalSettings);
         }
 

@@ -81,9 +81,9 @@ namespace Ixrono.Argus.App.Core.Services
             if (!refresh && Tours?.Count > 0)
                 return Tours;
 
-            var service = await _tourRestService.GetToursAsync(_authenticationService.User, _authenticationService.Vehicle.Id);
+            var tours = await _tourRestService.GetToursAsync(_authenticationService.User, _authenticationService.Vehicle.Id);
             // A null response keeps the previous list rather than clearing it.
-            Tours = service ?? Tours;
+            Tours = tours ?? Tours;
 
             return Tours;
         }
@@ -289,10 +289,10 @@ namespace Ixrono.Argus.App.Core.Services
 
             // The queue is a read-modify-write of the stored list under this key; a missing list
             // starts as empty.
-            var tours = _storageService.RetrieveObject<List<TObject>>(uniqueKey, null, enableCaching) ?? new List<TObject>();
+            var queue = _storageService.RetrieveObject<List<TObject>>(uniqueKey, null, enableCaching) ?? new List<TObject>();
 
-            tours.Add(obj);
-            _storageService.StoreObject(tours, uniqueKey, enableCaching);
+            queue.Add(obj);
+            _storageService.StoreObject(queue, uniqueKey, enableCaching);
         }
 
         /// <summary>
@@ -308,10 +308,10 @@ namespace Ixrono.Argus.App.Core.Services
             if (list == null)
                 return;
 
-            var tours = _storageService.RetrieveObject<List<TObject>>(uniqueKey, null, enableCaching) ?? new List<TObject>();
+            var queue = _storageService.RetrieveObject<List<TObject>>(uniqueKey, null, enableCaching) ?? new List<TObject>();
 
-            tours.AddRange(list);
-            _storageService.StoreObject(tours, uniqueKey, enableCaching);
+            queue.AddRange(list);
+            _storageService.StoreObject(queue, uniqueKey, enableCaching);
         }
 
         /// <summary>

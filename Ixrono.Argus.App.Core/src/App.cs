@@ -75,9 +75,9 @@ namespace Ixrono.Argus.App.Core
         /// </summary>
         private void InitializeSettings()
         {
-            var internalSettingsJson = Mvx.IoCProvider.Resolve<IFileStorageService>().RetrieveObject<InternalSettings>(null, null, false);
+            var storedSettings = Mvx.IoCProvider.Resolve<IFileStorageService>().RetrieveObject<InternalSettings>(null, null, false);
 
-            var internalSettings = internalSettingsJson ?? new InternalSettings();
+            var internalSettings = storedSettings ?? new InternalSettings();
             Mvx.IoCProvider.RegisterSingleton<IInternalSettings>(internalSettings);
         }
 
@@ -120,7 +120,7 @@ namespace Ixrono.Argus.App.Core
                 // The licence check only applies on Android; other platforms go straight to
                 // sign-in.
                 if (Mvx.IoCProvider.Resolve<IApplicationSettings>().Platform == Platform.Android &&
-                    !Mvx.IoCProvider.Resolve<IFileStorageService>().RetrieveBoolean("eulaAccepted"))
+                    !Mvx.IoCProvider.Resolve<IFileStorageService>().RetrieveBoolean(StorageKeys.EulaAccepted))
                 {
                     await NavigationService.Navigate<EulaViewModel>();
                 }

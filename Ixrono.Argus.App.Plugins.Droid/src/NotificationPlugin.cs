@@ -56,7 +56,7 @@ namespace Ixrono.Argus.App.Plugins.Droid
         /// Does nothing before any notification was shown in this instance, because the manager is
         /// only set when one is shown; the code list is then kept.
         /// </summary>
-        public void RemoveAllTraficNotifications()
+        public void RemoveAllTrafficNotifications()
         {
             if (_notificationManager != null)
             {

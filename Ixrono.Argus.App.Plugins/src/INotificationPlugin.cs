@@ -9,7 +9,7 @@ namespace Ixrono.Argus.App.Plugins
         /// <summary>
         /// Clears only traffic notifications, not user messages.
         /// </summary>
-        void RemoveAllTraficNotifications();
+        void RemoveAllTrafficNotifications();
 
         void ShowUserMessage(UserMessage userMessage);
         void ShowTrafficInformation(List<TrafficInformation> trafficInformations);

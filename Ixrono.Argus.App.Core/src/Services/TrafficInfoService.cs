@@ -106,7 +106,7 @@ namespace Ixrono.Argus.App.Core.Services
             // progress still finishes.
             _running = false;
 
-            _notificationPlugin.RemoveAllTraficNotifications();
+            _notificationPlugin.RemoveAllTrafficNotifications();
         }
     }
 }

@@ -73,7 +73,7 @@ namespace Ixrono.Argus.Tests
             AndroidHost.FeedLocation(52.05, 4.95);
             var (held, _) = await server.Next("/tour/update");
             // An arrival is queued while the fix waits for the server.
-            Mvx.IoCProvider.Resolve<IUpdateService>().AddUpdateAsync("tourUpdates", new TourUpdate { TypeOfTourUpdate = TourUpdateType.ArrivalUpdate, Timestamp = DateTime.Now });
+            Mvx.IoCProvider.Resolve<IUpdateService>().AddUpdate("tourUpdates", new TourUpdate { TypeOfTourUpdate = TourUpdateType.ArrivalUpdate, Timestamp = DateTime.Now });
             HeldServer.Answer(held, "{\"value\": true}");
 
             // A read while the app rewrites the file finds it empty (null), so the wait goes on past it.

@@ -602,7 +602,7 @@ namespace Ixrono.Argus.App.Core.Services
                 // Reports are handed to the update service under the same key that the sender
                 // reads and prunes, and the lock keeps that store consistent between the two
                 // loops.
-                UpdateService.AddUpdateAsync(StorageKeys.BeaconReports, beaconReports, enableCaching: true);
+                UpdateService.AddUpdate(StorageKeys.BeaconReports, beaconReports, enableCaching: true);
             }
         }
 

@@ -115,7 +115,7 @@ namespace Ixrono.Argus.App.Core.Services
             // Arrival updates are queued only when at least one activity update carries shipment
             // updates.
             if (tourUpdate.ActivityUpdates.Any(obj => obj.ShipmentUpdates != null && obj.ShipmentUpdates.Count > 0))
-                AddUpdateAsync(StorageKeys.TourUpdates, tourUpdate);
+                AddUpdate(StorageKeys.TourUpdates, tourUpdate);
 
             // Not awaited; the status change may finish after the arrival confirmation has been
             // sent.
@@ -155,7 +155,7 @@ namespace Ixrono.Argus.App.Core.Services
                     cargoUpdates);
 
                 if (tourUpdate.ActivityUpdates.Any(obj => obj.ShipmentUpdates?.Count > 0))
-                    AddUpdateAsync(StorageKeys.TourUpdates, tourUpdate);
+                    AddUpdate(StorageKeys.TourUpdates, tourUpdate);
 
                 UpdateTourActivityStatus(tourId, ActivityStatus.DEPARTED);
 
@@ -282,7 +282,7 @@ namespace Ixrono.Argus.App.Core.Services
         /// <param name="obj">The object which needs to be stored.</param>
         /// <param name="enableCaching">Specify if you want to use a cached version of this value (if supported). If no cached version
         /// found original data will be returned.</param>
-        public void AddUpdateAsync<TObject>(string uniqueKey, TObject obj, bool enableCaching = false) where TObject : class
+        public void AddUpdate<TObject>(string uniqueKey, TObject obj, bool enableCaching = false) where TObject : class
         {
             if (obj == null)
                 return;
@@ -303,7 +303,7 @@ namespace Ixrono.Argus.App.Core.Services
         /// <param name="list">The list with objects which needs to be stored.</param>
         /// <param name="enableCaching">Specify if you want to use a cached version of this value (if supported). If no cached version
         /// found original data will be returned.</param>
-        public void AddUpdateAsync<TObject>(string uniqueKey, List<TObject> list, bool enableCaching = false) where TObject : class
+        public void AddUpdate<TObject>(string uniqueKey, List<TObject> list, bool enableCaching = false) where TObject : class
         {
             if (list == null)
                 return;
@@ -358,7 +358,7 @@ namespace Ixrono.Argus.App.Core.Services
                     };
                     _firstFollowMe = false;
 
-                    AddUpdateAsync(StorageKeys.FollowMeUpdates, followLocationUpdate);
+                    AddUpdate(StorageKeys.FollowMeUpdates, followLocationUpdate);
                     await ProcessUpdatesQueueAsync<FollowUpdate>(StorageKeys.FollowMeUpdates);
                 }
 
@@ -409,10 +409,10 @@ namespace Ixrono.Argus.App.Core.Services
                     };
 
                     _logRestService.LogInfo("Add new update for tour: " + tour.TourId);
-                    AddUpdateAsync(StorageKeys.TourUpdates, tourLocUpdate);
+                    AddUpdate(StorageKeys.TourUpdates, tourLocUpdate);
                 }
 
-                AddUpdateAsync(StorageKeys.TourSessionUpdates, new TourUpdate { Location = location, Timestamp = DateTime.Now });
+                AddUpdate(StorageKeys.TourSessionUpdates, new TourUpdate { Location = location, Timestamp = DateTime.Now });
 
                 // Send updates
                 await ProcessUpdatesQueueAsync<TourUpdate>(StorageKeys.TourUpdates);

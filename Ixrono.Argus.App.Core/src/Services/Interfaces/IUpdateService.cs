@@ -52,9 +52,9 @@ namespace Ixrono.Argus.App.Core.Services.Interfaces
         /// <summary>
         /// Queues an update under a key to be sent to the server later.
         /// </summary>
-        void AddUpdateAsync<TObject>(string uniqueKey, TObject obj, bool enableCaching = false) where TObject : class;
+        void AddUpdate<TObject>(string uniqueKey, TObject obj, bool enableCaching = false) where TObject : class;
         
-        void AddUpdateAsync<TObject>(string uniqueKey, List<TObject> list, bool enableCaching = false) where TObject : class;
+        void AddUpdate<TObject>(string uniqueKey, List<TObject> list, bool enableCaching = false) where TObject : class;
 
     }
 }

@@ -115,8 +115,7 @@ namespace Ixrono.Argus.App.Core.Services.Rest
                     Id = id
                 };
 
-                var success = await HttpPostToQueue(Environment + Routes.ActivityConfirmArrival, request);
-                return success;
+                return await HttpPostToQueue(Environment + Routes.ActivityConfirmArrival, request);
             }
             catch (Exception e)
             {
@@ -147,8 +146,7 @@ namespace Ixrono.Argus.App.Core.Services.Rest
                     Addition = addition
                 };
 
-                var success = await HttpPostToQueue(Environment + Routes.ActivityConfirmDeparture, request);
-                return success;
+                return await HttpPostToQueue(Environment + Routes.ActivityConfirmDeparture, request);
             }
             catch (Exception e)
             {

@@ -33,8 +33,7 @@ namespace Ixrono.Argus.App.Core.Services.Rest
                 // Clears the shared credentials, so later posts return null until credentials are
                 // set again.
                 RestConfig.Credentials = null;
-                var result = await HttpGet(Environment + Routes.Hi);
-                return result;
+                return await HttpGet(Environment + Routes.Hi);
             }
             catch
             {

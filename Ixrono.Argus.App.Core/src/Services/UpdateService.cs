@@ -449,7 +449,7 @@ namespace Ixrono.Argus.App.Core.Services
                     // updates from another environment stay queued.
                     if (string.IsNullOrWhiteSpace(update.Environment) || update.Environment.IsEquals(_restConfig.Environment))
                     {
-                        _logRestService.LogInfo($"Send {((update as TourUpdate) != null ? "Tour " + ((TourUpdate)(object)update).TourId : "Follow")} update: {update}");
+                        _logRestService.LogInfo($"Send {(update is TourUpdate tourUpdate ? "Tour " + tourUpdate.TourId : "Follow")} update: {update}");
                         var success = false;
                         switch (uniqueKey)
                         {

@@ -17,7 +17,6 @@ using Android;
 using Android.Graphics;
 using Ixrono.Argus.App.Core.Services.Interfaces;
 using Ixrono.Argus.App.Droid;
-using Ixrono.Argus.App.Droid.Controls;
 using Ixrono.Argus.Stubs.Server;
 using Microsoft.AspNetCore.Builder;
 using MvvmCross;
@@ -32,6 +31,7 @@ using Plugin.BLE.Abstractions;
 using Plugin.BLE.Abstractions.Contracts;
 using Xamarin.Controls;
 using ZXing;
+using ZXing.Mobile;
 using ZXing.OneD;
 
 namespace Ixrono.Argus.Example
@@ -206,7 +206,7 @@ namespace Ixrono.Argus.Example
         /// <summary>The camera of the screen sees a barcode of the text: a preview frame (NV21) of it goes to the camera preview.</summary>
         public async Task Scan(string text)
         {
-            var camera = Presenter.CurrentActivity?.FindViews<CameraPreviewView>().FirstOrDefault(c => c.IsScanning)
+            var camera = Presenter.CurrentActivity?.FindViews<ZXingSurfaceView>().FirstOrDefault(c => c.IsScanning)
                          ?? throw new InvalidOperationException("no camera scanning on this screen");
             const int width = 640, height = 160;
             var bars = new Code128Writer().encode(text, BarcodeFormat.CODE_128, width, height);

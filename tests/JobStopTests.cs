@@ -8,7 +8,6 @@ using Android.Graphics;
 using Android.Widget;
 using Ixrono.Argus.App.Core.ViewModels;
 using Ixrono.Argus.App.Droid;
-using Ixrono.Argus.App.Droid.Controls;
 using Ixrono.Argus.Example;
 using Newtonsoft.Json.Linq;
 using SkiaSharp;
@@ -16,6 +15,7 @@ using Xamarin.Controls;
 using Xamarin.Essentials;
 using Xunit;
 using ZXing;
+using ZXing.Mobile;
 
 namespace Ixrono.Argus.Tests
 {
@@ -160,7 +160,7 @@ namespace Ixrono.Argus.Tests
             await host.Scan("PAL-3001");
             Assert.Equal("1/6", scan.Totals);
             await host.Click("BackImageButton");
-            var camera = host.Presenter.CurrentActivity.FindViews<CameraPreviewView>().Single();
+            var camera = host.Presenter.CurrentActivity.FindViews<ZXingSurfaceView>().Single();
             await host.Run("ShowListCommand");
             await host.Shown<CargoScanListViewModel>();
             Assert.Equal((false, false), (camera.IsScanning, camera.IsTorchOn));

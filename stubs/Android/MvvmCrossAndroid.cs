@@ -250,7 +250,7 @@ namespace MvvmCross.Platforms.Android.Presenters
                     keep = index >= 0 && intent.Flags.HasFlag(ActivityFlags.SingleTop);
                     above = _stack.Skip(keep ? index + 1 : Math.Max(index, 0)).ToArray();
                 }
-                foreach (var activity in above.Reverse())
+                foreach (var activity in Enumerable.Reverse(above))
                     Remove(activity, reveal: keep && activity == above[0]);
                 if (keep)
                     return true;

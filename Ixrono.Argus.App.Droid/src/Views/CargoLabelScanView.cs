@@ -41,7 +41,7 @@ namespace Ixrono.Argus.App.Droid.Views
         private TextView _totalTextView;
         private TextView _totalScanned;
         private ButtonEx _completeButton;
-        private CameraPreviewView _scanner;
+        private ZXingSurfaceView _scanner;
         private ScanOverlay _overlay;
         private RelativeLayout _footerAndHeader;
         #endregion
@@ -209,7 +209,7 @@ namespace Ixrono.Argus.App.Droid.Views
                 _scanner = null;
             }
 
-            _scanner = new CameraPreviewView(this);
+            _scanner = new ZXingSurfaceView(this);
             // Index 0 puts the preview below the other children of the scanner layout.
             _scannerLayout.AddView(_scanner, 0);
             StartScanning(ScanResult, ViewModel.ScanningOptions);

@@ -15,6 +15,7 @@ using Ixrono.Argus.App.Plugins;
 using System;
 using System.Diagnostics;
 using ZXing;
+using ZXing.Mobile;
 using Color = Android.Graphics.Color;
 using Rect = Android.Graphics.Rect;
 using Permission = Ixrono.Argus.App.Plugins.Permission;
@@ -29,7 +30,7 @@ namespace Ixrono.Argus.App.Droid.Views
     [Activity(ConfigurationChanges = ConfigChanges.Orientation | ConfigChanges.ScreenSize)]
     public class CargoScanView : CompatViewBase<CargoScanViewModel>
     {
-        private CameraPreviewView _scanner;
+        private ZXingSurfaceView _scanner;
         private ScanOverlay _overlay;
         private LinearLayout _previewLayout;
         private RelativeLayout _footerAndHeader;
@@ -115,7 +116,7 @@ namespace Ixrono.Argus.App.Droid.Views
                 _scanner = null;
             }
 
-            _scanner = new CameraPreviewView(this);
+            _scanner = new ZXingSurfaceView(this);
             // Inserting at index 0 keeps the overlay, header and footer views stacked above the
             // camera preview.
             _previewLayout.AddView(_scanner, 0);

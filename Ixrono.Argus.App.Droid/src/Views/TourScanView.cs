@@ -13,6 +13,7 @@ using Ixrono.Argus.App.Droid.Controls;
 using Ixrono.Argus.App.Droid.Extensions;
 using Ixrono.Argus.App.Plugins;
 using ZXing;
+using ZXing.Mobile;
 using Permission = Ixrono.Argus.App.Plugins.Permission;
 using Result = ZXing.Result;
 
@@ -21,7 +22,7 @@ namespace Ixrono.Argus.App.Droid.Views
 	[Activity(ConfigurationChanges = ConfigChanges.Orientation | ConfigChanges.ScreenSize)]
 	public class TourScanView : CompatViewBase<TourScanViewModel>
 	{
-		private CameraPreviewView _scanner;
+		private ZXingSurfaceView _scanner;
 		private ScanOverlay _overlay;
 		private LinearLayout _previewLayout;
 		private RelativeLayout _footerAndHeader;
@@ -113,7 +114,7 @@ namespace Ixrono.Argus.App.Droid.Views
 				_scanner = null;
 			}
 
-			_scanner = new CameraPreviewView(this);
+			_scanner = new ZXingSurfaceView(this);
 			// Index 0 places the preview beneath the layout's other children, keeping them drawn
 			// over the camera image.
 			_previewLayout.AddView(_scanner, 0);

@@ -1,25 +1,26 @@
+// Stands in for ZXing.Net.Mobile's camera scanner view, which is not served here (ZXing.Net itself is):
+// no camera, the host hands it preview frames, which ZXing.Net decodes.
 using System;
 using Android.Content;
 using Android.Views;
 using ZXing;
 using ZXing.Common;
-using ZXing.Mobile;
 
-namespace Ixrono.Argus.App.Droid.Controls
+namespace ZXing.Mobile
 {
     /// <summary>
-    /// The camera preview of the scan screens: decodes the preview frames it is given and passes
+    /// The camera scanner view of the scan screens: decodes the preview frames it is given and passes
     /// each barcode found to the handler set by StartScanning, no more often than the options'
     /// DelayBetweenContinuousScans.
     /// </summary>
-    public class CameraPreviewView : View
+    public class ZXingSurfaceView : View
     {
         private readonly BarcodeReaderGeneric _reader = new BarcodeReaderGeneric();
         private Action<Result> _scanResultHandler;
         private MobileBarcodeScanningOptions _options;
         private DateTime _lastResultTime = DateTime.MinValue;
 
-        public CameraPreviewView(Context context) : base(context)
+        public ZXingSurfaceView(Context context) : base(context)
         {
         }
 

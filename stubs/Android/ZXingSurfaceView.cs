@@ -3,7 +3,6 @@
 using System;
 using Android.Content;
 using Android.Views;
-using ZXing;
 using ZXing.Common;
 
 namespace ZXing.Mobile
